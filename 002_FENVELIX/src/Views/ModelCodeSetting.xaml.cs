@@ -1,0 +1,36 @@
+using FENVELIX.ViewModels;
+using System;
+using System.ComponentModel;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace FENVELIX.Views
+{
+    /// <summary>
+    /// ModelCodeSetting.xaml 的互動邏輯
+    /// </summary>
+    public partial class ModelCodeSetting : Window
+    {
+        public ModelCodeSetting(Object viewmodel)
+        {
+            InitializeComponent();
+            this.DataContext = viewmodel;
+        }
+
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            (this.DataContext as Presenter).ReviseCanbusRequest = false;
+            System.GC.Collect();
+            System.GC.WaitForPendingFinalizers();
+            // Closing is cancelled and the window hidden instead, so the same instance can be
+            // shown again from ModelSetting.
+            e.Cancel = true;
+            this.Hide();
+        }
+
+        private void Button_Click(object sender, RoutedEventArgs e)
+        {
+            this.Close();
+        }
+    }
+}

@@ -1,0 +1,349 @@
+using System;
+using System.Runtime.ExceptionServices;
+using System.Runtime.InteropServices;
+using BelneNex.GenICam;
+using DtmGenApi;
+
+namespace DtmGenApiDotNet
+{
+	public partial class DtmGenCollection : IGenCollection, IDisposable
+	{
+		private unsafe _IPort* iPort;
+
+		private unsafe DtmGenApi.DtmGenCollection* d_ptr;
+
+		private DtGenCollection collection;
+
+		private void dtor_DtmGenCollection_void()
+		{
+			IDisposable disposable;
+			// Clearing the field keeps a repeated Dispose from disposing the collection twice.
+			DtGenCollection dtGenCollection = collection;
+			if (dtGenCollection != null)
+			{
+				disposable = dtGenCollection as IDisposable;
+				if (disposable != null)
+				{
+					disposable.Dispose();
+				}
+				collection = null;
+			}
+			ace();
+		}
+
+		public virtual int CategoryCount
+		{
+			get
+			{
+				return collection.CategoryCount;
+			}
+		}
+
+		public virtual int Count
+		{
+			get
+			{
+				return collection.Count;
+			}
+		}
+
+		public virtual IGenParameter this[int _Index]
+		{
+			get
+			{
+				return collection[_Index];
+			}
+		}
+
+		public virtual IGenParameter this[string _Name]
+		{
+			get
+			{
+				return collection[_Name];
+			}
+		}
+
+		public virtual ListS<IGenCategory> Category
+		{
+			get
+			{
+				return collection.Category;
+			}
+		}
+
+		public virtual ListS<DtGenBoolean> Boolean
+		{
+			get
+			{
+				return collection.Boolean;
+			}
+		}
+
+		public virtual ListS<DtGenCommand> Command
+		{
+			get
+			{
+				return collection.Command;
+			}
+		}
+
+		public virtual ListS<DtGenEnum> Enum
+		{
+			get
+			{
+				return collection.Enum;
+			}
+		}
+
+		public virtual ListS<DtGenFloat> Float
+		{
+			get
+			{
+				return collection.Float;
+			}
+		}
+
+		public virtual ListS<DtGenInteger> Integer
+		{
+			get
+			{
+				return collection.Integer;
+			}
+		}
+
+		public virtual ListS<DtGenRegister> Register
+		{
+			get
+			{
+				return collection.Register;
+			}
+		}
+
+		public virtual ListS<DtGenString> String
+		{
+			get
+			{
+				return collection.String;
+			}
+		}
+
+		public virtual void InvalidateCache()
+		{
+			collection.InvalidateCache();
+		}
+
+		public virtual void Poll(long _ElapsedTime)
+		{
+			collection.Poll(_ElapsedTime);
+		}
+
+		public unsafe void Connect(int conn_num, int ipaddr)
+		{
+			Module1.ui(iPort, conn_num, ipaddr);
+		}
+
+		public unsafe void Connect(string portname, int baudrate, int databits, string parity, string stopbits, int LRC_mode)
+		{
+			Module1.ui(iPort, portname, baudrate, databits, parity, stopbits, LRC_mode);
+		}
+
+		public unsafe void DisConnect()
+		{
+			Module1.uj(iPort);
+		}
+
+		public unsafe ModbusStatus ModbusStatus
+		{
+			get
+			{
+				return Module1.py((bx*)((byte*)iPort + 8)).ModbusStatus;
+			}
+		}
+
+		public unsafe ConnectMode ConnectMode
+		{
+			get
+			{
+				// The raw int is cast without a range check, so unknown native values pass through
+				// unchanged.
+				return (ConnectMode)(*(int*)((byte*)iPort + 12));
+			}
+			set
+			{
+				*(int*)((byte*)iPort + 12) = (int)value;
+			}
+		}
+
+		public unsafe SyncMode SyncMode
+		{
+			get
+			{
+				return (SyncMode)(*(int*)((byte*)iPort + 16));
+			}
+			set
+			{
+				*(int*)((byte*)iPort + 16) = (int)value;
+			}
+		}
+
+		public unsafe string ModbusAddress
+		{
+			set
+			{
+				sbyte* ptr;
+				sbyte* num;
+				uint num2;
+				std.bk* ptr2;
+				IntPtr intPtr = Marshal.StringToHGlobalAnsi(value);
+				num = (sbyte*)intPtr.ToPointer();
+				ptr2 = (std.bk*)((byte*)iPort + 20);
+				// The length is found by scanning to the terminator, so an empty string passes
+				// length 0. The buffer is freed right after qv returns, so qv must not keep the
+				// pointer.
+				if (*num == 0)
+				{
+					num2 = 0;
+				}
+				else
+				{
+					ptr = num;
+					do
+					{
+						ptr = ptr + 1;
+					}
+					while (*ptr != 0);
+					num2 = (uint)(int)(ptr - num);
+				}
+				Module1.qv(ptr2, num, num2);
+				Marshal.FreeHGlobal(intPtr);
+			}
+		}
+
+		public unsafe bool RetryFlag
+		{
+			[return: MarshalAs(UnmanagedType.U1)]
+			get
+			{
+				// Reads the raw byte, so any nonzero value counts as true. The flag next to this
+				// one, at 98384, is RecordMap2Flag.
+				return *((byte*)iPort + 98385) != 0;
+			}
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				*(bool*)((byte*)iPort + 98385) = value;
+			}
+		}
+
+		public unsafe bool RecordMap2Flag
+		{
+			[param: MarshalAs(UnmanagedType.U1)]
+			set
+			{
+				*(bool*)((byte*)iPort + 98384) = value;
+			}
+		}
+
+		public unsafe string RegisterName
+		{
+			set
+			{
+				sbyte* ptr;
+				sbyte* num;
+				uint num2;
+				std.bk* ptr2;
+				IntPtr intPtr = Marshal.StringToHGlobalAnsi(value);
+				num = (sbyte*)intPtr.ToPointer();
+				ptr2 = (std.bk*)((byte*)iPort + 98360);
+				// Same as ModbusAddress, but the target is the native field at offset 98360.
+				if (*num == 0)
+				{
+					num2 = 0;
+				}
+				else
+				{
+					ptr = num;
+					do
+					{
+						ptr = ptr + 1;
+					}
+					while (*ptr != 0);
+					num2 = (uint)(int)(ptr - num);
+				}
+				Module1.qv(ptr2, num, num2);
+				Marshal.FreeHGlobal(intPtr);
+			}
+		}
+
+		public unsafe void UpLoad(short OnlineDTconfig)
+		{
+			Module1.um(iPort, OnlineDTconfig);
+		}
+
+		public unsafe void UpLoadSubProcess(int CanBus)
+		{
+			Module1.un(iPort, CanBus);
+		}
+
+		public unsafe void DownLoad(int CanBus)
+		{
+			Module1.uo(iPort, CanBus);
+		}
+
+		public unsafe short[] MultiRead(long Address, int length)
+		{
+			return Module1.up(iPort, Address, length);
+		}
+
+		public unsafe short SingleRead(long Address)
+		{
+			return Module1.uq(iPort, Address);
+		}
+
+		public unsafe short[] Map
+		{
+			get
+			{
+				std.bw* ptr = (std.bw*)((byte*)iPort + 44);
+				// Element count comes from the two native pointers at offsets 44 and 48, read as
+				// 32-bit ints, so this layout holds only in a 32-bit process. The byte difference
+				// is halved: begin 0x1000 and end 0x1010 give 16 bytes, so 8 shorts.
+				short[] result = new short[*(int*)((byte*)ptr + 4) - *(int*)ptr >> 1];
+				Marshal.Copy(new IntPtr(*(int*)ptr), result, 0, result.Length);
+				return result;
+			}
+			set
+			{
+				std.bw* ptr = (std.bw*)((byte*)iPort + 44);
+				uint num = (uint)(*(int*)((byte*)ptr + 4) - *(int*)ptr >> 1);
+				// The native buffer is written in place and never resized, so the array length
+				// must equal the current element count exactly.
+				if (value.Length != (int)num)
+				{
+					throw new Exception("Invalid Parameter");
+				}
+				IntPtr intPtr = new IntPtr(*(int*)ptr);
+				Marshal.Copy(value, 0, intPtr, value.Length);
+			}
+		}
+
+		[HandleProcessCorruptedStateExceptions]
+		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		{
+			if (A_0)
+			{
+				dtor_DtmGenCollection_void();
+			}
+			else
+			{
+				ace();
+			}
+		}
+
+		public void Dispose()
+		{
+			Dispose(true);
+			GC.SuppressFinalize(this);
+		}
+	}
+}
