@@ -36,6 +36,14 @@ namespace BelneNex.GenICam
         /// </summary>
         unsafe LandeTixSDK.GenICam.IGenCategory* ptr;
 
+        internal unsafe DtGenCategory(DtGenParameter _Parameter, LandeTixSDK.GenICam.IGenCategory* _Ptr)
+        {
+            this.parameter = _Parameter;
+            this.ptr = _Ptr;
+            this.subCategories = new ListS<IGenCategory>();
+            this.subParameters = new ListS<IGenParameter>();
+        }
+
         /// <summary>
         /// Access the list of sub-categories
         /// </summary>

@@ -1,5 +1,6 @@
 using LandeTixSDK.GenICam;
 using System;
+using System.Collections.Generic;
 
 namespace BelneNex.GenICam
 {
@@ -34,6 +35,93 @@ namespace BelneNex.GenICam
         /// Pointer to the native collection from LandeTixSDK. No member shown here uses it.
         /// </summary>
         unsafe LandeTixSDK.GenICam.IGenCollection* ptr;
+
+        /// <summary>
+        /// Builds the tree from a device description (DeviceDescription XML); each node's value is
+        /// read from and written to the registers it names through the port.
+        /// </summary>
+        public unsafe DtGenCollection(System.IO.Stream _Description, IRegisterPort _Port)
+        {
+            parameters = new ListS<IGenParameter>();
+            categories = new ListS<IGenCategory>();
+            booleans = new ListS<DtGenBoolean>();
+            commands = new ListS<DtGenCommand>();
+            enums = new ListS<DtGenEnum>();
+            floats = new ListS<DtGenFloat>();
+            integers = new ListS<DtGenInteger>();
+            registers = new ListS<DtGenRegister>();
+            strings = new ListS<DtGenString>();
+            List<GenNode> all = new List<GenNode>();
+            GenNode root = GenNode.Load(_Description, _Port, all);
+            ptr = (LandeTixSDK.GenICam.IGenCollection*)root.Native;
+            Dictionary<GenNode, IGenParameter> made = new Dictionary<GenNode, IGenParameter>();
+            foreach (GenNode c in root.Children)
+                categories.Add((IGenCategory)Wrap(c, made));
+            foreach (GenNode n in all)
+                foreach ((GenNode s, long _) in n.Selectors)
+                {
+                    made[s].SelectedParameters.Add(made[n]);
+                    made[n].SelectingParameters.Add(made[s]);
+                }
+        }
+
+        private unsafe IGenParameter Wrap(GenNode _Node, Dictionary<GenNode, IGenParameter> _Made)
+        {
+            LandeTixSDK.GenICam.IGenParameter* p = (LandeTixSDK.GenICam.IGenParameter*)_Node.Native;
+            DtGenParameter parameter = new DtGenParameter(&p, this);
+            IGenParameter x;
+            switch (_Node.Type)
+            {
+                case DtGenType.Category:
+                    DtGenCategory category = new DtGenCategory(parameter, (LandeTixSDK.GenICam.IGenCategory*)p);
+                    foreach (GenNode k in _Node.Children)
+                    {
+                        IGenParameter w = Wrap(k, _Made);
+                        if (w is IGenCategory sub) category.SubCategories.Add(sub); else category.Parameters.Add(w);
+                    }
+                    return category;
+                case DtGenType.Boolean: x = Add(booleans, new DtGenBoolean(parameter, (LandeTixSDK.GenICam.DtGenBoolean*)p)); break;
+                case DtGenType.Command: x = Add(commands, new DtGenCommand(parameter, (LandeTixSDK.GenICam.DtGenCommand*)p)); break;
+                case DtGenType.Float: x = Add(floats, new DtGenFloat(parameter, (LandeTixSDK.GenICam.DtGenFloat*)p)); break;
+                case DtGenType.Integer: x = Add(integers, new DtGenInteger(parameter, (CynoVia.GenICam.DtGenInteger*)p)); break;
+                case DtGenType.Register: x = Add(registers, new DtGenRegister(parameter, (CynoVia.GenICam.DtGenRegister*)p)); break;
+                case DtGenType.String: x = Add(strings, new DtGenString(parameter, (CynoVia.GenICam.DtGenString*)p)); break;
+                case DtGenType.Enum:
+                    ListS<DtGenEnumEntry> entries = new ListS<DtGenEnumEntry>();
+                    foreach (GenNode e in _Node.Entries)
+                    {
+                        LandeTixSDK.GenICam.IGenParameter* q = (LandeTixSDK.GenICam.IGenParameter*)e.Native;
+                        entries.Add(new DtGenEnumEntry(new DtGenParameter(&q, this), (LandeTixSDK.GenICam.DtGenEnumEntry*)q));
+                    }
+                    x = Add(enums, new DtGenEnum(parameter, (LandeTixSDK.GenICam.DtGenEnum*)p, entries));
+                    break;
+                default:
+                    throw new FormatException("Not a parameter: " + _Node.Name);
+            }
+            parameters.Add(x);
+            _Made[_Node] = x;
+            return x;
+        }
+
+        private static T Add<T>(ListS<T> _List, T _Item) where T : IGenParameter
+        {
+            _List.Add(_Item);
+            return _Item;
+        }
+
+        public virtual int Count { get { return parameters.Count; } }
+
+        public virtual int CategoryCount { get { return categories.Count; } }
+
+        /// <summary>
+        /// Nothing is cached: every value is read through the port when asked for.
+        /// </summary>
+        public virtual void InvalidateCache() { }
+
+        /// <summary>
+        /// No node is polled; values are read through the port when asked for.
+        /// </summary>
+        public virtual void Poll(long _ElapsedTime) { }
 
 
         /// <summary>

@@ -16,6 +16,11 @@ namespace BelneNex.GenICam {
         ==========================================================================*/
         unsafe CynoVia.GenICam.DtGenInteger* ptr;
 
+        internal unsafe DtGenInteger(DtGenParameter _Parameter, CynoVia.GenICam.DtGenInteger* _Ptr) {
+            this.parameter = _Parameter;
+            this.ptr = _Ptr;
+        }
+
         /// <summary>
         /// Step between valid values. Together with Min and Max, this describes the allowed range
         /// as the native node reports it.
@@ -53,6 +58,10 @@ namespace BelneNex.GenICam {
         /// </summary>
         public unsafe Int16 ValueInt16 {
             get { return (Int16)NativeMethods.GetIntegerValue(ptr); }
+            set {
+                NativeMethods.SetIntegerValue(ptr, value);
+                raise_OnParameterUpdate(this);
+            }
         }
 
         /// <summary>

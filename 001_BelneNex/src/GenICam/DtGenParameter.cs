@@ -69,6 +69,12 @@ namespace BelneNex.GenICam
 
         private unsafe LandeTixSDK.GenICam.DtGenBoolean* ptr;
 
+        internal unsafe DtGenBoolean(DtGenParameter _Parameter, LandeTixSDK.GenICam.DtGenBoolean* _Ptr)
+        {
+            parameter = _Parameter;
+            ptr = _Ptr;
+        }
+
         public unsafe bool Value
         {
             [return: MarshalAs(UnmanagedType.U1)]
@@ -270,6 +276,12 @@ namespace BelneNex.GenICam
         private DtGenParameter parameter;
 
         private unsafe LandeTixSDK.GenICam.DtGenCommand* ptr;
+
+        internal unsafe DtGenCommand(DtGenParameter _Parameter, LandeTixSDK.GenICam.DtGenCommand* _Ptr)
+        {
+            parameter = _Parameter;
+            ptr = _Ptr;
+        }
 
         public unsafe bool IsDone
         {
@@ -476,6 +488,20 @@ namespace BelneNex.GenICam
         private DtGenParameter parameter;
 
         private unsafe LandeTixSDK.GenICam.DtGenEnumEntry* ptr;
+
+        internal unsafe DtGenEnumEntry(DtGenParameter _Parameter, LandeTixSDK.GenICam.DtGenEnumEntry* _Ptr)
+        {
+            parameter = _Parameter;
+            ptr = _Ptr;
+        }
+
+        public unsafe string SymbolicValue
+        {
+            get
+            {
+                return NativeMethods.EnumEntryGetSymbolicValue(ptr);
+            }
+        }
 
         public unsafe long ValueInt64
         {
@@ -775,6 +801,13 @@ namespace BelneNex.GenICam
 
         private unsafe LandeTixSDK.GenICam.DtGenEnum* ptr;
 
+        internal unsafe DtGenEnum(DtGenParameter _Parameter, LandeTixSDK.GenICam.DtGenEnum* _Ptr, ListS<DtGenEnumEntry> _Entries)
+        {
+            parameter = _Parameter;
+            ptr = _Ptr;
+            entries = _Entries;
+        }
+
         /// <summary>
         /// The native count is narrowed to int; a count above int.MaxValue would wrap.
         /// </summary>
@@ -815,6 +848,11 @@ namespace BelneNex.GenICam
             {
                 return (short)NativeMethods.EnumGetValue(ptr);
             }
+            set
+            {
+                NativeMethods.EnumSetValue(ptr, value);
+                raise_OnParameterUpdate(this);
+            }
         }
 
         /// <summary>
@@ -838,6 +876,39 @@ namespace BelneNex.GenICam
             {
                 return entries;
             }
+        }
+
+        public ListS<DtGenEnumEntry> ValueCollection
+        {
+            get
+            {
+                return entries;
+            }
+        }
+
+        /// <summary>
+        /// The DisplayName of the entry holding the current value, or the value as a number when
+        /// no entry holds it.
+        /// </summary>
+        public string ValueString
+        {
+            get
+            {
+                long value = ValueInt64;
+                for (int i = 0; i < entries.Count; i++)
+                {
+                    if (entries[i].ValueInt64 == value)
+                    {
+                        return entries[i].DisplayName;
+                    }
+                }
+                return value.ToString();
+            }
+        }
+
+        public DtGenEnumEntry GetEntryFromValue(short _Value)
+        {
+            return GetEntryByValue(_Value);
         }
 
         /// <summary>
@@ -1204,6 +1275,12 @@ namespace BelneNex.GenICam
 
         private unsafe LandeTixSDK.GenICam.DtGenFloat* ptr;
 
+        internal unsafe DtGenFloat(DtGenParameter _Parameter, LandeTixSDK.GenICam.DtGenFloat* _Ptr)
+        {
+            parameter = _Parameter;
+            ptr = _Ptr;
+        }
+
         /// <summary>
         /// Step size between allowed values; check HasInc before relying on it.
         /// </summary>
@@ -1247,6 +1324,11 @@ namespace BelneNex.GenICam
             {
                 return NativeMethods.FloatGetValue(ptr);
             }
+            set
+            {
+                NativeMethods.FloatSetValue(ptr, value);
+                raise_OnParameterUpdate(this);
+            }
         }
 
         /// <summary>
@@ -1258,6 +1340,11 @@ namespace BelneNex.GenICam
             get
             {
                 return (float)NativeMethods.FloatGetValue(ptr);
+            }
+            set
+            {
+                NativeMethods.FloatSetValue(ptr, value);
+                raise_OnParameterUpdate(this);
             }
         }
 

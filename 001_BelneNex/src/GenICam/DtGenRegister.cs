@@ -15,6 +15,11 @@ namespace BelneNex.GenICam {
         ==========================================================================*/
         unsafe CynoVia.GenICam.DtGenRegister* ptr;
 
+        internal unsafe DtGenRegister(DtGenParameter _Parameter, CynoVia.GenICam.DtGenRegister* _Ptr) {
+            this.parameter = _Parameter;
+            this.ptr = _Ptr;
+        }
+
         /// <summary>
         /// Address of the register block as reported by the native node. It is kept as Int64 so
         /// that addresses above 32 bits pass through unchanged.

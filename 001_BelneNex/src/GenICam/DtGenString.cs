@@ -15,6 +15,11 @@ namespace BelneNex.GenICam {
         ==========================================================================*/
         unsafe CynoVia.GenICam.DtGenString* ptr;
 
+        internal unsafe DtGenString(DtGenParameter _Parameter, CynoVia.GenICam.DtGenString* _Ptr) {
+            this.parameter = _Parameter;
+            this.ptr = _Ptr;
+        }
+
         /// <summary>
         /// Upper bound on the text length that the native node reports. It is read on every access
         /// rather than stored.

@@ -49,6 +49,7 @@
 		Expert,
 		Guru,
 		Invisible,
+		gvInvisible = Invisible, NotVisible = Invisible, DtGenVisibility_Hidden = Invisible,
 		/// <summary>
 		/// Undefined is 99, not the next value after Invisible (3), so ordering comparisons on
 		/// levels must exclude it.
@@ -71,6 +72,9 @@
 		Category	= 8,
 		Enum		= 9,
 		EnumEntry	= 10,
+		Int = Integer, tInteger = Integer, DtInteger = Integer, DtGenType_Integer = Integer,
+		tFloat = Float, DtFloat = Float, DtGenType_Float = Float,
+		tEnum = Enum, DtEnum = Enum, DtGenType_Enumeration = Enum, Enumeration = Enum, Enumerator = Enum, EnumerationList = Enum,
 		Undefined	= 11
 	}
 
@@ -106,6 +110,7 @@
 		List<IGenParameter> SelectingParameters { get; }
         
 		event OnParameterUpdateHandler OnParameterUpdate;
+		void raise_OnParameterUpdate(IGenParameter _Parameter);
 		void FromString(String value);
 
 		}

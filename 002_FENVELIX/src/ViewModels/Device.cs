@@ -85,6 +85,21 @@ namespace FENVELIX.ViewModels
         public List<SpecialFunction> dt_Function;
 
 
+        /// <summary>The units of dt_model as "station-unit", the main unit as unit 0.</summary>
+        public List<string> GetDataInformation()
+        {
+            List<string> units = new List<string>();
+            foreach (DT_Model m in dt_model)
+            {
+                units.Add(m.ModBusID + "-0");
+                if (m is DTM dtm)
+                    foreach (DTM_M n in dtm.m_list)
+                        if (n is DTM_N)
+                            units.Add(m.ModBusID + "-" + n.CanBusID);
+            }
+            return units;
+        }
+
         public Device()
         {
 

@@ -1,10 +1,6 @@
 using System;
 using System.Windows;
 using BelneNex.GenICam;
-using BelneNex.Protocol;
-using BelneNex.Protocol.Serial;
-using BelneNex.Protocol.TCP;
-using DtGenApiDotNet;
 using System.Drawing.Imaging;
 using System.Drawing.Printing;
 using System.Windows.Controls;
@@ -13,7 +9,6 @@ using System.Net.Sockets;
 using System.Media;
 using System.ComponentModel;
 using DtmGenApiDotNet;
-using OfficeOpenXml;
 
 namespace FENVELIX.ViewModels
 {

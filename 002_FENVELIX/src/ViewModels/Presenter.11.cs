@@ -1,5 +1,4 @@
 using System;
-using DtGenApiDotNet;
 using DtmGenApiDotNet;
 using BelneNex.GenICam;
 

@@ -5,11 +5,8 @@ using System.Text;
 using System.Threading.Tasks;
 using System.Windows;
 using Microsoft.Win32;
-using OfficeOpenXml;
 using System.Windows.Threading;
 using DtmGenApiDotNet;
-using OfficeOpenXml.Style;
-using OfficeOpenXml.DataValidation;
 
 namespace FENVELIX.ViewModels
 {

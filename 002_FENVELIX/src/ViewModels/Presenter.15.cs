@@ -435,7 +435,7 @@ namespace FENVELIX.ViewModels
                             myPort.DisConnect();
                             myPort.ConnectMode = ConnectMode.DTMMultiplePoint;
                             hMTLogger.Forms.ConfigureGetValueData(ref this._device.dt_model, ref GetValue);
-                            FlashInfo Fig = new FlashInfo(DevicePath, this.myPort.Map, this.myPort.SystemConfiguration, 1, GetValue);
+                            FlashInfo Fig = new FlashInfo(ProjectPath, this.myPort.Map, this.myPort.SystemConfiguration, 1, GetValue);
                         }
                         else
                         {
@@ -443,7 +443,7 @@ namespace FENVELIX.ViewModels
 
                             GetValue = this._device.GetDataInformation();
                             hMTLogger.Forms.ConfigureGetValueData(ref this._device.dt_model, ref GetValue);
-                            FlashInfo Fig = new FlashInfo(DevicePath, this.myPort.Map, this.myPort.SystemConfiguration, 0, GetValue);
+                            FlashInfo Fig = new FlashInfo(ProjectPath, this.myPort.Map, this.myPort.SystemConfiguration, 0, GetValue);
                         }
                     }
                     else
@@ -451,7 +451,7 @@ namespace FENVELIX.ViewModels
                         myPort.DisConnect();
                         myPort.ConnectMode = ConnectMode.DTMMultiplePoint;
                         hMTLogger.Forms.ConfigureGetValueData(ref this._device.dt_model, ref GetValue);
-                        FlashInfo Fig = new FlashInfo(DevicePath, this.myPort.Map, this.myPort.SystemConfiguration, 1, GetValue);
+                        FlashInfo Fig = new FlashInfo(ProjectPath, this.myPort.Map, this.myPort.SystemConfiguration, 1, GetValue);
                     }
                 });
 

@@ -1,7 +1,4 @@
-using FENVELIX.DrawModels;
 using FENVELIX.Models;
-using FENVELIX.Models.HelperClasses;
-using DtGenApiDotNet;
 using DtmGenApiDotNet;
 using Microsoft.Win32;
 using System;

@@ -13,7 +13,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Xml.Linq;
-using OfficeOpenXml;
 using FENVELIX.Models;
 using FENVELIX.Views;
 
@@ -402,11 +401,15 @@ namespace FENVELIX.ViewModels
                 myPort.RetryFlag = false;
                 Application.Current.Dispatcher.Invoke(delegate
                 {
+                    ProgressValue = 0;
                 });
 
+                this.scan_start = ew.scan_start;
+                this.scan_end = ew.scan_end;
                 shutdown = false;
                 Task.Run(() =>
                 {
+                    StartScanning();
                 });
             }
             else

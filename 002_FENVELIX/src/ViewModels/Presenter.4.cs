@@ -11,11 +11,8 @@ using System.Threading.Tasks;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using FENVELIX.Common;
 using FENVELIX.Models;
-using FENVELIX.MVVM;
 using FENVELIX.Views;
-using FENVELIX.StatisticalChart;
 using System.Windows.Threading;
 using System.Windows.Resources;
 
@@ -831,7 +828,7 @@ namespace FENVELIX.ViewModels
                     ProgressMax = scan_end - scan_start + 1;
                     myPort.RetryFlag = false;
                     System.Windows.Application.Current.Dispatcher.Invoke(() => {                        
-                        CustomMsgBox customMsgBox = new CustomMsgBox();
+                        CustomMessageBox customMsgBox = new CustomMessageBox(this);
                         customMsgBox.Owner = Application.Current.MainWindow;
                         customMsgBox.Position_Left = (((MainWindow)Application.Current.MainWindow).ActualWidth - 500) / 2 + ((MainWindow)Application.Current.MainWindow).Left + SystemParameters.VerticalScrollBarWidth + 5;
                         customMsgBox.Position_Top = (((MainWindow)Application.Current.MainWindow).ActualHeight - 300) / 2 + 80 + ((MainWindow)Application.Current.MainWindow).Top + SystemParameters.VerticalScrollBarWidth;
@@ -859,7 +856,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     System.Windows.Application.Current.Dispatcher.Invoke(() =>
                                     {
-                                        ProgressValue = i - scan_start + 1;
+                                        ProgressValue = i - scan_start;
                                         ProgressMsg = Rm.GetString("Scanning") + " " + scan_modbus + "-" + ((j - canbus_pbuffer) / 4096 + 1);
                                     });                                    
 

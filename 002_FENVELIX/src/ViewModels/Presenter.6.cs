@@ -1,6 +1,5 @@
 using BelneNex.GenICam;
 using System.Collections.Generic;
-using DtGenApiDotNet;
 using System;
 using System.ComponentModel;
 using DtmGenApiDotNet;
@@ -12,38 +11,8 @@ using System.Windows.Threading;
 
 namespace FENVELIX.ViewModels
 {
-    public class Presenter : ObservableObject
+    public partial class Presenter : ObservableObject
     {
-        public System.Resources.ResourceManager Rm;
-        public DtmGenCollection myPort;
-
-        public List<String> InputListChineseName;
-        public List<String> OutputListChineseName;
-        public List<String> ControlListChineseName;
-        public List<String> AlarmListChineseName;
-        public List<String> ProgramListChineseName;
-        public List<String> PIDGroup0ListChineseName;
-        public List<String> PIDGroup1ListChineseName;
-        public List<String> PIDGroup2ListChineseName;
-        public List<String> PIDGroup3ListChineseName;
-        public List<String> PositionListChineseName;
-        public List<String> CTModeListChineseName;
-
-        public ObservableCollection<GeneralParameterItemBase> InputParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> Input2ParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> OutputParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> ControlParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> Control2ParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> AlarmParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> ProgramParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> Program2ParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> PIDGroup0ParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> PIDGroup1ParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> PIDGroup2ParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> PIDGroup3ParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> PositionParameterItems { get; set; }
-        public ObservableCollection<GeneralParameterItemBase> CTModeParameterItems { get; set; }
-
         /// <summary>
         /// This fills every parameter list from myPort's categories. It appends and never clears,
         /// so calling it twice duplicates every item. Each *ListChineseName list must have at least

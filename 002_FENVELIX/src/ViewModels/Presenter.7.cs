@@ -1,5 +1,4 @@
 using BelneNex.GenICam;
-using DtGenApiDotNet;
 using DtmGenApiDotNet;
 using System;
 

@@ -5,7 +5,6 @@ using DtmGenApiDotNet;
 using System.ComponentModel;
 using System;
 using Microsoft.Win32;
-using OfficeOpenXml;
 using System.Windows.Controls;
 
 namespace FENVELIX.ViewModels

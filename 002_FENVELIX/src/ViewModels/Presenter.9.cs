@@ -1,7 +1,5 @@
 using System;
-using DtGenApiDotNet;
 using DtmGenApiDotNet;
-using DtmGenApiDotNet.DtModel;
 
 
 

@@ -19,6 +19,9 @@ namespace FENVELIX.Views
             this.DataContext = viewmodel;
         }
 
+        public double Position_Left { set { Left = value; } }
+        public double Position_Top { set { Top = value; } }
+
         private void button_Click(object sender, RoutedEventArgs e)
         {
             Close();

@@ -1240,6 +1240,10 @@ namespace FENVELIX.Views
             MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_SoftwareVersion1") + " 0.50 Beta\n\n" + (this.DataContext as Presenter).Rm.GetString("Msg_SoftwareVersion2"), (this.DataContext as Presenter).Rm.GetString("AboutDTM"), MessageBoxButton.OK, MessageBoxImage.Asterisk);
         }
 
+        /// <summary>Shows or hides the shared message box the scan reports through.</summary>
+        public void showCustomMsgBox() { CustomMessageBoxWindow.Show(); }
+        public void closeCustomMsgBox() { CustomMessageBoxWindow.Hide(); }
+
         //Add 2019.11.11
         public static DispatcherTimer readErrorStatus_timer = new DispatcherTimer();
         private void OnTimerTick(Object sender, EventArgs e)
