@@ -188,6 +188,10 @@ namespace DtmGenApiDotNet
 
 		public unsafe string ModbusAddress
 		{
+			get
+			{
+				return ((std.bk*)((byte*)iPort + 20))->ToString();
+			}
 			set
 			{
 				sbyte* ptr;
@@ -305,24 +309,23 @@ namespace DtmGenApiDotNet
 			get
 			{
 				std.bw* ptr = (std.bw*)((byte*)iPort + 44);
-				// Element count comes from the two native pointers at offsets 44 and 48, read as
-				// 32-bit ints, so this layout holds only in a 32-bit process. The byte difference
-				// is halved: begin 0x1000 and end 0x1010 give 16 bytes, so 8 shorts.
-				short[] result = new short[*(int*)((byte*)ptr + 4) - *(int*)ptr >> 1];
-				Marshal.Copy(new IntPtr(*(int*)ptr), result, 0, result.Length);
+				// Element count comes from the two native pointers at offset 44, read pointer-sized.
+				// The byte difference is halved: begin 0x1000 and end 0x1010 give 16 bytes, so 8 shorts.
+				short[] result = new short[*(nint*)((byte*)ptr + sizeof(nint)) - *(nint*)ptr >> 1];
+				Marshal.Copy(new IntPtr(*(nint*)ptr), result, 0, result.Length);
 				return result;
 			}
 			set
 			{
 				std.bw* ptr = (std.bw*)((byte*)iPort + 44);
-				uint num = (uint)(*(int*)((byte*)ptr + 4) - *(int*)ptr >> 1);
+				uint num = (uint)(*(nint*)((byte*)ptr + sizeof(nint)) - *(nint*)ptr >> 1);
 				// The native buffer is written in place and never resized, so the array length
 				// must equal the current element count exactly.
 				if (value.Length != (int)num)
 				{
 					throw new Exception("Invalid Parameter");
 				}
-				IntPtr intPtr = new IntPtr(*(int*)ptr);
+				IntPtr intPtr = new IntPtr(*(nint*)ptr);
 				Marshal.Copy(value, 0, intPtr, value.Length);
 			}
 		}

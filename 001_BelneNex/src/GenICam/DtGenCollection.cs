@@ -57,6 +57,9 @@ namespace BelneNex.GenICam
             Dictionary<GenNode, IGenParameter> made = new Dictionary<GenNode, IGenParameter>();
             foreach (GenNode c in root.Children)
                 categories.Add((IGenCategory)Wrap(c, made));
+            foreach (GenNode c in root.Children)
+                foreach (string f in c.Features)
+                    ((DtGenCategory)categories[c.Name]).SubCategories.Add(categories[f]);
             foreach (GenNode n in all)
                 foreach ((GenNode s, long _) in n.Selectors)
                 {

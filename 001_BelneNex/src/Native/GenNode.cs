@@ -22,6 +22,8 @@ namespace LandeTixSDK.GenICam
         internal IRegisterPort Port;
         internal readonly List<(GenNode Node, long Step)> Selectors = new List<(GenNode, long)>();
         internal readonly List<GenNode> Children = new List<GenNode>(), Entries = new List<GenNode>();
+        /// <summary>Names of top-level categories that a category also holds (GenICam pFeature), so both paths find them.</summary>
+        internal readonly List<string> Features = new List<string>();
         internal readonly void* Native;
 
         internal GenNode()
@@ -97,6 +99,11 @@ namespace LandeTixSDK.GenICam
                 all.Add(n);
             foreach (XElement c in x.Elements())
             {
+                if (c.Name.LocalName == "pFeature")
+                {
+                    n.Features.Add(c.Value);
+                    continue;
+                }
                 GenNode k = Read(c, n.Type == DtGenType.Category ? n.Name : category, port, all);
                 if (k.Type == DtGenType.EnumEntry)
                 {

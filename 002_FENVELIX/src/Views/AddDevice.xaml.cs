@@ -18,7 +18,7 @@ namespace FENVELIX.Views
     public partial class AddDevice : UserControl
     {
         /// <summary>
-        /// The view model becomes the DataContext and must expose AddDeviceCommand for the OK
+        /// The view model becomes the DataContext and must expose ManualAddDeviceCommand for the OK
         /// button.
         /// </summary>
         public AddDevice(object viewmodel)

@@ -80,8 +80,8 @@ namespace FENVELIX.Views
         private void ComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ComboBox c = sender as ComboBox;
-            // Tag is the column index 0 to 7 within the row, passed as a short; it must parse as a
-            // number or short.Parse throws.
+            // Tag is the channel, 1 to 8, passed as a short; it must parse as a number or
+            // short.Parse throws.
             string p = (c.DataContext as GeneralParameterItemBase).Name;
             (this.DataContext as Presenter).WriteProcess(p, short.Parse(c.Tag.ToString()), c.SelectedIndex.ToString());
 

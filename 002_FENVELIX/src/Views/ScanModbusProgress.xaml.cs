@@ -20,6 +20,8 @@ namespace FENVELIX.Views
         {
             InitializeComponent();
             this.DataContext = viewmodel;
+            timer.Tick += OnTimerTick;
+            timer.Interval = new TimeSpan(0, 0, 1);
         }
 
         private void Window_Closing(object sender, CancelEventArgs e)

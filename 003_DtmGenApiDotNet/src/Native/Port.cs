@@ -299,6 +299,10 @@ namespace DtmGenApi
                     raw = "timeout";
                     Status = ModbusStatus.TimeOut;
                 }
+                catch (FormatException)
+                {
+                    Status = ModbusStatus.CRCOrLRCError;
+                }
             }
             return null;
         }
