@@ -38,6 +38,7 @@ namespace Tests.DtmGenApi
         {
             port.Connect(0, BitConverter.ToInt32(IPAddress.Loopback.GetAddressBytes(), 0));
             port.ModbusAddress = station;
+            port.RetryFlag = true;
         }
 
         /// <summary>As the program's UpdateMap2 does at start: node reads with RecordMap2Flag set, named per channel.</summary>
@@ -154,6 +155,7 @@ namespace Tests.DtmGenApi
                 slave.StartSerial(b, 9600, lrcMode == 0);
                 port.Connect(a, 9600, 8, "None", "1", lrcMode);
                 port.ModbusAddress = "01";
+                port.RetryFlag = true;
                 Assert.Equal("0007", port.SingleCommand("01030FFD0001").Substring(dataAt, 4));
                 port.Enum["Input_type"].ValueInt16 = 2;
                 Assert.Equal(2, store.Get(1, InputType));

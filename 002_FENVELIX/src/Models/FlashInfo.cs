@@ -4,7 +4,7 @@ using FENVELIX.Models;
 namespace FENVELIX.Models
 {
     /// <summary>What a scan leaves behind: the project file, the Map, the port's system configuration, the mode
-    /// (1: the port polls every unit, 0: one unit) and the units read.</summary>
+    /// (1 once the port is in DTMMultiplePoint, else 0) and the units read.</summary>
     public record FlashInfo(string Path, short[] Map, short[] SystemConfiguration, int Mode, List<string> Values);
 
     public static class Constant

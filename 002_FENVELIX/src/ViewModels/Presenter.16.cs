@@ -47,7 +47,7 @@ namespace FENVELIX.ViewModels
         private void VisibilitySwitch(string state)
         {
             foreach (Window w in Application.Current.Windows)
-                if (w is ScanModbusProgress && state == "Hide")
+                if (w is ScanModbusProgress && w.IsVisible && state == "Hide")
                     w.Close();
         }
 
@@ -58,7 +58,7 @@ namespace FENVELIX.ViewModels
         }
 
         /// <summary>Marks each station found whose register 0x0F88 reports the special-function firmware (as RestScan does).</summary>
-        private void SpecialChkFunction()
+        public void SpecialChkFunction()
         {
             foreach (string unit in OnlineConfig_List)
             {

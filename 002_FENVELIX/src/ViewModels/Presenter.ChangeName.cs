@@ -549,8 +549,10 @@ namespace FENVELIX.ViewModels
             _device.dt_model.Clear();
             MyNodeList.Clear();
             // The tree is rebuilt only after both lists are empty. The new nodes pick up the
-            // culture in force at this moment.
+            // culture in force at this moment, and so do the parameter names.
             InitTreeNode();
+            SetFunctionName();
+            ChangeName();
         }
 
         /// <summary>

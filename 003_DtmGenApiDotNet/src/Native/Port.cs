@@ -122,7 +122,7 @@ namespace DtmGenApi
     /// <summary>Managed half of a port: the Modbus link (ASCII, RTU or TCP), the recorded register names and the failures; serves the tree.</summary>
     internal sealed unsafe class PortState : IRegisterPort
     {
-        const int Timeout = 500, Block = 100;
+        const int Timeout = 1000, Block = 100;
         readonly _IPort* p;
         readonly SortedDictionary<int, string> names = new SortedDictionary<int, string>();
         internal readonly List<string> Failures = new List<string>();
@@ -283,6 +283,7 @@ namespace DtmGenApi
             raw = "timeout";
             Status = ModbusStatus.TimeOut;
             for (int tries = p->RetryFlag != 0 ? 3 : 1; io != null && tries > 0; tries--)
+            lock (this)
             {
                 try
                 {
