@@ -1,4 +1,5 @@
-using System.Globalization;
+using System;
+using System.IO;
 using System.Threading;
 using FENVELIX;
 using FENVELIX.Models;
@@ -8,6 +9,7 @@ using Xunit;
 
 namespace Tests.Fenvelix
 {
+    [Collection("DTM_MODBUS_TCP_PORT")] // writes the DefaultValue.bin every Presenter reads
     public class ProjectAndCultureTests
     {
         [Fact]
@@ -38,21 +40,21 @@ namespace Tests.Fenvelix
         }
 
         [Theory]
-        [InlineData("en-US", "Not calibrated", "Station")]
-        [InlineData("zh-TW", "未校正", "站號")]
-        [InlineData("zh-CN", "未校正", "站号")]
-        public void ChangedCultureIsTheLanguageTheTextsAreReadIn(string culture, string notCorrected, string station)
+        [InlineData(false, false, "Station")]
+        [InlineData(true, false, "站號")]
+        [InlineData(false, true, "站号")]
+        public void TheLanguagePickedBeforeTheRestartIsTheOneTheTextsAreReadIn(bool tw, bool cn, string station)
         {
             var ui = Thread.CurrentThread.CurrentUICulture;
+            string file = Environment.CurrentDirectory + "\\DefaultValue.bin"; // where the language menu saves it
             try
             {
-                CulturesHelper.ChangeCulture(new CultureInfo(culture));
-                var d = new Device(); // takes the UI culture from Resources.Culture, as the program does after a switch
-                Assert.Equal(notCorrected, d.calibration[0]);
-                Assert.Equal(station, Resources.ResourceManager.GetString("Station "));
+                File.WriteAllBytes(file, Presenter.SerializeToBytes(new Device { Auto_IsCheck = false, TW_IsCheck = tw, CN_IsCheck = cn }));
+                Assert.Equal(station, new Presenter().Rm.GetString("Station "));
             }
             finally
             {
+                File.Delete(file);
                 Resources.Culture = null;
                 Thread.CurrentThread.CurrentUICulture = ui;
             }

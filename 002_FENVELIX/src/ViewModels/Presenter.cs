@@ -35,6 +35,12 @@ namespace FENVELIX.ViewModels
             {
                 CheckLCID();
             }
+            else
+            {
+                // The language picked from the menu, saved in DefaultValue.bin before the restart.
+                CulturesHelper.ChangeCulture(new System.Globalization.CultureInfo(TW_IsCheck ? "zh-TW" : CN_IsCheck ? "zh-CN" : "en-US"));
+                Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo(Convert.ToString(FENVELIX.Properties.Resources.Culture));
+            }
 
             //Get Function Config Name
 
