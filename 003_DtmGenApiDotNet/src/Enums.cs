@@ -12,10 +12,10 @@ namespace DtmGenApiDotNet
         scanned = 6,
     }
 
-    /// <summary>Link kind / access mode of the port. Offline (1): nodes work on the Map; Buffered (3): node reads come from the Map.</summary>
+    /// <summary>Link kind / access mode of the port. Online (0, the name it prints): nodes reach the device; Offline (1): nodes work on the Map; Buffered (3): node reads come from the Map.</summary>
     public enum ConnectMode
     {
-        rs485 = 0, Normal = rs485, RS485 = rs485, Stop = rs485, Device = rs485, Uncached = rs485, Serial = rs485,
+        Online = 0, rs485 = Online, Normal = rs485, RS485 = rs485, Stop = rs485, Device = rs485, Uncached = rs485, Serial = rs485,
         SINGLE = rs485, MonitorMode = rs485, Direct = rs485, DeviceNormal = rs485,
         usb = 1, Offline = usb, NoConnection = usb,
         ethernet = 2, TCP = ethernet,

@@ -2,13 +2,14 @@ using Xunit;
 
 namespace Tests.Fenvelix
 {
-    /// <summary>The frames the firmware-version, error-code, special-function, reset and multi-loop jobs send (SingleCommand).</summary>
+    /// <summary>The frames the firmware-version, error-code, special-function, reset and multi-loop jobs send (SingleCommand), and what they read back.</summary>
     [Collection("DTM_MODBUS_TCP_PORT")]
     public class DeviceCommandTests : FenvelixTest
     {
         [Theory]
         [InlineData("0302670001", 0x267, 0x0123)] // firmware version: "1.23"
         [InlineData("0309B80001", 0x9B8, 0x0011)] // error code
+        [InlineData("0322690001", 0x2269, 0x00FA)] // monitor curve: PV of unit 2, channel 2 (25.0)
         public void AReadAnswersTheRegisterInTheDataDigits(string frame, int register, short value)
         {
             store.Set(1, register, value);
@@ -25,6 +26,17 @@ namespace Tests.Fenvelix
             p.SpecialChkFunction();
             Assert.True(p.SpecialCHK);
             Assert.Equal("1", Assert.Single(p.SpecialCount).Name);
+        }
+
+        [Fact]
+        public void SpecialFunctionReadsBackTheOutputMapOfAnIoModuleItWrote()
+        {
+            Connect();
+            p.myPort.SingleCommand("01100D10000810" + "00FF002300FF00FF00FF00FF00FF00FF"); // IO module 3: channel 2 -> "2-CH4"
+            p.myPort.SingleCommand("01100D90000810" + "0000007D000000000000000000000000"); // factor 12.5
+            p.myPort.Enum["DTM_Selector"].ValueInt16 = 0;
+            Assert.Equal("23", short.Parse(p.ReadProcess("OutFunction_CanBus3", 2)).ToString("X2"));
+            Assert.Equal(12.5f, float.Parse(p.ReadProcess("Factor_CanBus3", 2)));
         }
 
         [Fact]

@@ -18,6 +18,44 @@ namespace Tests.Fenvelix
             Assert.Equal("1.5", p.ReadProcess("PV_offset", 3));
         }
 
+        [Fact]
+        public void TheMonitorPollsTheUnitInTheModeTheScanLeavesThePortIn()
+        {
+            store.Set(1, Unit2 + 616 + 7, 253); // PV of channel 8
+            Connect();
+            p.myPort.DisConnect(); // StartScanning's end in monitor mode
+            p.myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.DTMMultiplePoint;
+            Assert.Equal(253, p.myPort.MultiRead(Unit2 + 616, 8)[7]); // as UpdateMonitorPage1 reads it
+        }
+
+        /// <summary>Each page's refresh casts its rows by category position; the description's order and types must match them.</summary>
+        [Fact]
+        public void EveryPageFillsItsRowsFromTheChosenUnit()
+        {
+            store.Set(1, 0x008 + 2, 4);
+            Connect();
+            p._device.dt_model.Add(new FENVELIX.Models.DTM(1, "", 1, 0, "", 0, 0));
+            p.SelectedStation = 1;
+            p.MonitorStatus = true;
+            p.ChangeName();
+            p.UpdateInputPageControllerContent();
+            p.UpdateOutputPageControllerContent();
+            p.UpdateControlPageControllerContent();
+            p.UpdateAlarmPageControllerContent();
+            p.UpdateProgramPageControllerContent();
+            p.UpdatePIDGroup0PageControllerContent();
+            p.UpdatePIDGroup3PageControllerContent();
+            p.UpdatePositionPageControllerContent();
+            p.GetCTPosition();
+            p.UpdateCTModePageControllerContent();
+            Assert.Equal(4, ((FENVELIX.ViewModels.GeneralParameterType1)p.InputParameterItems[0]).Channel3);
+        }
+
+        /// <summary>The Control page sends Execute_Preset's key frame only when the mode the pages set while monitoring prints "Online".</summary>
+        [Fact]
+        public void TheModeSetWhileMonitoringIsTheOneTheControlPageTakesForOnline() =>
+            Assert.Equal("Online", System.Convert.ToString(DtmGenApiDotNet.ConnectMode.RS485));
+
         [Theory]
         [InlineData("PV_offset", 0x028, "")]
         [InlineData("PV_offset", 0x028, "1000")]

@@ -15,6 +15,7 @@ namespace Tests.Fenvelix
             store.Set(1, 4089, 1);
             store.Set(1, 0xFF0, 0b101); // DTM mask: units 0 and 2
             store.Set(1, 0xFF4, 3);     // General_computer_unit: DTM+N
+            p.myPort.ConnectMode = ConnectMode.Offline; // as a disconnect or a settings page leaves it
             Connect();
             Assert.Equal(ModbusStatus.Normal, p.myPort.ModbusStatus);
             Assert.Equal(1, p.myPort.SingleRead(4089));

@@ -54,7 +54,7 @@ namespace FENVELIX.Views
                         if (bytes.Length != 0)
                         {
                             device = (Device)DeserializeFromBytes(bytes);
-                            for (int i = 0; i < 62 * 64; i++)
+                            for (int i = 0; i < 3952; i++)
                             {
                                 Array.Copy(device.map, 0, (this.DataContext as Presenter)._device.map, i * 4096, 4096);
                             }

@@ -129,6 +129,7 @@ namespace DtmGenApi
         SerialPort serial;
         TcpClient tcp;
         Stream io;
+        Action reopen;
         int mode;
         ushort tid;
 
@@ -138,13 +139,24 @@ namespace DtmGenApi
 
         int Station => p->ModbusAddress.n == 0 ? 1 : Convert.ToInt32(p->ModbusAddress.ToString(), 16);
 
-        bool Online => io != null && p->ModbusEnable != 0 && p->ConnectMode != (int)ConnectMode.Offline;
+        /// <summary>The link; a port disconnected and then set to multi-point mode (a scan's end in monitor mode) reopens its last link.</summary>
+        Stream Io
+        {
+            get
+            {
+                if (io == null && p->ConnectMode == (int)ConnectMode.DTMMultiplePoint) reopen?.Invoke();
+                return io;
+            }
+        }
+
+        bool Online => Io != null && p->ModbusEnable != 0 && p->ConnectMode != (int)ConnectMode.Offline;
 
         internal ref short Cell(long address) => ref p->Map.Span[checked((int)((Station - 1) * 65536L + address))];
 
         internal void Open(string port, int baud, int databits, string parity, string stopbits, int lrc)
         {
             Close();
+            reopen = () => Open(port, baud, databits, parity, stopbits, lrc);
             try
             {
                 serial = new SerialPort(port, baud, Enum.Parse<Parity>(parity), databits, Enum.Parse<StopBits>(stopbits))
@@ -162,6 +174,7 @@ namespace DtmGenApi
         internal void Open(IPAddress ip)
         {
             Close();
+            reopen = () => Open(ip);
             tcp = new TcpClient();
             try
             {
@@ -183,6 +196,8 @@ namespace DtmGenApi
             mode = lrc;
             Failures.Clear();
             p->ModbusEnable = 1;
+            // A link just opened is not offline: the station probes (SingleRead 4089/4090) run before the caller sets a mode.
+            if (p->ConnectMode == (int)ConnectMode.Offline) p->ConnectMode = (int)ConnectMode.Normal;
             Status = ModbusStatus.OK;
         }
 
@@ -282,7 +297,7 @@ namespace DtmGenApi
         {
             raw = "timeout";
             Status = ModbusStatus.TimeOut;
-            for (int tries = p->RetryFlag != 0 ? 3 : 1; io != null && tries > 0; tries--)
+            for (int tries = p->RetryFlag != 0 ? 3 : 1; Io != null && tries > 0; tries--)
             lock (this)
             {
                 try
