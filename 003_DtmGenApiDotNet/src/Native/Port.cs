@@ -122,7 +122,7 @@ namespace DtmGenApi
     /// <summary>Managed half of a port: the Modbus link (ASCII, RTU or TCP), the recorded register names and the failures; serves the tree.</summary>
     internal sealed unsafe class PortState : IRegisterPort
     {
-        const int Timeout = 1000, Block = 100;
+        const int Timeout = 1000, ConnectTimeout = 3000, Block = 100;
         readonly _IPort* p;
         readonly SortedDictionary<int, string> names = new SortedDictionary<int, string>();
         internal readonly List<string> Failures = new List<string>();
@@ -178,7 +178,7 @@ namespace DtmGenApi
             tcp = new TcpClient();
             try
             {
-                if (!tcp.ConnectAsync(ip, int.TryParse(Environment.GetEnvironmentVariable("DTM_MODBUS_TCP_PORT"), out int port) ? port : 502).Wait(Timeout))
+                if (!tcp.ConnectAsync(ip, int.TryParse(Environment.GetEnvironmentVariable("DTM_MODBUS_TCP_PORT"), out int port) ? port : 502).Wait(ConnectTimeout))
                     throw new TimeoutException();
                 Ready(tcp.GetStream(), 2);
                 io.ReadTimeout = Timeout;
