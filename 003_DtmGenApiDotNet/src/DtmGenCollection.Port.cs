@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.InteropServices;
 using BelneNex.GenICam;
 using DtmGenApi;
 
@@ -38,7 +37,7 @@ namespace DtmGenApiDotNet
         /// <summary>The system block (registers 0xFF0–0xFFF of unit 0) of the current station, from the Map.</summary>
         public unsafe short[] SystemConfiguration
         {
-            get { return MemoryMarshal.CreateSpan(ref Module1.State(iPort).Cell(0xFF0), 16).ToArray(); }
+            get { return Module1.State(iPort).Cells(0xFF0, 16).ToArray(); }
         }
 
         public void RefreshAll()

@@ -5,33 +5,22 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using DtmControllerStub;
 using DtmGenApiDotNet;
 using Xunit;
 
 namespace Tests.DtmGenApi
 {
-    /// <summary>The port against the controller stand-in over Modbus TCP; one collection, as DTM_MODBUS_TCP_PORT is process-wide.</summary>
+    /// <summary>The port against the controller stand-in over Modbus TCP.</summary>
     [Collection("DTM_MODBUS_TCP_PORT")]
-    public class PortTests : IDisposable
+    public class PortTests : StandInTest
     {
         const int ChannelNumber = 0x790, InputType = 0x008;
-        readonly RegisterStore store = new RegisterStore();
-        readonly ModbusSlave slave;
         readonly DtmGenCollection port = new DtmGenCollection();
 
-        public PortTests()
-        {
-            slave = new ModbusSlave(store);
-            store.AddUnit(1, 0);
-            store.AddUnit(1, 2);
-            Environment.SetEnvironmentVariable("DTM_MODBUS_TCP_PORT", slave.StartTcp(IPAddress.Loopback, 0).ToString());
-        }
-
-        public void Dispose()
+        public override void Dispose()
         {
             port.Dispose();
-            slave.Dispose();
+            base.Dispose();
         }
 
         void Connect(string station = "01")

@@ -1,25 +1,14 @@
 using System;
 using System.Net;
-using DtmControllerStub;
 using FENVELIX.ViewModels;
 
 namespace Tests.Fenvelix
 {
     /// <summary>A Presenter as the program builds it, its port reaching the controller stand-in over Modbus TCP on 127.0.0.1
     /// (station 1 with units 0 and 2).</summary>
-    public abstract class FenvelixTest : IDisposable
+    public abstract class FenvelixTest : StandInTest
     {
-        protected readonly RegisterStore store = new RegisterStore();
-        protected readonly ModbusSlave slave;
         protected readonly Presenter p = new Presenter { Ethernet = "127.0.0.1" };
-
-        protected FenvelixTest()
-        {
-            slave = new ModbusSlave(store);
-            store.AddUnit(1, 0);
-            store.AddUnit(1, 2);
-            Environment.SetEnvironmentVariable("DTM_MODBUS_TCP_PORT", slave.StartTcp(IPAddress.Loopback, 0).ToString());
-        }
 
         /// <summary>The Ethernet link UpLoad and DownLoad open: connect to Presenter.Ethernet, LRC mode 2, retries on, station 1.</summary>
         protected void Connect()
@@ -30,10 +19,10 @@ namespace Tests.Fenvelix
             p.myPort.ModbusAddress = "01";
         }
 
-        public void Dispose()
+        public override void Dispose()
         {
             p.myPort.Dispose();
-            slave.Dispose();
+            base.Dispose();
         }
     }
 }

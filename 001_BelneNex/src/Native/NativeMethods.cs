@@ -47,5 +47,5 @@ internal static unsafe class NativeMethods
 
 internal static unsafe class NativeHeap
 {
-    internal static void Delete(void* p, uint size) => NativeMemory.Free(p);
+    internal static void Delete(void* p, uint size) => NativeMethods.delete(p, size);
 }

@@ -3,18 +3,10 @@ using System.Windows.Input;
 
 namespace FENVELIX.ViewModels
 {
-    /// <summary>A command that always runs its action.</summary>
-    public class DelegateCommand : ICommand
+    /// <summary>A command that always runs its action, without the command parameter.</summary>
+    public class DelegateCommand : DelegateCommand2
     {
-        private readonly Action _action;
-
-        public DelegateCommand(Action action) { _action = action; }
-
-        public event EventHandler CanExecuteChanged { add { } remove { } }
-
-        public bool CanExecute(object parameter) => true;
-
-        public void Execute(object parameter) => _action();
+        public DelegateCommand(Action action) : base(parameter => action()) { }
     }
 
     /// <summary>A command that runs its action with the command parameter.</summary>

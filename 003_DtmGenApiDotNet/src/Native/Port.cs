@@ -151,7 +151,10 @@ namespace DtmGenApi
 
         bool Online => Io != null && p->ModbusEnable != 0 && p->ConnectMode != (int)ConnectMode.Offline;
 
-        internal ref short Cell(long address) => ref p->Map.Span[checked((int)((Station - 1) * 65536L + address))];
+        /// <summary>The Map cells of the current station from address on.</summary>
+        internal Span<short> Cells(long address, int n) => p->Map.Span.Slice(checked((int)((Station - 1) * 65536L + address)), n);
+
+        internal ref short Cell(long address) => ref Cells(address, 1)[0];
 
         internal void Open(string port, int baud, int databits, string parity, string stopbits, int lrc)
         {
@@ -232,7 +235,7 @@ namespace DtmGenApi
         internal short[] MultiRead(long address, int length)
         {
             if (Online) Read(address, length);
-            return p->Map.Span.Slice(checked((int)((Station - 1) * 65536L + address)), length).ToArray();
+            return Cells(address, length).ToArray();
         }
 
         /// <summary>Moves the recorded registers of one unit between device and Map in blocks; names of failed ones go to Failures.</summary>
@@ -243,7 +246,7 @@ namespace DtmGenApi
             {
                 for (j = i + 1; j < regs.Count && regs[j] == regs[j - 1] + 1 && j - i < Block; j++) { }
                 long a = can * 4096L + regs[i];
-                short[] v = down ? p->Map.Span.Slice((int)((Station - 1) * 65536L + a), j - i).ToArray() : null;
+                short[] v = down ? Cells(a, j - i).ToArray() : null;
                 bool ok;
                 fixed (short* pv = v) ok = down ? Write(a, pv, j - i) : Read(a, j - i);
                 if (!ok) Failures.AddRange(regs.GetRange(i, j - i).Select(r => names[r]));
@@ -258,7 +261,8 @@ namespace DtmGenApi
                 int k = Math.Min(Block, n - i);
                 byte[] r = Transact(Pdu(3, address + i, k, 0), out _);
                 if (r == null || r[1] != 3 || r.Length < 3 + 2 * k) return false;
-                for (int j = 0; j < k; j++) Cell(address + i + j) = (short)(r[3 + 2 * j] << 8 | r[4 + 2 * j]);
+                Span<short> cells = Cells(address + i, k);
+                for (int j = 0; j < k; j++) cells[j] = (short)(r[3 + 2 * j] << 8 | r[4 + 2 * j]);
             }
             return true;
         }
