@@ -39,6 +39,15 @@ namespace Tests.Fenvelix
             Assert.Equal("MA08", Assert.Single(back.dt_Function).Name);
         }
 
+        /// <summary>The DefaultValue.bin the build puts beside the program, read as start-up and New Project read it.</summary>
+        [Fact]
+        public void TheShippedDefaultFileGivesAUnitsMapAndTheSettings()
+        {
+            var d = (Device)Presenter.DeserializeFromBytes(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "DefaultValue.bin")));
+            Array.Copy(d.map, 0, new short[4096], 0, 4096);
+            Assert.Contains(true, d.Baudrate_List);
+        }
+
         [Theory]
         [InlineData(false, false, "Station")]
         [InlineData(true, false, "站號")]

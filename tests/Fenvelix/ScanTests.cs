@@ -53,5 +53,17 @@ namespace Tests.Fenvelix
             Assert.Equal(15, store.Get(1, Unit2 + PvOffset + 2));
             Assert.Empty(p.myPort.FailureList);
         }
+
+        /// <summary>ScanConfiguration's online DTM_Selector write makes the page rows read their channel; the Map keeps the edit.</summary>
+        [Fact]
+        public void DownloadAfterTheScanSendsTheProjectsEditOfTheChannelTheRowsReadLast()
+        {
+            store.Set(1, PvOffset + 5, 3);
+            p.WriteProcess("PV_offset", 6, "1.5"); // offline
+            Connect();
+            p.myPort.Enum["DTM_Selector"].ValueInt16 = 0;
+            p.myPort.DownLoad(0);
+            Assert.Equal(15, store.Get(1, PvOffset + 5));
+        }
     }
 }

@@ -182,7 +182,7 @@ namespace FENVELIX.Views
         private void MonitorToggleButton_Click(object sender, RoutedEventArgs e)
         {
             // Checked means the user is starting to monitor; unchecked means stopping, which
-            // closes the curve window.
+            // closes the curve window and runs MonitorClose.
             if ((bool)(((System.Windows.Controls.Primitives.ToggleButton)sender).IsChecked) == true)
             {
                 if (System.Windows.Forms.MessageBox.Show((DataContext as Presenter).Rm.GetString("Msg_ContinueExecution1"), (DataContext as Presenter).Rm.GetString("Caveat"), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Warning) == System.Windows.Forms.DialogResult.Yes)
@@ -202,6 +202,7 @@ namespace FENVELIX.Views
             else
             {
                 MonitorCurveWindow.Close();
+                (DataContext as Presenter).MonitorClose.Execute(null);
             }
         }
 

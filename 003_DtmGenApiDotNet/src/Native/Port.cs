@@ -116,7 +116,7 @@ namespace DtmGenApi
 
         public static short[] up(_IPort* p, long address, int length) => State(p).MultiRead(address, length);
 
-        public static short uq(_IPort* p, long address) => State(p).ReadRegister(address);
+        public static short uq(_IPort* p, long address) => State(p).ReadRegister(address, true);
     }
 
     /// <summary>Managed half of a port: the Modbus link (ASCII, RTU or TCP), the recorded register names and the failures; serves the tree.</summary>
@@ -214,11 +214,16 @@ namespace DtmGenApi
             tcp = null;
         }
 
-        public short ReadRegister(long address)
+        public short ReadRegister(long address) => ReadRegister(address, false);
+
+        /// <summary>Online and not buffered, the device's value (kept in the Map only when store is set, as SingleRead does:
+        /// a node read leaves the project's value there); else, or when the device does not answer, the Map's.</summary>
+        internal short ReadRegister(long address, bool store)
         {
             Record(address);
-            if (Online && p->ConnectMode != (int)ConnectMode.Buffered) Read(address, 1);
-            return Cell(address);
+            short v = Cell(address);
+            if (Online && p->ConnectMode != (int)ConnectMode.Buffered && Read(address, 1, new Span<short>(&v, 1)) && store) Cell(address) = v;
+            return v;
         }
 
         public void WriteRegister(long address, short value)
@@ -234,7 +239,7 @@ namespace DtmGenApi
 
         internal short[] MultiRead(long address, int length)
         {
-            if (Online) Read(address, length);
+            if (Online) Read(address, length, Cells(address, length));
             return Cells(address, length).ToArray();
         }
 
@@ -248,21 +253,20 @@ namespace DtmGenApi
                 long a = can * 4096L + regs[i];
                 short[] v = down ? Cells(a, j - i).ToArray() : null;
                 bool ok;
-                fixed (short* pv = v) ok = down ? Write(a, pv, j - i) : Read(a, j - i);
+                fixed (short* pv = v) ok = down ? Write(a, pv, j - i) : Read(a, j - i, Cells(a, j - i));
                 if (!ok) Failures.AddRange(regs.GetRange(i, j - i).Select(r => names[r]));
             }
         }
 
-        /// <summary>Reads registers from the device into the Map.</summary>
-        bool Read(long address, int n)
+        /// <summary>Reads registers from the device into cells (the Map's, or a caller's).</summary>
+        bool Read(long address, int n, Span<short> cells)
         {
             for (int i = 0; i < n; i += Block)
             {
                 int k = Math.Min(Block, n - i);
                 byte[] r = Transact(Pdu(3, address + i, k, 0), out _);
                 if (r == null || r[1] != 3 || r.Length < 3 + 2 * k) return false;
-                Span<short> cells = Cells(address + i, k);
-                for (int j = 0; j < k; j++) cells[j] = (short)(r[3 + 2 * j] << 8 | r[4 + 2 * j]);
+                for (int j = 0; j < k; j++) cells[i + j] = (short)(r[3 + 2 * j] << 8 | r[4 + 2 * j]);
             }
             return true;
         }
