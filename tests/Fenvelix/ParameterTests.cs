@@ -33,6 +33,7 @@ namespace Tests.Fenvelix
         public void EveryPageFillsItsRowsFromTheChosenUnit()
         {
             store.Set(1, 0x008 + 2, 4);
+            store.Set(1, 0x190, 0x1A); // OUT1_position of channel 1: module 1, channel 11
             Connect();
             p._device.dt_model.Add(new FENVELIX.Models.DTM(1, "", 1, 0, "", 0, 0));
             p.SelectedStation = 1;
@@ -49,6 +50,19 @@ namespace Tests.Fenvelix
             p.GetCTPosition();
             p.UpdateCTModePageControllerContent();
             Assert.Equal(4, ((FENVELIX.ViewModels.GeneralParameterType1)p.InputParameterItems[0]).Channel3);
+            Assert.Equal("1-CH11", ((FENVELIX.ViewModels.GeneralParameterType2)p.PositionParameterItems[0]).Channel1, ignoreCase: true);
+        }
+
+        /// <summary>A row of a read-only parameter stays disabled when a channel change updates it.</summary>
+        [Fact]
+        public void AReadOnlyRowStaysDisabledOnAnUpdate()
+        {
+            Connect();
+            var row1 = new FENVELIX.ViewModels.GeneralParameterType1(p.myPort["PV"], p.myPort, "");
+            var row2 = new FENVELIX.ViewModels.GeneralParameterType2(p.myPort["PV"], p.myPort, "");
+            p.myPort.Enum["Channel_Selector"].ValueInt16 = 1;
+            Assert.False(row1.Ch2_IsEnabled);
+            Assert.False(row2.Ch2_IsEnabled);
         }
 
         /// <summary>The Control page sends Execute_Preset's key frame only when the mode the pages set while monitoring prints "Online".</summary>

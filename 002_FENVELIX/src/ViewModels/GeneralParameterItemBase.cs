@@ -34,8 +34,8 @@ namespace FENVELIX.ViewModels
             node = p;
             Name = p.Name;
             Displayname = ChineseName;
-            // A read-only parameter starts disabled on every channel. The update handlers below
-            // can still set a channel's flag back to true later.
+            // A read-only parameter starts disabled on every channel, and the update handlers
+            // below keep it so.
             if (!p.IsWritable)
             {
                 Ch1_IsEnabled = false;
@@ -284,7 +284,7 @@ namespace FENVELIX.ViewModels
            
             // The rules are checked in order and the first match disables the entry. This handler
             // has no Deadband (group 4) rule, unlike GeneralParameterType2.
-            bool we_d = true;
+            bool we_d = p.IsWritable;
             if (Is_In_pSelectedGroup1(p.Name) && controlmode_node.ValueInt32 == 1)
             {
                 we_d = false;
@@ -411,7 +411,7 @@ namespace FENVELIX.ViewModels
             // Types other than Integer and Float leave the text empty, so the channel column is
             // cleared.
             string value="";
-            bool we_d = true;
+            bool we_d = p.IsWritable;
             if (Is_In_pSelectedGroup1(p.Name) && controlmode_node.ValueInt32 == 1)
             {
                 we_d = false;
@@ -459,9 +459,7 @@ namespace FENVELIX.ViewModels
                         {
                             short tmp;
                             short.TryParse(a.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out tmp);
-                            // int.Parse throws if the low digit is A to F, because that digit is
-                            // read as a decimal number.
-                            value = tmp.ToString() + "-Ch" + (int.Parse(a.ToString().Substring(1, 1)) + 1);
+                            value = tmp.ToString() + "-Ch" + (int.Parse(a.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1);
                         }
                        
                     }

@@ -9,15 +9,15 @@ namespace FENVELIX.ViewModels
     {
         #region UpdateCTModePageControllerContent
         /// <summary>
-        /// Fills one grid row per non-Guru parameter of the "CTMode" category, with values for
+        /// Fills one grid row per visible parameter of the "CTMode" category, with values for
         /// channels 1 to 8. Uses SelectedCTStation and SelectedCT2Station as GetCTPosition left
         /// them, so a 0 entry makes that channel read as 0 and be disabled.
         /// </summary>
         public void UpdateCTModePageControllerContent()
         {
 
-            // Row index into CTModeParameterItems. It moves forward only for visible, non-Guru
-            // parameters, so rows line up with the shown parameters and not with Category indexes.
+            // Row index into CTModeParameterItems. It moves forward only for visible parameters,
+            // so rows line up with the shown parameters and not with Category indexes.
             int ct_n = 0;
             if (MonitorStatus)
             {
@@ -47,9 +47,9 @@ namespace FENVELIX.ViewModels
 
             for (int i = 0; i < Category.Count; i++)
             {
-                #region if (Category[i].Visibility != DtGenVisibility.Guru)
-                // Guru parameters get no row and do not move ct_n forward.
-                if (Category[i].Visibility != DtGenVisibility.Guru)
+                #region if (Category[i].Visibility != DtGenVisibility.NotVisible)
+                // Invisible parameters get no row and do not move ct_n forward.
+                if (Category[i].Visibility != DtGenVisibility.NotVisible)
                 {
                     switch (Category[i].Type)
                     {
@@ -66,7 +66,7 @@ namespace FENVELIX.ViewModels
                                 // the device is not queried for it.
                                 if (SelectedCTStation[0] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel1 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = 0;
                                     CTModeParameterItems[ct_n].Ch1_IsEnabled = false;
                                 }
                                 else
@@ -75,84 +75,84 @@ namespace FENVELIX.ViewModels
                                     // CT_Selector must point at this channel's station before the
                                     // value is read, so that the bit comes from that module.
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[0]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel1 = (((DtGenInteger)Category[i]).ValueInt16 & 0x01) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = (((DtGenInteger)Category[i]).ValueInt16 & 0x01) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[1] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel2 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = 0;
                                     CTModeParameterItems[ct_n].Ch2_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch2_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[1]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel2 = (((DtGenInteger)Category[i]).ValueInt16 & 0x02) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = (((DtGenInteger)Category[i]).ValueInt16 & 0x02) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[2] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel3 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = 0;
                                     CTModeParameterItems[ct_n].Ch3_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch3_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[2]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel3 = (((DtGenInteger)Category[i]).ValueInt16 & 0x04) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = (((DtGenInteger)Category[i]).ValueInt16 & 0x04) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[3] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel4 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = 0;
                                     CTModeParameterItems[ct_n].Ch4_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch4_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[3]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel4 = (((DtGenInteger)Category[i]).ValueInt16 & 0x08) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = (((DtGenInteger)Category[i]).ValueInt16 & 0x08) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[4] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel5 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = 0;
                                     CTModeParameterItems[ct_n].Ch5_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch5_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[4]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel5 = (((DtGenInteger)Category[i]).ValueInt16 & 0x10) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = (((DtGenInteger)Category[i]).ValueInt16 & 0x10) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[5] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel6 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = 0;
                                     CTModeParameterItems[ct_n].Ch6_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch6_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[5]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel6 = (((DtGenInteger)Category[i]).ValueInt16 & 0x20) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = (((DtGenInteger)Category[i]).ValueInt16 & 0x20) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[6] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel7 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = 0;
                                     CTModeParameterItems[ct_n].Ch7_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch7_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[6]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel7 = (((DtGenInteger)Category[i]).ValueInt16 & 0x40) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = (((DtGenInteger)Category[i]).ValueInt16 & 0x40) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[7] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel8 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = 0;
                                     CTModeParameterItems[ct_n].Ch8_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch8_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[7]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel8 = (((DtGenInteger)Category[i]).ValueInt16 & 0x80) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = (((DtGenInteger)Category[i]).ValueInt16 & 0x80) == 0 ? 0 : 1;
                                 }
                                 #endregion
                             }
@@ -162,91 +162,91 @@ namespace FENVELIX.ViewModels
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 if (SelectedCT2Station[0] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel1 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = 0;
                                     CTModeParameterItems[ct_n].Ch1_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch1_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[0]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel1 = (((DtGenInteger)Category[i]).ValueInt16 & 0x01) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = (((DtGenInteger)Category[i]).ValueInt16 & 0x01) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[1] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel2 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = 0;
                                     CTModeParameterItems[ct_n].Ch2_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch2_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[1]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel2 = (((DtGenInteger)Category[i]).ValueInt16 & 0x02) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = (((DtGenInteger)Category[i]).ValueInt16 & 0x02) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[2] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel3 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = 0;
                                     CTModeParameterItems[ct_n].Ch3_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch3_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[2]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel3 = (((DtGenInteger)Category[i]).ValueInt16 & 0x04) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = (((DtGenInteger)Category[i]).ValueInt16 & 0x04) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[3] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel4 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = 0;
                                     CTModeParameterItems[ct_n].Ch4_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch4_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[3]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel4 = (((DtGenInteger)Category[i]).ValueInt16 & 0x08) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = (((DtGenInteger)Category[i]).ValueInt16 & 0x08) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[4] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel5 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = 0;
                                     CTModeParameterItems[ct_n].Ch5_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch5_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[4]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel5 = (((DtGenInteger)Category[i]).ValueInt16 & 0x10) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = (((DtGenInteger)Category[i]).ValueInt16 & 0x10) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[5] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel6 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = 0;
                                     CTModeParameterItems[ct_n].Ch6_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch6_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[5]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel6 = (((DtGenInteger)Category[i]).ValueInt16 & 0x20) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = (((DtGenInteger)Category[i]).ValueInt16 & 0x20) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[6] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel7 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = 0;
                                     CTModeParameterItems[ct_n].Ch7_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch7_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[6]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel7 = (((DtGenInteger)Category[i]).ValueInt16 & 0x40) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = (((DtGenInteger)Category[i]).ValueInt16 & 0x40) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[7] == 0)
                                 {
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel8 = 0;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = 0;
                                     CTModeParameterItems[ct_n].Ch8_IsEnabled = false;
                                 }
                                 else
                                 {
                                     CTModeParameterItems[ct_n].Ch8_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[7]);
-                                    ((GeneralParameterType1)CTModeParameterItems[i]).Channel8 = (((DtGenInteger)Category[i]).ValueInt16 & 0x80) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = (((DtGenInteger)Category[i]).ValueInt16 & 0x80) == 0 ? 0 : 1;
                                 }
                                 #endregion
                             }

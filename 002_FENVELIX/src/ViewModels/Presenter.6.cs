@@ -23,7 +23,7 @@ namespace FENVELIX.ViewModels
         {
             // Entry 0 of the Input category goes to Input2ParameterItems and every later entry
             // goes to InputParameterItems, so category position i maps to InputParameterItems
-            // position i - 1. The casts below that use [i - 1] depend on this mapping.
+            // position i - 1. The casts below take the item just added, the list's last.
             ListS<IGenParameter> InputIGenParameter = myPort.Category["Input"].Parameters;
             for (int i = 0; i < InputIGenParameter.Count; i++)
             {
@@ -71,14 +71,11 @@ namespace FENVELIX.ViewModels
                         // position 0, Disable at position 1.
                         if (InputIGenParameter[i].Name == "Channel_enable")//為了仿照APW專用軟體添加的Enable及Disable
                         {
-                            // The cast on the next lines expects the item just added to sit at
-                            // index i - 1. That holds only if entry 0 went to Input2ParameterItems
-                            // and no entry after it has been dropped. Unlike the other categories,
-                            // this loop has no visibility check for entries after the first, so
-                            // every later entry is added.
+                            // Unlike the other categories, this loop has no visibility check for
+                            // entries after the first, so every later entry is added.
                             InputParameterItems.Add(new GeneralParameterType1(InputIGenParameter[i], myPort, InputListChineseName[i]));
-                            ((GeneralParameterType1)InputParameterItems[i - 1]).ItemList.Add(Rm.GetString("ComBox_Enable"));//compose selection for comboBox
-                            ((GeneralParameterType1)InputParameterItems[i - 1]).ItemList.Add(Rm.GetString("ComBox_Disable"));
+                            ((GeneralParameterType1)InputParameterItems[InputParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Enable"));//compose selection for comboBox
+                            ((GeneralParameterType1)InputParameterItems[InputParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Disable"));
                         }
                         else
                         {
@@ -96,7 +93,7 @@ namespace FENVELIX.ViewModels
                         InputParameterItems.Add(new GeneralParameterType1(InputIGenParameter[i], myPort, InputListChineseName[i]));//用在類似Input type，2線式的Pt100，3線式的Pt100，compose ComBox的選項都一樣
                         for (int j = 0; j < (InputIGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                         {
-                            ((GeneralParameterType1)InputParameterItems[i - 1]).ItemList.Add((InputIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                            ((GeneralParameterType1)InputParameterItems[InputParameterItems.Count - 1]).ItemList.Add((InputIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                         }
                         break;
                 }
@@ -105,9 +102,8 @@ namespace FENVELIX.ViewModels
             ListS<IGenParameter> OutputIGenParameter = myPort.Category["Output"].Parameters;
             for (int i = 0; i < OutputIGenParameter.Count; i++)
             {
-                // Invisible entries are skipped here. The later OutputParameterItems[i] casts then
-                // assume nothing was skipped before position i. If an earlier entry is Invisible,
-                // the list index and the category index drift apart.
+                // Invisible entries are skipped here, so after one the list index and the category
+                // index drift apart; the casts below take the item just added.
                 if (OutputIGenParameter[i].Visibility != DtGenVisibility.Invisible)
                 {
                     switch (OutputIGenParameter[i].Type)
@@ -126,20 +122,20 @@ namespace FENVELIX.ViewModels
                             // resource file must carry that same key.
                             if (OutputIGenParameter[i].Name == "OUT1_heat_cool")
                             {
-                                ((GeneralParameterType1)OutputParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Heating"));//compose selection for comboBox
-                                ((GeneralParameterType1)OutputParameterItems[i]).ItemList.Add(Rm.GetString("CpmBox_Cooling"));
+                                ((GeneralParameterType1)OutputParameterItems[OutputParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Heating"));//compose selection for comboBox
+                                ((GeneralParameterType1)OutputParameterItems[OutputParameterItems.Count - 1]).ItemList.Add(Rm.GetString("CpmBox_Cooling"));
                             }
                             else if (OutputIGenParameter[i].Name == "OUT2_heat_cool")
                             {
-                                ((GeneralParameterType1)OutputParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Heating"));//compose selection for comboBox
-                                ((GeneralParameterType1)OutputParameterItems[i]).ItemList.Add(Rm.GetString("CpmBox_Cooling"));
-                                ((GeneralParameterType1)OutputParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Disable"));
+                                ((GeneralParameterType1)OutputParameterItems[OutputParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Heating"));//compose selection for comboBox
+                                ((GeneralParameterType1)OutputParameterItems[OutputParameterItems.Count - 1]).ItemList.Add(Rm.GetString("CpmBox_Cooling"));
+                                ((GeneralParameterType1)OutputParameterItems[OutputParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Disable"));
                             }
                             else
                             {
                                 for (int j = 0; j < (OutputIGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                                 {
-                                    ((GeneralParameterType1)OutputParameterItems[i]).ItemList.Add((OutputIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                    ((GeneralParameterType1)OutputParameterItems[OutputParameterItems.Count - 1]).ItemList.Add((OutputIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                                 }
                             }
                             break;
@@ -184,8 +180,7 @@ namespace FENVELIX.ViewModels
                     continue;
                 }
                 // There is no visibility check on this path, so every Control entry except
-                // position 18 is added. The ControlParameterItems[i] casts below work only while i
-                // is below 18, because entry 18 is diverted, so later positions are offset by one.
+                // position 18 is added. Entry 18 is diverted, so later positions are offset by one.
                 switch (ControlIGenParameter[i].Type)
                 {
                     case DtGenType.Int:
@@ -202,35 +197,35 @@ namespace FENVELIX.ViewModels
                         // 0 to 3, and Automatic at position 4.
                         if (ControlIGenParameter[i].Name == "Control_mode")
                         {
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_PID"));//compose selection for comboBox
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_On_Off"));
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Program_PID"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_PID"));//compose selection for comboBox
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_On_Off"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Program_PID"));
                         }
                         else if (ControlIGenParameter[i].Name == "Auto_Manual_mode")
                         {
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Automatic"));//compose selection for comboBox
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Manual"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Automatic"));//compose selection for comboBox
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Manual"));
                         }
                         else if (ControlIGenParameter[i].Name == "PID_group")
                         {
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("Group_1"));
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("Group_2"));
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("Group_3"));
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("Group_4"));
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Automatic"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Group_1"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Group_2"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Group_3"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Group_4"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Automatic"));
                         }
                         else if (ControlIGenParameter[i].Name == "Cooling_way")
                         {
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_CoolingWay1"));
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_CoolingWay2"));
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_CoolingWay3"));
-                            ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_CoolingWay4"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_CoolingWay1"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_CoolingWay2"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_CoolingWay3"));
+                            ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_CoolingWay4"));
                         }
                         else
                         {
                             for (int j = 0; j < (ControlIGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                             {
-                                ((GeneralParameterType1)ControlParameterItems[i]).ItemList.Add((ControlIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                ((GeneralParameterType1)ControlParameterItems[ControlParameterItems.Count - 1]).ItemList.Add((ControlIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                             }
                         }
                         break;
@@ -240,8 +235,8 @@ namespace FENVELIX.ViewModels
             ListS<IGenParameter> AlarmIGenParameter = myPort.Category["Alarm"].Parameters;
             for (int i = 0; i < AlarmIGenParameter.Count; i++)
             {
-                // Invisible alarm entries are skipped, so AlarmParameterItems[i] lines up with
-                // category position i only when every earlier entry was visible.
+                // Invisible alarm entries are skipped, so AlarmParameterItems lines up with the
+                // category only when every earlier entry was visible.
                 if (AlarmIGenParameter[i].Visibility != DtGenVisibility.Invisible)
                 {
                     switch (AlarmIGenParameter[i].Type)
@@ -259,37 +254,37 @@ namespace FENVELIX.ViewModels
                             // resource ComBox_AlarmN.
                             if (AlarmIGenParameter[i].Name == "ALM1_mode" || AlarmIGenParameter[i].Name == "ALM2_mode" || AlarmIGenParameter[i].Name == "ALM3_mode")
                             {
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm0"));//compose selection for comboBox
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm1"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm2"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm3"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm4"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm5"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm6"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm7"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm8"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm9"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm10"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm11"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm12"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm13"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm14"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm15"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm16"));
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Alarm17"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm0"));//compose selection for comboBox
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm1"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm2"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm3"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm4"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm5"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm6"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm7"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm8"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm9"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm10"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm11"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm12"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm13"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm14"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm15"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm16"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Alarm17"));
                             }
                             else if (AlarmIGenParameter[i].Name == "ALM1_peak_record" || AlarmIGenParameter[i].Name == "ALM1_hold" || AlarmIGenParameter[i].Name == "ALM1_inverter" || AlarmIGenParameter[i].Name == "ALM1_standby" ||
                             AlarmIGenParameter[i].Name == "ALM2_peak_record" || AlarmIGenParameter[i].Name == "ALM2_hold" || AlarmIGenParameter[i].Name == "ALM2_inverter" || AlarmIGenParameter[i].Name == "ALM2_standby" ||
                             AlarmIGenParameter[i].Name == "ALM3_peak_record" || AlarmIGenParameter[i].Name == "ALM3_hold" || AlarmIGenParameter[i].Name == "ALM3_inverter" || AlarmIGenParameter[i].Name == "ALM3_standby")
                             {
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Disable"));//compose selection for comboBox
-                                ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add(Rm.GetString("ComBox_Enable"));
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Disable"));//compose selection for comboBox
+                                ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Enable"));
                             }
                             else
                             {
                                 for (int j = 0; j < (AlarmIGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                                 {
-                                    ((GeneralParameterType1)AlarmParameterItems[i]).ItemList.Add((AlarmIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                    ((GeneralParameterType1)AlarmParameterItems[AlarmParameterItems.Count - 1]).ItemList.Add((AlarmIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                                 }
                             }
                             break;
@@ -300,10 +295,8 @@ namespace FENVELIX.ViewModels
             ListS<IGenParameter> ProgramIGenParameter = myPort.Category["Program"].Parameters;
             for (int i = 0; i < ProgramIGenParameter.Count; i++)
             {
-                // The first five Program entries go to ProgramParameterItems at their own index i.
-                // Later visible entries go to Program2ParameterItems at index i - 5. That offset
-                // holds only while all of entries 0 to 4 were added to the first list and no
-                // visible entry after them was skipped.
+                // The first five Program entries go to ProgramParameterItems and later visible
+                // entries go to Program2ParameterItems.
                 if (i < 5 && ProgramIGenParameter[i].Visibility != DtGenVisibility.Invisible)//這部分會套用type1是因為ComBox選項一樣；channel 1的Type和channel 2的Type實際上是不相同的
                 {
                     switch (ProgramIGenParameter[i].Type)
@@ -318,7 +311,7 @@ namespace FENVELIX.ViewModels
                             ProgramParameterItems.Add(new GeneralParameterType1(ProgramIGenParameter[i], myPort, ProgramListChineseName[i]));
                             for (int j = 0; j < (ProgramIGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                             {
-                                ((GeneralParameterType1)ProgramParameterItems[i]).ItemList.Add((ProgramIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                ((GeneralParameterType1)ProgramParameterItems[ProgramParameterItems.Count - 1]).ItemList.Add((ProgramIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                             }
                             break;
                     }
@@ -333,8 +326,8 @@ namespace FENVELIX.ViewModels
                             if (ProgramIGenParameter[i].Name == "Time_unit")
                             {
                                 Program2ParameterItems.Add(new GeneralParameterType1(ProgramIGenParameter[i], myPort, ProgramListChineseName[i]));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("min"));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("Sec"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("min"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Sec"));
                             }
                             else
                             {
@@ -350,22 +343,22 @@ namespace FENVELIX.ViewModels
                             // positions 0 to 7, then End at 8 and Over at 9.
                             if (ProgramIGenParameter[i].Name == "Link_Pattern")
                             {
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("Program0"));//compose selection for comboBox
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("Program1"));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("Program2"));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("Program3"));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("Program4"));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("Program5"));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("Program6"));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("Program7"));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("ComBox_End"));
-                                ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add(Rm.GetString("ComBox_Over"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Program0"));//compose selection for comboBox
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Program1"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Program2"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Program3"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Program4"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Program5"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Program6"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("Program7"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_End"));
+                                ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add(Rm.GetString("ComBox_Over"));
                             }
                             else
                             {
                                 for (int j = 0; j < (ProgramIGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                                 {
-                                    ((GeneralParameterType1)Program2ParameterItems[i - 5]).ItemList.Add((ProgramIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                    ((GeneralParameterType1)Program2ParameterItems[Program2ParameterItems.Count - 1]).ItemList.Add((ProgramIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                                 }
                             }
                             break;
@@ -374,8 +367,7 @@ namespace FENVELIX.ViewModels
             }
 
             // The four PID group categories are built the same way. Invisible entries are skipped,
-            // and the enum casts use category index i, so each list must have no skipped entry
-            // before an enum.
+            // and the enum casts take the item just added.
             ListS<IGenParameter> PIDGroup0IGenParameter = myPort.Category["PIDGroup0"].Parameters;
             for (int i = 0; i < PIDGroup0IGenParameter.Count; i++)
             {
@@ -393,7 +385,7 @@ namespace FENVELIX.ViewModels
                             PIDGroup0ParameterItems.Add(new GeneralParameterType1(PIDGroup0IGenParameter[i], myPort, PIDGroup0ListChineseName[i]));//ComBox的適用
                             for (int j = 0; j < (PIDGroup0IGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                             {
-                                ((GeneralParameterType1)PIDGroup0ParameterItems[i]).ItemList.Add((PIDGroup0IGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                ((GeneralParameterType1)PIDGroup0ParameterItems[PIDGroup0ParameterItems.Count - 1]).ItemList.Add((PIDGroup0IGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                             }
                             break;
                     }
@@ -417,7 +409,7 @@ namespace FENVELIX.ViewModels
                             PIDGroup1ParameterItems.Add(new GeneralParameterType1(PIDGroup1IGenParameter[i], myPort, PIDGroup1ListChineseName[i]));//ComBox的適用
                             for (int j = 0; j < (PIDGroup1IGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                             {
-                                ((GeneralParameterType1)PIDGroup1ParameterItems[i]).ItemList.Add((PIDGroup1IGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                ((GeneralParameterType1)PIDGroup1ParameterItems[PIDGroup1ParameterItems.Count - 1]).ItemList.Add((PIDGroup1IGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                             }
                             break;
                     }
@@ -441,7 +433,7 @@ namespace FENVELIX.ViewModels
                             PIDGroup2ParameterItems.Add(new GeneralParameterType1(PIDGroup2IGenParameter[i], myPort, PIDGroup2ListChineseName[i]));//ComBox的適用
                             for (int j = 0; j < (PIDGroup2IGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                             {
-                                ((GeneralParameterType1)PIDGroup2ParameterItems[i]).ItemList.Add((PIDGroup2IGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                ((GeneralParameterType1)PIDGroup2ParameterItems[PIDGroup2ParameterItems.Count - 1]).ItemList.Add((PIDGroup2IGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                             }
                             break;
                     }
@@ -465,7 +457,7 @@ namespace FENVELIX.ViewModels
                             PIDGroup3ParameterItems.Add(new GeneralParameterType1(PIDGroup3IGenParameter[i], myPort, PIDGroup3ListChineseName[i]));//ComBox的適用
                             for (int j = 0; j < (PIDGroup3IGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                             {
-                                ((GeneralParameterType1)PIDGroup3ParameterItems[i]).ItemList.Add((PIDGroup3IGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                ((GeneralParameterType1)PIDGroup3ParameterItems[PIDGroup3ParameterItems.Count - 1]).ItemList.Add((PIDGroup3IGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                             }
                             break;
                     }
@@ -486,8 +478,7 @@ namespace FENVELIX.ViewModels
             ListS<IGenParameter> CTModeIGenParameter = myPort.Category["CTMode"].Parameters;
             for (int i = 0; i < CTModeIGenParameter.Count; i++)
             {
-                // As in the other filtered loops, CTModeParameterItems[i] relies on no earlier
-                // entry having been skipped as Invisible.
+                // As in the other filtered loops, Invisible entries are skipped.
                 if (CTModeIGenParameter[i].Visibility != DtGenVisibility.Invisible)
                 {
                     switch (CTModeIGenParameter[i].Type)
@@ -499,8 +490,8 @@ namespace FENVELIX.ViewModels
                             if (CTModeIGenParameter[i].Name == "CT_Mode1" || CTModeIGenParameter[i].Name == "CT_Mode2")
                             {
                                 CTModeParameterItems.Add(new GeneralParameterType1(CTModeIGenParameter[i], myPort, CTModeListChineseName[i]));
-                                ((GeneralParameterType1)CTModeParameterItems[i]).ItemList.Add("CT030");//compose selection for comboBox
-                                ((GeneralParameterType1)CTModeParameterItems[i]).ItemList.Add("CT100");
+                                ((GeneralParameterType1)CTModeParameterItems[CTModeParameterItems.Count - 1]).ItemList.Add("CT030");//compose selection for comboBox
+                                ((GeneralParameterType1)CTModeParameterItems[CTModeParameterItems.Count - 1]).ItemList.Add("CT100");
                             }
                             else
                             {
@@ -514,7 +505,7 @@ namespace FENVELIX.ViewModels
                             CTModeParameterItems.Add(new GeneralParameterType1(CTModeIGenParameter[i], myPort, CTModeListChineseName[i]));//ComBox的適用
                             for (int j = 0; j < (CTModeIGenParameter[i] as DtGenEnum).Entry.Count; j++) //compose selection for comboBox
                             {
-                                ((GeneralParameterType1)CTModeParameterItems[i]).ItemList.Add((CTModeIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
+                                ((GeneralParameterType1)CTModeParameterItems[CTModeParameterItems.Count - 1]).ItemList.Add((CTModeIGenParameter[i] as DtGenEnum).Entry[j].DisplayName);
                             }
                             break;
                     }
