@@ -21,7 +21,7 @@ namespace FENVELIX.ViewModels
             // them.
             myPort.RetryFlag = false;
             myPort.Enum["DTM_Selector"].ValueInt16 = 0;
-            myPort.ConnectMode = ConnectMode.TCP;
+            myPort.ConnectMode = ConnectMode.Serial;
 
             var break_flag = false;
             // The progress maximum is one step per address, e.g. a range of 1 to 247 gives 247.
@@ -208,6 +208,7 @@ namespace FENVELIX.ViewModels
 
                 bool device_ready = false;
                 string device_state = "";
+                int fail_count = 0;
 
                 // 檢查 Device 是否是待機狀態
                 while (device_ready == false)
@@ -216,6 +217,14 @@ namespace FENVELIX.ViewModels
                     // 255 becomes "FF". Values above 255 give three digits and a longer command.
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
+                    // A meter that does not answer ("timeout") or answers too short ends the job
+                    // after 5 such replies, as a lost connection.
+                    if (device_state.Length < 10 && ++fail_count >= 5)
+                    {
+                        DisConnectToDevice();
+                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
 
                     // The digit that tells whether the meter is ready depends on the reply's
                     // length and LRC_mode. A 10-character reply uses index 9. Replies shorter than
@@ -281,6 +290,7 @@ namespace FENVELIX.ViewModels
 
                 bool device_ready = false;
                 string device_state = "";
+                int fail_count = 0;
                 string read_P7_28 = "";
                 string write_P7_28 = "";
 
@@ -289,6 +299,12 @@ namespace FENVELIX.ViewModels
                 {
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
+                    if (device_state.Length < 10 && ++fail_count >= 5)
+                    {
+                        DisConnectToDevice();
+                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
 
                     if (device_state.Length == 10)
                     {
@@ -364,6 +380,12 @@ namespace FENVELIX.ViewModels
                 {
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
+                    if (device_state.Length < 10 && ++fail_count >= 5)
+                    {
+                        DisConnectToDevice();
+                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
 
                     if (device_state.Length == 10)
                     {
@@ -423,6 +445,7 @@ namespace FENVELIX.ViewModels
 
                 bool device_ready = false;
                 string device_state = "";
+                int fail_count = 0;
                 string read_P7_28 = "";
                 string write_P7_28 = "";
 
@@ -431,6 +454,12 @@ namespace FENVELIX.ViewModels
                 {
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
+                    if (device_state.Length < 10 && ++fail_count >= 5)
+                    {
+                        DisConnectToDevice();
+                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
 
                     if (device_state.Length == 10)
                     {
@@ -497,6 +526,12 @@ namespace FENVELIX.ViewModels
                 {
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
+                    if (device_state.Length < 10 && ++fail_count >= 5)
+                    {
+                        DisConnectToDevice();
+                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                        return;
+                    }
 
                     if (device_state.Length == 10)
                     {

@@ -24,9 +24,9 @@ namespace FENVELIX.ViewModels
                 {
                     // 查看DTM_R内容是否合法
                     var Edit_DTM_R = obj as List<object>;
-                    // The station address must be an integer from 0 to 247 with no spaces. When it
+                    // The station address must be an integer from 1 to 247 with no spaces. When it
                     // fails, a warning is shown and nothing is changed.
-                    if ((int.TryParse((String)Edit_DTM_R[0], out int num) && (int.Parse((String)Edit_DTM_R[0]) <= 247) && (int.Parse((String)Edit_DTM_R[0]) >= 0)) && (!((String)Edit_DTM_R[0]).Contains(" ")))
+                    if ((int.TryParse((String)Edit_DTM_R[0], out int num) && (int.Parse((String)Edit_DTM_R[0]) <= 247) && (int.Parse((String)Edit_DTM_R[0]) >= 1)) && (!((String)Edit_DTM_R[0]).Contains(" ")))
                     {
                         int lastmatched = 0;
                         // Indexes below assume SelectedStation exists in dt_model. If it does not,
@@ -246,9 +246,10 @@ namespace FENVELIX.ViewModels
                     if (num && (int.Parse((String)Add_N1[0]) > 0 && int.Parse((String)Add_N1[0]) < 16) && (!((String)Add_N1[0]).Contains(" ")))
                     {
                         int canbus = int.Parse((String)Add_N1[0]);
-                        // ReviseCanbusRequest is set by Edit_DTM_N. When it is true, this command
-                        // replaces the edited unit instead of adding one.
-                        if (ReviseCanbusRequest == false)
+                        // ReviseCanbusRequest is set by Edit_DTM_N and Edit_DTM_IO. When Edit_DTM_N
+                        // set it (DTMIO_originalType cleared), this command replaces the edited unit
+                        // instead of adding one.
+                        if (ReviseCanbusRequest == false || DTMIO_originalType != null)
                         {
                             int canCount = ((DTM)_device.dt_model[lastmatched]).m_list.Count;
                             int numberN = 0;
@@ -442,6 +443,7 @@ namespace FENVELIX.ViewModels
                     Modelcodesetting2_extendA = find_1.ExtendTypeA;
                     Modelcodesetting2_extendB = find_1.ExtendTypeB;
                     DTMN_originalCanbus = find_1.CanBusID;
+                    DTMIO_originalType = null;
                     ReviseCanbusRequest = true;
                 });
             }
@@ -473,7 +475,7 @@ namespace FENVELIX.ViewModels
                     if (num && (int.Parse((String)Add_IO1[0]) > 0 && int.Parse((String)Add_IO1[0]) < 16) && (!((String)Add_IO1[0]).Contains(" ")))
                     {
                         int canbus = int.Parse((String)Add_IO1[0]);
-                        if (ReviseCanbusRequest == false)
+                        if (ReviseCanbusRequest == false || DTMIO_originalType == null)
                         {
                             int canCount = ((DTM)_device.dt_model[lastmatched]).m_list.Count;
                             int numberDTM_IO = 0;
@@ -579,8 +581,8 @@ namespace FENVELIX.ViewModels
                     Modelcodesetting3_modelcode = find_1.Modelcode2;
                     DTMIO_originalType = find_1.ModelCode;
                     DTMIO_originalCanbus = find_1.CanBusID;
-                    // The flag is shared with the DTM_N commands, so whichever Add command runs
-                    // next consumes it.
+                    // The flag is shared with the DTM_N commands; DTMIO_originalType tells which
+                    // Edit set it, so only the Add of the same kind replaces a unit.
                     ReviseCanbusRequest = true;
                 });
             }

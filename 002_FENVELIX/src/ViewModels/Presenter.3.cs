@@ -447,7 +447,6 @@ namespace FENVELIX.ViewModels
  
             try
             {
-                myPort.DisConnect();
                 MonitorParameterItems.Clear();
                 // This re-enables the setting pages and the station context menus that are turned
                 // off while monitoring. Only nodes from index 2 onward are stations.
@@ -458,6 +457,7 @@ namespace FENVELIX.ViewModels
                 {
                     MyNodeList[0].Nodes[j].ContextMenu.Visibility = Visibility.Visible;
                 }
+                myPort.DisConnect();
                 GC.Collect();
             }
             catch
@@ -917,9 +917,11 @@ namespace FENVELIX.ViewModels
                     // The old value is kept so the limit reset below only happens on a real
                     // change.
                     short inputvalue_buffer = myPort.Enum[name].ValueInt16;
-                    // Enum writes have no range check here. Text that is not a number makes
-                    // Int16.Parse throw.
-                    myPort.Enum[name].ValueInt16 = Int16.Parse(valuestring);
+                    // Enum writes have no range check here. Text that is not a number writes
+                    // nothing.
+                    if (!Int16.TryParse(valuestring, out short x))
+                        break;
+                    myPort.Enum[name].ValueInt16 = x;
 
 
                     // When the input type actually changes, the PV limits are reset to the full

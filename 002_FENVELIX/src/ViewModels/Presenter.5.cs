@@ -883,9 +883,8 @@ namespace FENVELIX.ViewModels
 
                         IPAddress ip = IPAddress.Parse(Address);
 
-                        // The connect runs on the UI thread, so the window is blocked for as long
-                        // as each probe takes.
-                        Application.Current.Dispatcher.Invoke(() =>
+                        // The connect runs on this worker thread, so the window stays responsive
+                        // while each probe waits.
                         {
                             try
                             {
@@ -908,7 +907,7 @@ namespace FENVELIX.ViewModels
                             {
                                 
                             }
-                        });
+                        }
 
                         Application.Current.Dispatcher.Invoke(() =>
                         {

@@ -60,7 +60,7 @@ namespace FENVELIX.ViewModels
         {
             try
             {
-                FileStream fs = new FileStream(Environment.CurrentDirectory + "\\DefaultValue.bin", FileMode.Open);
+                using FileStream fs = new FileStream(Environment.CurrentDirectory + "\\DefaultValue.bin", FileMode.Open);
                 Device d = new Device();
                 //將文件讀入buffer位元組陣列中
                 int n = 0;
