@@ -56,11 +56,13 @@ namespace Tests.BelneNex
         }
 
         [Fact]
-        public void TryGetEntryByValueReportsThroughStatus()
+        public void TryGetEntryByValueReportsThroughStatusAndGivesTheEntry()
         {
             DtGenEnum e = Make(new DictPort()).Enum["Mode"];
-            using (DtStatus hit = e.TryGetEntryByValue(1L, null), miss = e.TryGetEntryByValue(2L, null))
+            using (DtStatus hit = e.TryGetEntryByValue(1L, out DtGenEnumEntry found), miss = e.TryGetEntryByValue(2L, out DtGenEnumEntry none))
             {
+                Assert.Equal("C", found.Name);
+                Assert.Null(none);
                 Assert.True(hit.IsSuccess);
                 Assert.Equal(DtStatusCode.OK, hit.Code);
                 Assert.True(miss.IsFailure);

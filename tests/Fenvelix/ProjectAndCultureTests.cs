@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Threading;
 using FENVELIX;
 using FENVELIX.Models;
@@ -12,8 +13,14 @@ namespace Tests.Fenvelix
     [Collection("DTM_MODBUS_TCP_PORT")] // writes the DefaultValue.bin every Presenter reads
     public class ProjectAndCultureTests
     {
+        [Serializable]
+        private class ForeignUnit : DT_Model
+        {
+            public ForeignUnit() : base(4, "foreign") { }
+        }
+
         [Fact]
-        public void SavedProjectOpensWithItsUnitsMapAndSettings()
+        public void SavedProjectOpensWithItsUnitsMapAndSettingsAndOneHoldingAForeignTypeIsRefused()
         {
             var d = new Device();
             var dtm = new DTM(3, "DTM 3-0", 8, 0, "DTM-R", 1, 2);
@@ -37,6 +44,9 @@ namespace Tests.Fenvelix
             Assert.Equal("COM3", back.RS485Port[0]);
             Assert.True(back.TW_IsCheck);
             Assert.Equal("MA08", Assert.Single(back.dt_Function).Name);
+
+            d.dt_model.Add(new ForeignUnit());
+            Assert.Throws<SerializationException>(() => Presenter.DeserializeFromBytes(Presenter.SerializeToBytes(d)));
         }
 
         /// <summary>The DefaultValue.bin the build puts beside the program, read as start-up and New Project read it.</summary>

@@ -978,9 +978,9 @@ namespace BelneNex.GenICam
 
         /// <summary>
         /// Searches entries in list order and stops at the first whose byte-truncated value
-        /// matches; the result is reported only through the returned status, never through _Entry.
+        /// matches; the match (or null) is given through _Entry and reported by the returned status.
         /// </summary>
-        public unsafe DtStatus TryGetEntryByValue(byte _Value, [Out] DtGenEnumEntry _Entry)
+        public unsafe DtStatus TryGetEntryByValue(byte _Value, out DtGenEnumEntry _Entry)
         {
             DtGenEnumEntry found = null;
             for (int i = 0; i < entries.Count; i++)
@@ -991,6 +991,7 @@ namespace BelneNex.GenICam
                     break;
                 }
             }
+            _Entry = found;
             return CreateStatus(found);
         }
 
@@ -998,7 +999,7 @@ namespace BelneNex.GenICam
         /// Same search as the byte overload, comparing values truncated to 16 bits; the first match
         /// in list order wins.
         /// </summary>
-        public unsafe DtStatus TryGetEntryByValue(short _Value, [Out] DtGenEnumEntry _Entry)
+        public unsafe DtStatus TryGetEntryByValue(short _Value, out DtGenEnumEntry _Entry)
         {
             DtGenEnumEntry found = null;
             for (int i = 0; i < entries.Count; i++)
@@ -1009,13 +1010,14 @@ namespace BelneNex.GenICam
                     break;
                 }
             }
+            _Entry = found;
             return CreateStatus(found);
         }
 
         /// <summary>
         /// Same search as the byte overload, comparing values truncated to 32 bits.
         /// </summary>
-        public unsafe DtStatus TryGetEntryByValue(int _Value, [Out] DtGenEnumEntry _Entry)
+        public unsafe DtStatus TryGetEntryByValue(int _Value, out DtGenEnumEntry _Entry)
         {
             DtGenEnumEntry found = null;
             for (int i = 0; i < entries.Count; i++)
@@ -1026,6 +1028,7 @@ namespace BelneNex.GenICam
                     break;
                 }
             }
+            _Entry = found;
             return CreateStatus(found);
         }
 
@@ -1033,7 +1036,7 @@ namespace BelneNex.GenICam
         /// Same search as the byte overload, comparing the full 64-bit entry value, so no two
         /// distinct values can collide.
         /// </summary>
-        public unsafe DtStatus TryGetEntryByValue(long _Value, [Out] DtGenEnumEntry _Entry)
+        public unsafe DtStatus TryGetEntryByValue(long _Value, out DtGenEnumEntry _Entry)
         {
             DtGenEnumEntry found = null;
             for (int i = 0; i < entries.Count; i++)
@@ -1044,6 +1047,7 @@ namespace BelneNex.GenICam
                     break;
                 }
             }
+            _Entry = found;
             return CreateStatus(found);
         }
 
@@ -1060,8 +1064,7 @@ namespace BelneNex.GenICam
                 if (native != null)
                 {
                     // The status code is the only result of the lookup: a match yields IS_SUCCESS,
-                    // no match yields IS_INVALID_INSTANCE. Nothing is written back through the
-                    // entry parameter.
+                    // no match yields IS_INVALID_INSTANCE; the Try methods give the entry through _Entry.
                     LandeTixSDK.DtStatusCode dtStatusCode = ((_Found != null) ? LandeTixSDK.DtStatusCode.IS_SUCCESS : LandeTixSDK.DtStatusCode.IS_INVALID_INSTANCE);
                     status = NativeMethods.StatusConstruct(native, dtStatusCode);
                 }

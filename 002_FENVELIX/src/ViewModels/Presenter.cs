@@ -121,6 +121,7 @@ namespace FENVELIX.ViewModels
         public static object DeserializeFromBytes(byte[] bytes)
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new ProjectBinder();
             using (MemoryStream stream = new MemoryStream(bytes))
             {
                 return formatter.Deserialize(stream);

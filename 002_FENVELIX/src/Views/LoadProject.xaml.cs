@@ -25,6 +25,7 @@ namespace FENVELIX.Views
                 sfd.Title = (this.DataContext as Presenter).Rm.GetString("NewProject");
                 sfd.InitialDirectory = "";
                 sfd.Filter = "bin files (*.bin)|*.bin";
+                sfd.RestoreDirectory = true;
                 if (sfd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     FileStream fs = new FileStream(sfd.FileName, FileMode.Create);
@@ -36,7 +37,7 @@ namespace FENVELIX.Views
                     //载入默认参数
                     try
                     {
-                        FileStream fs1 = new FileStream(Environment.CurrentDirectory + @"\DefaultValue.bin", FileMode.Open);
+                        using FileStream fs1 = new FileStream(Environment.CurrentDirectory + @"\DefaultValue.bin", FileMode.Open);
                         Device device = new Device();
                         int index = 0; //当前读取位置
                         int Count = (int)fs1.Length;
@@ -63,7 +64,9 @@ namespace FENVELIX.Views
                         fs1.Close();
                     }
                     catch (Exception)
-                    { }                     
+                    {
+                        MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_ConfirmDefault"), (this.DataContext as Presenter).Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
+                    }
                 }
             }
             else if (OpenProjectRadioBtn.IsChecked == true)
@@ -72,6 +75,7 @@ namespace FENVELIX.Views
                 ofd.Title = (this.DataContext as Presenter).Rm.GetString("OpenProject");
                 ofd.InitialDirectory = "";
                 ofd.Filter = "bin files (*.bin)|*.bin";
+                ofd.RestoreDirectory = true;
                 if (ofd.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                 {
                     FileStream fs = new FileStream(ofd.FileName, FileMode.Open);
@@ -153,6 +157,7 @@ namespace FENVELIX.Views
         {
             //创建指定的序列化方式
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new ProjectBinder();
             //声明一个内存流为反序列化流
             using (MemoryStream stream = new MemoryStream(bytes))
             {

@@ -220,7 +220,7 @@ namespace FENVELIX.Views
                             (this.DataContext as Presenter).SelectedMonitorPage = 0;
                         }
 
-                        page3.TabItemSW.IsEnabled = false;
+                        page3.TabItem2.IsEnabled = false;
                         page3.TabItemSW.IsEnabled = false;
                     }
                     else
@@ -575,6 +575,7 @@ namespace FENVELIX.Views
             fileDlg.Title = (this.DataContext as Presenter).Rm.GetString("OpenProject");
             fileDlg.InitialDirectory = "";
             fileDlg.Filter = "bin files (*.bin)|*.bin";
+            fileDlg.RestoreDirectory = true;
 
             if (fileDlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
@@ -680,6 +681,7 @@ namespace FENVELIX.Views
             fileDlg.Title = (this.DataContext as Presenter).Rm.GetString("NewProject");
             fileDlg.InitialDirectory = "";
             fileDlg.Filter = "bin files (*.bin)|*.bin";
+            fileDlg.RestoreDirectory = true;
             if (fileDlg.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
                 int fileNameCount = fileDlg.FileName.LastIndexOf("\\");
@@ -698,7 +700,7 @@ namespace FENVELIX.Views
 
                     try
                     {
-                        FileStream fs1 = new FileStream(Environment.CurrentDirectory + "\\DefaultValue.bin", FileMode.Open);
+                        using FileStream fs1 = new FileStream(Environment.CurrentDirectory + "\\DefaultValue.bin", FileMode.Open);
 
                         Device ds1 = new Device();
                         int RealLength = 0;
@@ -726,6 +728,7 @@ namespace FENVELIX.Views
                     }
                     catch (Exception)
                     {
+                        MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_ConfirmDefault"), (this.DataContext as Presenter).Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
                     }
                 }
                 else
@@ -742,6 +745,7 @@ namespace FENVELIX.Views
             fileDlg.Title = (this.DataContext as Presenter).Rm.GetString("SaveAsProject");
             fileDlg.InitialDirectory = "";
             fileDlg.Filter = "bin files (*.bin)|*.bin";
+            fileDlg.RestoreDirectory = true;
 
             var dlgResult = System.Windows.Forms.MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_SaveProject4"), (this.DataContext as Presenter).Rm.GetString("Message"), System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Asterisk);
             if (dlgResult == System.Windows.Forms.DialogResult.Yes)
@@ -829,6 +833,7 @@ namespace FENVELIX.Views
         public static object DeserializeFromBytes(byte[] bytes)
         {
             BinaryFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new ProjectBinder();
             using (MemoryStream stream = new MemoryStream(bytes))
             {
                 return formatter.Deserialize(stream);
@@ -1255,7 +1260,7 @@ namespace FENVELIX.Views
                 for (int Index = 0; Index < (this.DataContext as Presenter)._device.dt_model.Count; Index++)
                 {
                     ReadData = (this.DataContext as Presenter).myPort.SingleCommand(string.Format("{0:X2}", (this.DataContext as Presenter)._device.dt_model[Index].ModBusID) + "030FDF0001"); //2022.10.28 Modify
-                    if (ReadData.Substring(9, 1) == "0")
+                    if (ReadData.Length > 9 && ReadData.Substring(9, 1) == "0")
                     {
                         CheckReadFlag(string.Format("{0:X2}", (this.DataContext as Presenter)._device.dt_model[Index].ModBusID));
                         if (Convert.ToInt16((this.DataContext as Presenter).myPort.ConnectMode) != 1)
