@@ -11,6 +11,8 @@ namespace FENVELIX.Views
     /// </summary>
     public partial class ModelCodeSetting : Window
     {
+        bool temp;
+
         public ModelCodeSetting(Object viewmodel)
         {
             InitializeComponent();
@@ -19,7 +21,12 @@ namespace FENVELIX.Views
 
         private void Window_Closing(object sender, CancelEventArgs e)
         {
-            (this.DataContext as Presenter).ReviseCanbusRequest = false;
+            // As in ModelCodeSetting2 and 3, only a close by the title bar clears the request.
+            if (!temp)
+            {
+                (this.DataContext as Presenter).ReviseCanbusRequest = false;
+            }
+            temp = false;
             System.GC.Collect();
             System.GC.WaitForPendingFinalizers();
             // Closing is cancelled and the window hidden instead, so the same instance can be
@@ -30,6 +37,7 @@ namespace FENVELIX.Views
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
+            this.temp = true;
             this.Close();
         }
     }

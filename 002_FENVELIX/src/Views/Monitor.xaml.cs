@@ -149,11 +149,16 @@ namespace FENVELIX.Views
         }
 
         /// <summary>
-        /// Also fires when the selection changes through binding, which sends a write too.
+        /// Also fires when the selection changes through binding; only a change the user makes,
+        /// with the box focused, sends a write.
         /// </summary>
         private void WriteRequest_ComboBox(object sender, SelectionChangedEventArgs e)
         {
             ComboBox _tb = (ComboBox)sender;
+            if (!_tb.IsKeyboardFocusWithin)
+            {
+                return;
+            }
             (this.DataContext as Presenter).WriteParameter_name = _tb.Tag.ToString();
             (this.DataContext as Presenter).WriteParameter_channel = Int16.Parse(((MonitorParameterItemBase)(_tb.DataContext)).Address.Substring(2));
             (this.DataContext as Presenter).WriteParameter_valuestring = _tb.SelectedIndex.ToString();

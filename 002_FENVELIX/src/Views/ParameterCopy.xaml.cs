@@ -167,8 +167,7 @@ namespace FENVELIX.Views
                             }
                         }
                     }
-                    // Reads m_list without checking it for null, unlike the source-list handler.
-                    int n = ((DTM)(this.DataContext as Presenter)._device.dt_model[i]).m_list.Count;
+                    int n = ((this.DataContext as Presenter)._device.dt_model[i] as DTM)?.m_list?.Count ?? 0;
                     for (int j = 0; j < n; j++)
                     {
                         if (!(i == tempmodbusidIndex && j == tempcanbusidIndex))

@@ -37,7 +37,7 @@ namespace FENVELIX.Views
 
                 // Reads the whole word first so the bits of the other channels survive the write;
                 // writing only the index would wipe them.
-                uiData = short.Parse((this.DataContext as ViewModels.Presenter).ReadProcess(sItemTitle, 1));
+                uiData = short.Parse((this.DataContext as ViewModels.Presenter).ReadProcess(sItemTitle, short.Parse(s.Tag.ToString())));
 
                 if (s.SelectedIndex == 0)
                 {
@@ -54,7 +54,7 @@ namespace FENVELIX.Views
 
                 // Reads again after the write and tests only this channel's bit, so the box shows
                 // the device state rather than the selection.
-                if ((int.Parse((this.DataContext as ViewModels.Presenter).ReadProcess(sItemTitle, 1)) & (1 << (short.Parse(s.Tag.ToString()) - 1))) == 0)
+                if ((int.Parse((this.DataContext as ViewModels.Presenter).ReadProcess(sItemTitle, short.Parse(s.Tag.ToString()))) & (1 << (short.Parse(s.Tag.ToString()) - 1))) == 0)
                 {
                     s.SelectedIndex = 0;
                 }

@@ -66,7 +66,7 @@ namespace FENVELIX.Views
                                         }
                                     }
                                 }
-                                if (current.Text.Contains("Ch") || !current.Text.Contains("Ch") || (!current.Text.Contains("cH") || !current.Text.Contains("ch")))
+                                if (current.Text.Contains("Ch") || current.Text.Contains("CH") || (current.Text.Contains("cH") || current.Text.Contains("ch")))
                                 {
                                     // Lengths 5 and 6 cover "3-CH2" and "12-CH2"; the module is
                                     // everything before the last four characters.

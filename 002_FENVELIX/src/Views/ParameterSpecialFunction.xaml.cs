@@ -50,7 +50,8 @@ namespace FENVELIX.Views
                 //清除
                 CopyList = new string[8];
                 // Only the station list is cleared here; the IO list is cleared and refilled by
-                // SelectedStation_SelectionChanged when the first station gets selected below.
+                // SelectedStation_SelectionChanged when the first station gets selected below, and
+                // cleared below when there is no station.
                 SelectedStation.Items.Clear();
                 for (int index = 0; index < (this.DataContext as Presenter)._device.dt_model.Count; index++)
                 {
@@ -80,7 +81,7 @@ namespace FENVELIX.Views
                         }
                     }
                     //抓IO出來
-                    int count = ((this.DataContext as Presenter)._device.dt_model[index] as Models.DTM).m_list.Count;
+                    int count = ((this.DataContext as Presenter)._device.dt_model[index] as Models.DTM)?.m_list?.Count ?? 0;
 
                     // Output modules with model code DTM-DOR, DTM-DOV, DTM-DOC or DTM-DOL go into
                     // the IO list; DTM_N modules are kept in canbus so that Write can repeat the
@@ -96,8 +97,8 @@ namespace FENVELIX.Views
                         }
                         else if (((this.DataContext as Presenter)._device.dt_model[index] as Models.DTM).m_list[i] is Models.DTM_N)
                         {
-                            // canbus is never cleared, so IDs from every station and every show of
-                            // the window build up in it.
+                            // SelectedStation_SelectionChanged rebuilds canbus from the selected
+                            // station alone, so Write reaches only that station's modules.
                             canbus.Add(((this.DataContext as Presenter)._device.dt_model[index] as Models.DTM).m_list[i].CanBusID);
                         }
                     }
@@ -108,6 +109,11 @@ namespace FENVELIX.Views
                     // Setting the index raises SelectedStation_SelectionChanged, which already
                     // reads the mappings, inhibition and period for this station.
                     SelectedStation.SelectedIndex = 0;
+                }
+                else
+                {
+                    // With no station there are no modules to list.
+                    SelectedStation_IO.Items.Clear();
                 }
 
                 if (SelectedStation_IO.Items.Count != 0)
@@ -377,13 +383,13 @@ namespace FENVELIX.Views
                 if (!textbox.Text.Contains(" "))
                 {
                     string valueToWrite = textbox.Text;
-                    // This throws on text that is not a number, for example an empty box.
-                    float temp = float.Parse(textbox.Text);
+                    bool isNumber = float.TryParse(textbox.Text, out float temp);
 
                     textbox.Text = temp.ToString();
                     // Values up to 200 get a single ".0" added when they have no decimal point,
-                    // e.g. "12" becomes "12.0". Anything above 200 is replaced with "100.0".
-                    if (temp <= 200)//修正最多200.0
+                    // e.g. "12" becomes "12.0". Anything above 200, or text that is not a number
+                    // such as an empty box, is replaced with "100.0".
+                    if (isNumber && temp <= 200)//修正最多200.0
                     {
                         if (!textbox.Text.Contains("."))
                         {
@@ -410,8 +416,8 @@ namespace FENVELIX.Views
 
                     // Accepted shapes have the dash at index 1 or 2. Short forms such as "2-4"
                     // (length 3–4) get "CH" inserted after the dash, giving "2-CH4". Forms of
-                    // length 5–6 are left as they are. Anything else that reaches the end is
-                    // cleared.
+                    // length 5–6 that hold "CH" are left as they are. Anything else that reaches
+                    // the end is cleared.
                     if (textbox.Text.Length >= 3 && textbox.Text.Length <= 6)
                     {
                         //內部檢查
@@ -419,15 +425,15 @@ namespace FENVELIX.Views
                         {
                             if (textbox.Text[textbox.Text.Length - 1] != '9' && textbox.Text[textbox.Text.Length - 1] != '0' && textbox.Text[textbox.Text.Length - 1] != '-')
                             {
-                                if (!textbox.Text.Contains("CH") || !textbox.Text.Contains("Ch") || !textbox.Text.Contains("cH") || !textbox.Text.Contains("ch"))
+                                if (!textbox.Text.Contains("CH") && !textbox.Text.Contains("Ch") && !textbox.Text.Contains("cH") && !textbox.Text.Contains("ch"))
                                 {
                                     if (textbox.Text.Length == 3 || textbox.Text.Length == 4)
                                     {
-                                        textbox.Text = textbox.Text.Insert(2, "CH");
+                                        textbox.Text = textbox.Text.Insert(textbox.Text.IndexOf('-') + 1, "CH");
                                         return;
                                     }
                                 }
-                                if (textbox.Text.Contains("Ch") || !textbox.Text.Contains("Ch") || !textbox.Text.Contains("cH") || !textbox.Text.Contains("ch"))
+                                if (textbox.Text.Contains("Ch") || textbox.Text.Contains("CH") || textbox.Text.Contains("cH") || textbox.Text.Contains("ch"))
                                 {
                                     if (textbox.Text.Length == 5 || textbox.Text.Length == 6)
                                     {
@@ -470,11 +476,10 @@ namespace FENVELIX.Views
             }
             else
             {
-                // Removing "-CH" leaves the ID and the one-based channel as one number;
-                // subtracting 1 gives the stored word. For example, "2-CH4" becomes 24, then 23,
-                // then "0023", which is the same 0x23 that reads back as "2-CH4". "0-CH1" becomes
-                // "0000".
-                OutFunction_Canbus += Convert.ToString((Convert.ToUInt16(Out_Ch1.Text.Remove(1, 3)) - 1)).PadLeft(4, '0').ToUpper();
+                // The ID before "-CH" is the high hex digit and the one-based channel minus 1 the
+                // low one. For example, "2-CH4" becomes 0x23, sent as "0023", which reads back as
+                // "2-CH4"; "12-CH3" becomes "00C2" and "0-CH1" becomes "0000".
+                OutFunction_Canbus += Convert.ToString(Convert.ToUInt16(Out_Ch1.Text.Remove(Out_Ch1.Text.Length - 4)) * 16 + Convert.ToUInt16(Out_Ch1.Text.Substring(Out_Ch1.Text.Length - 1)) - 1, 16).PadLeft(4, '0').ToUpper();
             }
             if (Out_Ch2.Text == "0")
             {
@@ -482,7 +487,7 @@ namespace FENVELIX.Views
             }
             else
             {
-                OutFunction_Canbus += Convert.ToString((Convert.ToUInt16(Out_Ch2.Text.Remove(1, 3)) - 1)).PadLeft(4, '0').ToUpper();
+                OutFunction_Canbus += Convert.ToString(Convert.ToUInt16(Out_Ch2.Text.Remove(Out_Ch2.Text.Length - 4)) * 16 + Convert.ToUInt16(Out_Ch2.Text.Substring(Out_Ch2.Text.Length - 1)) - 1, 16).PadLeft(4, '0').ToUpper();
             }
             if (Out_Ch3.Text == "0")
             {
@@ -490,7 +495,7 @@ namespace FENVELIX.Views
             }
             else
             {
-                OutFunction_Canbus += Convert.ToString((Convert.ToUInt16(Out_Ch3.Text.Remove(1, 3)) - 1)).PadLeft(4, '0').ToUpper();
+                OutFunction_Canbus += Convert.ToString(Convert.ToUInt16(Out_Ch3.Text.Remove(Out_Ch3.Text.Length - 4)) * 16 + Convert.ToUInt16(Out_Ch3.Text.Substring(Out_Ch3.Text.Length - 1)) - 1, 16).PadLeft(4, '0').ToUpper();
             }
             if (Out_Ch4.Text == "0")
             {
@@ -498,7 +503,7 @@ namespace FENVELIX.Views
             }
             else
             {
-                OutFunction_Canbus += Convert.ToString((Convert.ToUInt16(Out_Ch4.Text.Remove(1, 3)) - 1)).PadLeft(4, '0').ToUpper();
+                OutFunction_Canbus += Convert.ToString(Convert.ToUInt16(Out_Ch4.Text.Remove(Out_Ch4.Text.Length - 4)) * 16 + Convert.ToUInt16(Out_Ch4.Text.Substring(Out_Ch4.Text.Length - 1)) - 1, 16).PadLeft(4, '0').ToUpper();
             }
             if (Out_Ch5.Text == "0")
             {
@@ -506,7 +511,7 @@ namespace FENVELIX.Views
             }
             else
             {
-                OutFunction_Canbus += Convert.ToString((Convert.ToUInt16(Out_Ch5.Text.Remove(1, 3)) - 1)).PadLeft(4, '0').ToUpper();
+                OutFunction_Canbus += Convert.ToString(Convert.ToUInt16(Out_Ch5.Text.Remove(Out_Ch5.Text.Length - 4)) * 16 + Convert.ToUInt16(Out_Ch5.Text.Substring(Out_Ch5.Text.Length - 1)) - 1, 16).PadLeft(4, '0').ToUpper();
             }
             if (Out_Ch6.Text == "0")
             {
@@ -514,7 +519,7 @@ namespace FENVELIX.Views
             }
             else
             {
-                OutFunction_Canbus += Convert.ToString((Convert.ToUInt16(Out_Ch6.Text.Remove(1, 3)) - 1)).PadLeft(4, '0').ToUpper();
+                OutFunction_Canbus += Convert.ToString(Convert.ToUInt16(Out_Ch6.Text.Remove(Out_Ch6.Text.Length - 4)) * 16 + Convert.ToUInt16(Out_Ch6.Text.Substring(Out_Ch6.Text.Length - 1)) - 1, 16).PadLeft(4, '0').ToUpper();
             }
             if (Out_Ch7.Text == "0")
             {
@@ -522,7 +527,7 @@ namespace FENVELIX.Views
             }
             else
             {
-                OutFunction_Canbus += Convert.ToString((Convert.ToUInt16(Out_Ch7.Text.Remove(1, 3)) - 1)).PadLeft(4, '0').ToUpper();
+                OutFunction_Canbus += Convert.ToString(Convert.ToUInt16(Out_Ch7.Text.Remove(Out_Ch7.Text.Length - 4)) * 16 + Convert.ToUInt16(Out_Ch7.Text.Substring(Out_Ch7.Text.Length - 1)) - 1, 16).PadLeft(4, '0').ToUpper();
             }
             if (Out_Ch8.Text == "0")
             {
@@ -530,7 +535,7 @@ namespace FENVELIX.Views
             }
             else
             {
-                OutFunction_Canbus += Convert.ToString((Convert.ToUInt16(Out_Ch8.Text.Remove(1, 3)) - 1)).PadLeft(4, '0').ToUpper();
+                OutFunction_Canbus += Convert.ToString(Convert.ToUInt16(Out_Ch8.Text.Remove(Out_Ch8.Text.Length - 4)) * 16 + Convert.ToUInt16(Out_Ch8.Text.Substring(Out_Ch8.Text.Length - 1)) - 1, 16).PadLeft(4, '0').ToUpper();
             }
 
 
@@ -558,8 +563,8 @@ namespace FENVELIX.Views
             for (int index = 0; index < canbus.Count; index++)
             {
                 (this.DataContext as Presenter).myPort.Enum["DTM_Selector"].ValueInt16 = Convert.ToInt16(canbus[index]);//寫Selector
-                (this.DataContext as Presenter).myPort.SingleCommand(String.Format("{0:X2}", (int)SelectedStation.SelectedItem) + "10" + canbus[index].ToString() + Register1 + "000810" + OutFunction_Canbus);
-                (this.DataContext as Presenter).myPort.SingleCommand(String.Format("{0:X2}", (int)SelectedStation.SelectedItem) + "10" + canbus[index].ToString() + Register2 + "000810" + Factor_Canbus);
+                (this.DataContext as Presenter).myPort.SingleCommand(String.Format("{0:X2}", (int)SelectedStation.SelectedItem) + "10" + canbus[index].ToString("X") + Register1 + "000810" + OutFunction_Canbus);
+                (this.DataContext as Presenter).myPort.SingleCommand(String.Format("{0:X2}", (int)SelectedStation.SelectedItem) + "10" + canbus[index].ToString("X") + Register2 + "000810" + Factor_Canbus);
             }
 
             // The completion message shows whatever the replies were, because none of them is
@@ -573,6 +578,7 @@ namespace FENVELIX.Views
             // The IO list is cleared first so that modules from the previously selected station
             // never remain in it.
             SelectedStation_IO.Items.Clear();
+            canbus.Clear();
             if (SelectedStation.SelectedItem != null)
             {
                 // Stations are found by ModBusID, so each ID is expected to appear only once in
@@ -590,6 +596,10 @@ namespace FENVELIX.Views
                                 ((this.DataContext as Presenter)._device.dt_model[index] as Models.DTM).m_list[i] is Models.DTM_IO && ((this.DataContext as Presenter)._device.dt_model[index] as Models.DTM).m_list[i].ModelCode == "DTM-DOL")
                         {
                             SelectedStation_IO.Items.Add(((this.DataContext as Presenter)._device.dt_model[index] as Models.DTM).m_list[i].CanBusID);
+                        }
+                        else if (((this.DataContext as Presenter)._device.dt_model[index] as Models.DTM).m_list[i] is Models.DTM_N)
+                        {
+                            canbus.Add(((this.DataContext as Presenter)._device.dt_model[index] as Models.DTM).m_list[i].CanBusID);
                         }
                     }
                     if (SelectedStation_IO.Items.Count != 0)
@@ -975,13 +985,12 @@ namespace FENVELIX.Views
             if (e.Key == Key.Enter)
             {
                 string valueToWrite = this.Period.Text;
-                // int.Parse throws on an empty box.
-                int temp = int.Parse(this.Period.Text);
+                bool isNumber = int.TryParse(this.Period.Text, out int temp);
 
                 this.Period.Text = temp.ToString();
                 // Periods from 0 to 60 are written to 0FFF as four hex digits (30 → "001E") and
                 // then read back, so the box shows what the station accepted.
-                if (temp <= 60)
+                if (isNumber && temp <= 60)
                 {
                     string tmp = "";
                     tmp = Convert.ToString((UInt16)Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();
@@ -1009,8 +1018,8 @@ namespace FENVELIX.Views
                 }
                 else
                 {
-                    // Above 60 nothing is written. The box is reset to the station's current
-                    // period and a range warning is shown.
+                    // Above 60, or with no number such as an empty box, nothing is written. The
+                    // box is reset to the station's current period and a range warning is shown.
                     string Period;
                     //取得Period 
                     Period = (this.DataContext as Presenter).myPort.SingleCommand(String.Format("{0:X2}", (int)SelectedStation.SelectedItem) + "030FFF0001");
@@ -1041,10 +1050,10 @@ namespace FENVELIX.Views
         private void Period_LostFocus(object sender, RoutedEventArgs e)
         {
             string valueToWrite = this.Period.Text;
-            int temp = int.Parse(this.Period.Text);
+            bool isNumber = int.TryParse(this.Period.Text, out int temp);
 
             this.Period.Text = temp.ToString();
-            if (temp <= 60)
+            if (isNumber && temp <= 60)
             {
                 string tmp = "";
                 tmp = Convert.ToString((UInt16)Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();

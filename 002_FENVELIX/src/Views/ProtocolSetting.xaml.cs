@@ -225,13 +225,17 @@ namespace FENVELIX.Views
             ((TextBox)sender).SelectAll();
         }
         /// <summary>
-        /// On a key press, a valid IP is written to the Presenter; an invalid one replaces the text
-        /// with 192.168.1.5.
+        /// On Enter, a valid IP is written to the Presenter; an invalid one replaces the text with
+        /// 192.168.1.5. Other keys are left to TextChanged, as the text is not yet updated here.
         /// </summary>
         private void TextBox_KeyDown(object sender, KeyEventArgs e)
         {
             TextBox box = (TextBox)sender;
             IPAddress ip;
+            if (e.Key != Key.Return)
+            {
+                return;
+            }
             if (IPAddress.TryParse(box.Text, out ip))
             {
                 (DataContext as Presenter).Ethernet = box.Text;
