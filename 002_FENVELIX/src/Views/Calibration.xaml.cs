@@ -286,6 +286,8 @@ namespace FENVELIX.Views
             Ch8_A_after.Text = (this.DataContext as Presenter).Rm.GetString("NotCorrected");
             Ch8_B_before.Text = (this.DataContext as Presenter).Rm.GetString("NotCorrected");
             Ch8_B_after.Text = (this.DataContext as Presenter).Rm.GetString("NotCorrected");
+            (this.DataContext as Presenter).myPort.ModbusAddress = tmpModbus;
+            (this.DataContext as Presenter).myPort.Enum["DTM_Selector"].ValueInt16 = (short)tmpSelector;
             MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_Adjustment1"), (this.DataContext as Presenter).Rm.GetString("Message"), MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
@@ -416,6 +418,9 @@ namespace FENVELIX.Views
                 Ch8_B_before.Text = (this.DataContext as Presenter).Rm.GetString("NotCorrected");
                 Ch8_B_after.Text = (this.DataContext as Presenter).Rm.GetString("NotCorrected");
             }
+
+            (this.DataContext as Presenter).myPort.ModbusAddress = tmpModbus;
+            (this.DataContext as Presenter).myPort.Enum["DTM_Selector"].ValueInt16 = (short)tmpSelector;
 
             // The confirmation is shown only if at least one channel had all four entries and was
             // therefore written. If no channel was complete, no message appears.

@@ -290,11 +290,16 @@ namespace FENVELIX.Views
             index = 1;
             ToggleButton.IsChecked = false;
             Mode2ToggleButton.IsChecked = false;
+            // Unchecking in code raises no Click, so the Stop branch's resets are done here.
+            RecordRequest.SelectedIndex = 0;
+            Mode.IsEnabled = true;
             // Guards against running before Grouping has filled the sixteen-row control lists.
             if (Series_Name.Count == 16)
             {
                 for (int i = 0; i < (DataContext as Presenter).SerialCurve.Count; i++)
                 {
+                    Series_Btn[i].IsChecked = true;
+                    Series_Btn[i].IsEnabled = true;
                     (DataContext as Presenter).SerialCurve[i].Clear();
                     Series_Name[i].Text = "";
                     Series_Value[i].Text = "";
@@ -841,7 +846,7 @@ namespace FENVELIX.Views
             string str = "";
             int Timeout_count = 0;
 
-            //A01 數值等於1則持續循環，當A01數值為0時才結束循環。
+            //A01 數值等於1則持續循環，當A01數值為0或連續失敗5次時才結束循環。
             while (Flag == false)
             {
                 str = modbus + "030FFD0001";
@@ -893,9 +898,10 @@ namespace FENVELIX.Views
                             }
                         }
                     }
-                    else
+                    if (Flag == false)
                     {
                         Timeout_count++;
+                        System.Threading.Thread.Sleep(50);
                         if (Timeout_count >= 5)
                         {
                             Console.WriteLine("現在離開示波器視窗");
@@ -978,7 +984,7 @@ namespace FENVELIX.Views
                 try
                 {
                     index = 1;
-                    for (int i = 0; i < 15; i++)
+                    for (int i = 0; i < 16; i++)
                     {
                         (DataContext as Presenter).SerialCurve[i].Clear();
                         Series_Name[i].Text = "";
@@ -994,6 +1000,8 @@ namespace FENVELIX.Views
                     if (datalist.Count == 0 || datalist.Count == 1)
                     {
                         datalist = null;
+                        timer2.Stop();
+                        Mode2ToggleButton.IsChecked = false;
                         Mode2Path.Text = "" ;
                         MessageBox.Show((DataContext as Presenter).Rm.GetString("Msg_ImportFailed"), (DataContext as Presenter).Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
                     }
@@ -1005,6 +1013,8 @@ namespace FENVELIX.Views
                 catch (Exception e1)
                 {
                     datalist = null;
+                    timer2.Stop();
+                    Mode2ToggleButton.IsChecked = false;
                     Mode2Path.Text = "";
                     MessageBox.Show(e1.Message, (DataContext as Presenter).Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
                 }
@@ -1085,7 +1095,7 @@ namespace FENVELIX.Views
                     chart_Xaxis.Minimum = temp_datetime.AddSeconds(-30);
 
                     //Y軸&資訊板值更新
-                    for (int i = 0; i < datalist[1].Count - 1; i++)
+                    for (int i = 0; i < datalist[1].Count - 1 && i + 1 < datalist[index].Count; i++)
                     {
                         //'0' -> 初始X軸
                         if (float.TryParse(datalist[index][i + 1], out temp_value))
@@ -1244,27 +1254,29 @@ namespace FENVELIX.Views
             //當選定時間區間時，於X軸指定時間點範圍(過去)查詢其中符合條件的值並以陣列簡略表示。
             //陣列的第一個位置是符合條件的最初「座標點」(其餘為後到時間)之「索引值」。
             int index;
-            // Finds the last point older than the start of the chosen window. The range combo's
-            // modes 4 and 5 (30 and 60 minutes) fall into the 10-minute branch here.
+            // Finds the last point older than the start of the chosen window. The window ends at
+            // the X axis maximum, the latest poll or, during replay, the latest row drawn. The
+            // range combo's modes 4 and 5 (30 and 60 minutes) share the last branch.
+            DateTime end = chart_Xaxis.Maximum.Value;
             if (mode== 0)
             {
                 //此mode為：顯示區間(30秒)
-                index = temp.IndexOf(temp.Where(x => DateTime.Compare(x.Key, System.DateTime.Now.AddSeconds(-30)) < 0).LastOrDefault());
+                index = temp.IndexOf(temp.Where(x => DateTime.Compare(x.Key, end.AddSeconds(-30)) < 0).LastOrDefault());
             }
             else if(mode == 1)
             {
                 //此mode為：顯示區間(60秒)
-                index = temp.IndexOf(temp.Where(x => DateTime.Compare(x.Key, System.DateTime.Now.AddMinutes(-1)) < 0).LastOrDefault());
+                index = temp.IndexOf(temp.Where(x => DateTime.Compare(x.Key, end.AddMinutes(-1)) < 0).LastOrDefault());
             }
             else if(mode == 2)
             {
                 //此mode為：顯示區間(5分鐘)
-                index = temp.IndexOf(temp.Where(x => DateTime.Compare(x.Key, System.DateTime.Now.AddMinutes(-5)) < 0).LastOrDefault());
+                index = temp.IndexOf(temp.Where(x => DateTime.Compare(x.Key, end.AddMinutes(-5)) < 0).LastOrDefault());
             }
             else
             {
-                //此mode為：顯示區間(10分鐘)
-                index = temp.IndexOf(temp.Where(x => DateTime.Compare(x.Key, System.DateTime.Now.AddMinutes(-10)) < 0).LastOrDefault());
+                //此mode為：顯示區間(10分鐘、30分鐘、60分鐘)
+                index = temp.IndexOf(temp.Where(x => DateTime.Compare(x.Key, end.AddMinutes(mode == 4 ? -30 : mode == 5 ? -60 : -10)) < 0).LastOrDefault());
             }
 
             //條件成立並且所有點均在區間數值內

@@ -41,15 +41,16 @@ namespace FENVELIX.Views
         }
         /// <summary>
         /// Sends a Modbus function 03 read of one register at 0FFD to the given two-digit hex ID.
-        /// It repeats until the reply's flag character is "0". There is no retry limit, so this
-        /// returns only after such a reply arrives.
+        /// It repeats 50 ms apart until the reply's flag character is "0", and gives up after five
+        /// tries, so the read that follows shows ReadFailed for a device that does not answer.
         /// </summary>
         public void CheckReadFlag(string modbus)
         {
             bool _done = false;
             string _read = "";
             string tmp;
-            while (!_done)
+            int _fail = 0;
+            while (!_done && _fail++ < 5)
             {
                 tmp = modbus + "030FFD0001";
                 _read = (this.DataContext as ViewModels.Presenter).myPort.SingleCommand(tmp);
@@ -91,6 +92,10 @@ namespace FENVELIX.Views
                     {
                         _done = false;
                     }
+                }
+                if (!_done)
+                {
+                    System.Threading.Thread.Sleep(50);
                 }
             }
         }
@@ -281,7 +286,7 @@ namespace FENVELIX.Views
                         if (((DTM)(this.DataContext as ViewModels.Presenter)._device.dt_model[i]).m_list[j] is DTM_N)
                         {
                             CheckReadFlag(string.Format("{0:X2}", (this.DataContext as ViewModels.Presenter)._device.dt_model[i].ModBusID));
-                          tmp = (this.DataContext as ViewModels.Presenter).myPort.SingleCommand(string.Format("{0:X2}", (this.DataContext as ViewModels.Presenter)._device.dt_model[i].ModBusID) + "0309B80001"); errType = "";
+                          tmp = (this.DataContext as ViewModels.Presenter).myPort.SingleCommand(string.Format("{0:X2}", (this.DataContext as ViewModels.Presenter)._device.dt_model[i].ModBusID) + "03" + string.Format("{0:X1}", ((DTM)(this.DataContext as ViewModels.Presenter)._device.dt_model[i]).m_list[j].CanBusID) + "9B80001"); errType = "";
                           if (tmp.Length == 10)
                           {
                               errType = tmp.Substring(6, 4);

@@ -60,21 +60,22 @@ namespace FENVELIX.Views
 
 
         /// <summary>
-        /// Blocks until the controller's flag register reads zero, re-sending the same request with
-        /// no delay, retry limit or timeout. A controller that never answers, or never clears the
-        /// flag, keeps the UI thread in this loop.
+        /// Blocks until the controller's flag register reads zero, re-sending the same request 50 ms
+        /// apart. After five tries without a zero it gives up, and the read that follows shows
+        /// ReadFailed for a controller that does not answer.
         /// </summary>
         public void CheckReadFlag(string modbus)
         {
 
             bool isflag = false;
+            int FailCount = 0;
 
 
             string read_signal = "";
 
             // The flag is the last hex digit of the register's data field, so its position depends
             // on the reply layout.
-            while (!isflag)
+            while (!isflag && FailCount++ < 5)
             {
 
                 string read_data = modbus + "030FFD0001";
@@ -135,6 +136,10 @@ namespace FENVELIX.Views
 
 
 
+                if (!isflag)
+                {
+                    System.Threading.Thread.Sleep(50);
+                }
             }
 
 

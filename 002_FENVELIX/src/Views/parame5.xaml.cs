@@ -96,12 +96,19 @@ namespace FENVELIX.Views
                 // offsets after it.
                 int ReadIndex = ReadBack.IndexOf("0306");//找到其在字串的位置
 
+                // A reply without the marker or too short for the three fields (e.g. "timeout")
+                // leaves the window as it is.
+                if (ReadIndex < 0 || ReadBack.Length < ReadIndex + 16)
+                {
+                    return;
+                }
+
                 // The channel count is parsed as hex, e.g. "0010" gives 16.
                 ChannelNumber.Text = Convert.ToString(int.Parse(ReadBack.Substring(ReadIndex + 4, 4), System.Globalization.NumberStyles.HexNumber));
 
 
                 // The flags are parsed as decimal, so "0001" gives "1". Only exactly "1" switches
-                // flashing on here. Other values leave the current state untouched.
+                // flashing on here. Other values clear the flag and stop the flashing.
                 string Run_flag = Convert.ToString(int.Parse(ReadBack.Substring(ReadIndex + 8, 4)));
                 string Tuning_flag = Convert.ToString(int.Parse(ReadBack.Substring(ReadIndex + 12, 4)));
 
@@ -110,11 +117,23 @@ namespace FENVELIX.Views
                     this.Run_flag = true;
                     timer2.Start();
                 }
+                else
+                {
+                    this.Run_flag = false;
+                    timer2.Stop();
+                    Run_Button.Background = Brushes.LightGray;
+                }
 
                 if(Tuning_flag == "1")
                 {
                     this.Tuning_flag = true;
                     timer.Start();
+                }
+                else
+                {
+                    this.Tuning_flag = false;
+                    timer.Stop();
+                    Tuning.Background = Brushes.LightGray;
                 }
             }
         }
@@ -233,6 +252,11 @@ namespace FENVELIX.Views
         /// </summary>
         private void RunButton_Click(object sender, RoutedEventArgs e)
         {
+            if (SelectedStation.SelectedItem == null)
+            {
+                return;
+            }
+
             if(Run_flag == false)
             {
                 // The write's reply is not inspected. Success is judged only from the read-back
@@ -290,6 +314,11 @@ namespace FENVELIX.Views
         /// </summary>
         private void Tuning_Click(object sender, RoutedEventArgs e)
         {
+            if (SelectedStation.SelectedItem == null)
+            {
+                return;
+            }
+
             if (Tuning_flag == false)
             {
                 String rt = (this.DataContext as Presenter).myPort.SingleCommand((String.Format("{0:X2}", (int)SelectedStation.SelectedItem)) + "0603620001");
@@ -373,7 +402,7 @@ namespace FENVELIX.Views
         private void TextBox_KeyDown(object sender, KeyEventArgs e)
         {
             string hexValue = "";
-            if (e.Key == Key.Enter)
+            if (e.Key == Key.Enter && SelectedStation.SelectedItem != null)
             {
                 string reading = ChannelNumber.Text;
                 int readingnum;
@@ -448,6 +477,11 @@ namespace FENVELIX.Views
         /// </summary>
         private void TextBox_LostFocus(object sender, RoutedEventArgs e)
         {
+            if (SelectedStation.SelectedItem == null)
+            {
+                return;
+            }
+
             string hexValue = "";
 
             string reading = ChannelNumber.Text;
@@ -514,23 +548,40 @@ namespace FENVELIX.Views
                 string ReadBack = (this.DataContext as Presenter).myPort.SingleCommand((String.Format("{0:X2}", (int)SelectedStation.SelectedItem)) + "0303600003");//DT均溫運轉設定
                 int ReadIndex = ReadBack.IndexOf("0306");//找到其在字串的位置
 
+                if (ReadIndex < 0 || ReadBack.Length < ReadIndex + 16)
+                {
+                    return;
+                }
+
                 ChannelNumber.Text = Convert.ToString(int.Parse(ReadBack.Substring(ReadIndex + 4, 4), System.Globalization.NumberStyles.HexNumber));
 
                 string Run_flag = Convert.ToString(int.Parse(ReadBack.Substring(ReadIndex + 8, 4)));
                 string Tuning_flag = Convert.ToString(int.Parse(ReadBack.Substring(ReadIndex + 12, 4)));
 
-                // Flags are only raised here, never cleared. A station whose flags read 0 keeps
-                // any flashing left over from the previously selected station.
+                // A station whose flags do not read 1 clears any flashing left over from the
+                // previously selected station.
                 if (Run_flag == "1")
                 {
                     this.Run_flag = true;
                     timer2.Start();
+                }
+                else
+                {
+                    this.Run_flag = false;
+                    timer2.Stop();
+                    Run_Button.Background = Brushes.LightGray;
                 }
 
                 if (Tuning_flag == "1")
                 {
                     this.Tuning_flag = true;
                     timer.Start();
+                }
+                else
+                {
+                    this.Tuning_flag = false;
+                    timer.Stop();
+                    Tuning.Background = Brushes.LightGray;
                 }
             }
         }
