@@ -74,6 +74,7 @@ namespace Tests.Fenvelix
         [InlineData("PV_offset", 0x028, "")]
         [InlineData("PV_offset", 0x028, "1000")]
         [InlineData("Digital_filter", 0x030, "51")]
+        [InlineData("Input_type", 0x008, "K")]
         public void AnEmptyOrOutOfRangeFieldWritesNothing(string name, int register, string text)
         {
             store.Set(1, register + 2, 7);

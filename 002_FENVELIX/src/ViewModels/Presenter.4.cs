@@ -417,7 +417,7 @@ namespace FENVELIX.ViewModels
                 {
                     short num1;
                     short.TryParse(s.Substring(0, 1), NumberStyles.HexNumber, null, out num1);
-                    s = num1.ToString() + "-CH" + (int.Parse(s.Substring(1, 1)) + 1).ToString();
+                    s = num1.ToString() + "-CH" + (int.Parse(s.Substring(1, 1), NumberStyles.HexNumber) + 1).ToString();
                 }
                 System.Windows.Forms.MessageBox.Show(Rm.GetString("Msg_InvalidWrite") + s + Rm.GetString("Msg_HasBeen") + ex_mod + "-" + ex_can + Rm.GetString("Msg_InputChannel") + ex_ch + " " + ex_type + Rm.GetString("Msg_Designation"), Rm.GetString("Error"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }

@@ -1499,9 +1499,11 @@ namespace FENVELIX.Views
                                 }
                             }
                         }
-                        else
+                        // No answer, a short reply or a flag still at 1: five such tries, 50 ms apart, end the wait.
+                        if (!WriteFail)
                         {
                             FailCount += 1;
+                            System.Threading.Thread.Sleep(50);
                             if (FailCount >= 5)
                             {
                                 Console.WriteLine("CheckReadFlag處斷線");

@@ -587,6 +587,7 @@ namespace FENVELIX.Views
                     SelectPath.Title = (DataContext as Presenter).Rm.GetString("NewFile");
                     SelectPath.InitialDirectory = "";
                     SelectPath.Filter = "CSV files (*.csv)|*.csv";
+                    SelectPath.RestoreDirectory = true;
                     if (SelectPath.ShowDialog() == System.Windows.Forms.DialogResult.OK)
                     {
                         try
@@ -978,6 +979,7 @@ namespace FENVELIX.Views
             SelectFile.Title = (DataContext as Presenter).Rm.GetString("OpenFile");
             SelectFile.InitialDirectory = "";
             SelectFile.Filter = "CSV files (*.csv)|*.csv";
+            SelectFile.RestoreDirectory = true;
 
             if (SelectFile.ShowDialog() == System.Windows.Forms.DialogResult.OK)
             {
