@@ -190,6 +190,21 @@ namespace FENVELIX.ViewModels
         #region Reset to Default
 
         /// <summary>
+        /// Counts a ready-poll reply that is "timeout" or too short; the fifth ends the job as a lost
+        /// connection: disconnect and show the connection-failed message.
+        /// </summary>
+        private bool ReadyPollLost(string device_state, ref int fail_count)
+        {
+            if (device_state.Length < 10 && ++fail_count >= 5)
+            {
+                DisConnectToDevice();
+                MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>
         /// This method works through the selected meters one at a time on the calling thread,
         /// waiting for each to be ready before writing. The dialog therefore appears only after all
         /// meters are done.
@@ -217,14 +232,8 @@ namespace FENVELIX.ViewModels
                     // 255 becomes "FF". Values above 255 give three digits and a longer command.
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
-                    // A meter that does not answer ("timeout") or answers too short ends the job
-                    // after 5 such replies, as a lost connection.
-                    if (device_state.Length < 10 && ++fail_count >= 5)
-                    {
-                        DisConnectToDevice();
-                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                    if (ReadyPollLost(device_state, ref fail_count))
                         return;
-                    }
 
                     // The digit that tells whether the meter is ready depends on the reply's
                     // length and LRC_mode. A 10-character reply uses index 9. Replies shorter than
@@ -299,12 +308,8 @@ namespace FENVELIX.ViewModels
                 {
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
-                    if (device_state.Length < 10 && ++fail_count >= 5)
-                    {
-                        DisConnectToDevice();
-                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                    if (ReadyPollLost(device_state, ref fail_count))
                         return;
-                    }
 
                     if (device_state.Length == 10)
                     {
@@ -380,12 +385,8 @@ namespace FENVELIX.ViewModels
                 {
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
-                    if (device_state.Length < 10 && ++fail_count >= 5)
-                    {
-                        DisConnectToDevice();
-                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                    if (ReadyPollLost(device_state, ref fail_count))
                         return;
-                    }
 
                     if (device_state.Length == 10)
                     {
@@ -454,12 +455,8 @@ namespace FENVELIX.ViewModels
                 {
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
-                    if (device_state.Length < 10 && ++fail_count >= 5)
-                    {
-                        DisConnectToDevice();
-                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                    if (ReadyPollLost(device_state, ref fail_count))
                         return;
-                    }
 
                     if (device_state.Length == 10)
                     {
@@ -526,12 +523,8 @@ namespace FENVELIX.ViewModels
                 {
                     string device_state_command = string.Format("{0:X2}", modbus) + "030FFD0001";
                     device_state = myPort.SingleCommand(device_state_command);
-                    if (device_state.Length < 10 && ++fail_count >= 5)
-                    {
-                        DisConnectToDevice();
-                        MessageBox.Show(Rm.GetString("Msg_ConnectionFailed4"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
+                    if (ReadyPollLost(device_state, ref fail_count))
                         return;
-                    }
 
                     if (device_state.Length == 10)
                     {
