@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using FENVELIX.Models;
 
 namespace FENVELIX.Models
 {
@@ -12,11 +11,8 @@ namespace FENVELIX.Models
         /// <summary>Whether a GATT (Bluetooth) link is up; this program has none.</summary>
         public static bool GATT_connected;
     }
-}
 
-namespace hMTLogger
-{
-    public static class Forms
+    public static class StationValues
     {
         /// <summary>Keeps in values only the "station-unit" entries of stations the models hold.</summary>
         public static void ConfigureGetValueData(ref List<DT_Model> models, ref List<string> values)
