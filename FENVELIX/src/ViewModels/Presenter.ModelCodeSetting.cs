@@ -31,7 +31,7 @@ namespace FENVELIX.ViewModels
                         int lastmatched = 0;
                         // Indexes below assume SelectedStation exists in dt_model. If it does not,
                         // FindIndex returns -1 and the indexer throws.
-                        lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == (int)SelectedStation);
+                        lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == SelectedStation);
                         // Keeping the same address only updates fields and periods. A new address
                         // must not already be used by another station, which is checked in the
                         // next branch.
@@ -241,7 +241,7 @@ namespace FENVELIX.ViewModels
                 {
                     var Add_N1 = obj as List<object>;
                     bool num = int.TryParse((String)Add_N1[0], out int canbus1);
-                    int lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == (int)SelectedStation);
+                    int lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == SelectedStation);
                     // A bus id must be 1 to 15 with no spaces. Bus id 0 is never accepted here.
                     if (num && (int.Parse((String)Add_N1[0]) > 0 && int.Parse((String)Add_N1[0]) < 16) && (!((String)Add_N1[0]).Contains(" ")))
                     {
@@ -255,7 +255,7 @@ namespace FENVELIX.ViewModels
                             int numberN = 0;
                             for (int i = 0; i < canCount; i++)
                             {
-                                if ((DTM_M)((DTM)_device.dt_model[lastmatched]).m_list[i] is DTM_N)
+                                if (((DTM)_device.dt_model[lastmatched]).m_list[i] is DTM_N)
                                 {
                                     numberN++;
                                 }
@@ -264,7 +264,7 @@ namespace FENVELIX.ViewModels
                             if (numberN < 7)
                             {
                                 // Bus ids must be unique among the station's DTM_N units.
-                                if (((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == canbus) & ((DTM_M)x is DTM_N)) == null)
+                                if (((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == canbus) & (x is DTM_N)) == null)
                                 {
                                     ((DTM)_device.dt_model[lastmatched]).m_list.Add(new DTM_N(canbus, (String)Add_N1[1], (int)Add_N1[2], (int)Add_N1[3], (int)Add_N1[4]));
                                     // 添加其中的DTM_N部分固件  100+0x A002`0x 1002`0x 0100<-
@@ -334,11 +334,11 @@ namespace FENVELIX.ViewModels
                         else
                         {
                             // ReviseCanBus寻找的是地址没有被更换的情况
-                            if ((canbus == DTMN_originalCanbus) | (((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == canbus) & ((DTM_M)x is DTM_N)) == null))
+                            if ((canbus == DTMN_originalCanbus) | (((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == canbus) & (x is DTM_N)) == null))
                             {
                                 // This expects the original unit to still exist. A -1 index throws
                                 // on the next line.
-                                int originalVectorposition = ((DTM)_device.dt_model[lastmatched]).m_list.FindIndex(x => (x.CanBusID == DTMN_originalCanbus) & ((DTM_M)x is DTM_N));
+                                int originalVectorposition = ((DTM)_device.dt_model[lastmatched]).m_list.FindIndex(x => (x.CanBusID == DTMN_originalCanbus) & (x is DTM_N));
                                 ((DTM)_device.dt_model[lastmatched]).m_list.Remove(((DTM)_device.dt_model[lastmatched]).m_list[originalVectorposition]);
                                 ((DTM)_device.dt_model[lastmatched]).m_list.Add(new DTM_N(canbus, (String)Add_N1[1], (int)Add_N1[2], (int)Add_N1[3], (int)Add_N1[4]));
                                 // Single throws unless exactly one row has the original bus id.
@@ -416,9 +416,9 @@ namespace FENVELIX.ViewModels
             {
                 return new DelegateCommand2(obj =>
                 {
-                    int lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == (int)SelectedStation);
+                    int lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == SelectedStation);
                     // obj is the bus id as a boxed int. The cast fails for any other type.
-                    DTM_M findList = ((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == (int)obj) & ((DTM_M)x is DTM_N));
+                    DTM_M findList = ((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == (int)obj) & (x is DTM_N));
                     ((DTM)_device.dt_model[lastmatched]).m_list.Remove(findList);
                     // Single throws if the grid has no row, or more than one row, with this bus
                     // id.
@@ -471,7 +471,7 @@ namespace FENVELIX.ViewModels
                 {
                     var Add_IO1 = path as List<object>;
                     bool num = int.TryParse((String)Add_IO1[0], out int canbus1);
-                    int lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == (int)SelectedStation);
+                    int lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == SelectedStation);
                     if (num && (int.Parse((String)Add_IO1[0]) > 0 && int.Parse((String)Add_IO1[0]) < 16) && (!((String)Add_IO1[0]).Contains(" ")))
                     {
                         int canbus = int.Parse((String)Add_IO1[0]);
@@ -481,7 +481,7 @@ namespace FENVELIX.ViewModels
                             int numberDTM_IO = 0;
                             for (int i = 0; i < canCount; i++)
                             {
-                                if ((DTM_M)((DTM)_device.dt_model[lastmatched]).m_list[i] is DTM_IO)
+                                if (((DTM)_device.dt_model[lastmatched]).m_list[i] is DTM_IO)
                                 {
                                     numberDTM_IO++;
                                 }
@@ -493,7 +493,7 @@ namespace FENVELIX.ViewModels
                                 // must be at least 6 characters long, or Substring throws. A bus
                                 // id can hold one unit of each type.
                                 String IO_type = ((String)Add_IO1[1]).Substring(4, 2);
-                                if (((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == canbus) & ((DTM_M)x is DTM_IO) & (x.ModelCode.Contains(IO_type))) == null)
+                                if (((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == canbus) & (x is DTM_IO) & (x.ModelCode.Contains(IO_type))) == null)
                                 {
                                     ((DTM)_device.dt_model[lastmatched]).m_list.Add(new DTM_IO(canbus, (String)Add_IO1[1], (int)Add_IO1[2]));
                                     DTCollection3.Add(new DTM_IO(canbus, (String)Add_IO1[1], (int)Add_IO1[2]));
@@ -520,12 +520,12 @@ namespace FENVELIX.ViewModels
                             // the exact model code is not already there.
                             if ((canbus == DTMIO_originalCanbus | (((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == canbus) & (x is DTM_IO) & (x.ModelCode.Contains(IO_type))) == null)) |
                                 (((IO_type.Contains("DO") && (DTMIO_originalType.Contains("DO"))))
-                                && ((canbus == DTMIO_originalCanbus) && (((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == canbus) & (x is DTM_IO) & (x is DTM_IO) & (x.ModelCode.Contains((String)Add_IO1[1]))) == null)
+                                && ((canbus == DTMIO_originalCanbus) && (((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == canbus) & (x is DTM_IO) & (x.ModelCode.Contains((String)Add_IO1[1]))) == null)
                                 )))
                             {
                                 // The original unit is matched by both its bus id and its full
                                 // model code, because several IO units can share one bus id.
-                                int originalVectorposition = ((DTM)_device.dt_model[lastmatched]).m_list.FindIndex(x => (x.CanBusID == DTMIO_originalCanbus) & ((DTM_M)x is DTM_IO) & ((DTM_M)x is DTM_IO) & (x.ModelCode == DTMIO_originalType));
+                                int originalVectorposition = ((DTM)_device.dt_model[lastmatched]).m_list.FindIndex(x => (x.CanBusID == DTMIO_originalCanbus) & (x is DTM_IO) & (x.ModelCode == DTMIO_originalType));
                                 ((DTM)_device.dt_model[lastmatched]).m_list.Remove(((DTM)_device.dt_model[lastmatched]).m_list[originalVectorposition]);
                                 ((DTM)_device.dt_model[lastmatched]).m_list.Add(new DTM_IO(canbus, (String)Add_IO1[1], (int)Add_IO1[2]));
                                 // Single throws unless exactly one grid row matches the original
@@ -558,9 +558,9 @@ namespace FENVELIX.ViewModels
                 return new DelegateCommand2(path =>
                 {
                     var Delete_3 = path as List<object>;
-                    int lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == (int)SelectedStation);
+                    int lastmatched = _device.dt_model.FindIndex(x => x.ModBusID == SelectedStation);
                     //移除项目树中的单元
-                    DTM_M findList = ((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == (int)Delete_3[0]) & ((DTM_M)x is DTM_IO) & (x.ModelCode == (String)Delete_3[1]));
+                    DTM_M findList = ((DTM)_device.dt_model[lastmatched]).m_list.Find(x => (x.CanBusID == (int)Delete_3[0]) & (x is DTM_IO) & (x.ModelCode == (String)Delete_3[1]));
                     ((DTM)_device.dt_model[lastmatched]).m_list.Remove(findList);
                     DTCollection3.Remove(DTCollection3.Where(x => (x.CanBusID == (int)Delete_3[0]) & (x.ModelCode == (String)Delete_3[1])).Single());
                     MessageBox.Show(Rm.GetString("Station ") + " " + SelectedStation + "-" + (int)Delete_3[0] + " " + (String)Delete_3[1] + " ，" + Rm.GetString("Msg_SuccessfullyRemoved"));

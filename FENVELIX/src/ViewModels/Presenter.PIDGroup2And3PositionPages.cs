@@ -491,7 +491,7 @@ namespace FENVELIX.ViewModels
                         // The first hex digit becomes the number before the dash and is shown in
                         // decimal. For "A1" this is 10, so the cell reads "10-CH2".
                         Int16.TryParse(_str.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out _sht);
-                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel1 = _sht.ToString() + "-CH" + (int.Parse(_str.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
+                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel1 = _sht.ToString() + "-CH" + (int.Parse(_str.Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
                     }
 
                     // The selector must change before each value read, or all eight cells would
@@ -512,7 +512,7 @@ namespace FENVELIX.ViewModels
                         // The second hex digit is read as a zero-based channel and shown plus one.
                         // For example, "30" is shown as "3-CH1".
                         Int16.TryParse(_str.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out _sht);
-                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel2 = _sht.ToString() + "-CH" + (int.Parse(_str.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
+                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel2 = _sht.ToString() + "-CH" + (int.Parse(_str.Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 2;
@@ -529,7 +529,7 @@ namespace FENVELIX.ViewModels
                     {
                         short _sht = 0;
                         Int16.TryParse(_str.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out _sht);
-                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel3 = _sht.ToString() + "-CH" + (int.Parse(_str.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
+                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel3 = _sht.ToString() + "-CH" + (int.Parse(_str.Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 3;
@@ -546,7 +546,7 @@ namespace FENVELIX.ViewModels
                     {
                         short _sht = 0;
                         Int16.TryParse(_str.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out _sht);
-                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel4 = _sht.ToString() + "-CH" + (int.Parse(_str.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
+                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel4 = _sht.ToString() + "-CH" + (int.Parse(_str.Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 4;
@@ -563,7 +563,7 @@ namespace FENVELIX.ViewModels
                     {
                         short _sht = 0;
                         Int16.TryParse(_str.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out _sht);
-                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel5 = _sht.ToString() + "-CH" + (int.Parse(_str.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
+                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel5 = _sht.ToString() + "-CH" + (int.Parse(_str.Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 5;
@@ -580,7 +580,7 @@ namespace FENVELIX.ViewModels
                     {
                         short _sht = 0;
                         Int16.TryParse(_str.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out _sht);
-                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel6 = _sht.ToString() + "-CH" + (int.Parse(_str.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
+                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel6 = _sht.ToString() + "-CH" + (int.Parse(_str.Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 6;
@@ -597,7 +597,7 @@ namespace FENVELIX.ViewModels
                     {
                         short _sht = 0;
                         Int16.TryParse(_str.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out _sht);
-                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel7 = _sht.ToString() + "-CH" + (int.Parse(_str.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
+                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel7 = _sht.ToString() + "-CH" + (int.Parse(_str.Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 7;
@@ -614,7 +614,7 @@ namespace FENVELIX.ViewModels
                     {
                         short _sht = 0;
                         Int16.TryParse(_str.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out _sht);
-                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel8 = _sht.ToString() + "-CH" + (int.Parse(_str.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
+                        (PositionParameterItems[_ID] as GeneralParameterType2).Channel8 = _sht.ToString() + "-CH" + (int.Parse(_str.Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1).ToString();
                     }
 
 
