@@ -376,26 +376,11 @@ namespace FENVELIX.ViewModels
                     MessageBox.Show(Rm.GetString("Msg_ConnectionFailed5"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
                     return;
                 }
-                var ew = new
-                {
-                    scan_start = scan_start,
-                    scan_end = scan_end
-                };
-
-                var scan_modbus = 1;
-                var canbus_pbuffer = 0;
-                var OP_pbuffer = 0;
-                var CT_pbuffer = 0;
-                var EV_pbuffer = 0;
-                var clear_flag = true;
-                var exist_device_flag = false;
                 SpecialCount.Clear();
 
                 // The progress bar needs one step per station address in the inclusive range. For
                 // example, 1 to 247 gives 247 steps.
-                ProgressMax = ew.scan_end - ew.scan_start + 1;
-                var modbus = new List<short>();
-                var canbus = new List<short>();
+                ProgressMax = scan_end - scan_start + 1;
 
                 // Retries are turned off for the scan, so absent stations fail fast.
                 myPort.RetryFlag = false;
@@ -404,8 +389,8 @@ namespace FENVELIX.ViewModels
                     ProgressValue = 0;
                 });
 
-                this.scan_start = ew.scan_start;
-                this.scan_end = ew.scan_end;
+                this.scan_start = scan_start;
+                this.scan_end = scan_end;
                 shutdown = false;
                 Task.Run(() =>
                 {
