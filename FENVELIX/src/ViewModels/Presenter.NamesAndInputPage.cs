@@ -248,7 +248,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     // Only one read is needed for the bitmask, so the selector is
                                     // just set to channel 0.
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)0;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                     ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel1 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x01) != 0 ? 1 : 0;
                                     ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel2 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x02) != 0 ? 1 : 0;
                                     ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel3 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x04) != 0 ? 1 : 0;
@@ -264,27 +264,27 @@ namespace FENVELIX.ViewModels
                                     // written before each value read, because the same parameter
                                     // returns the value of whichever channel is selected. Selector
                                     // value n maps to ChannelN+1.
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)0;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)1;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 1;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)2;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 2;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)3;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 3;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)4;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 4;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)5;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 5;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)6;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 6;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)7;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 7;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
                                 }
                             }
                             else if (i < 1)
                             {
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)0;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 ((GeneralParameterType2)(this.Input2ParameterItems[i])).Channel1 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
                             }
                             break;
@@ -296,42 +296,42 @@ namespace FENVELIX.ViewModels
                                 // "25.5".
                                 if (pDictionary[i].Name == "PV_gain")
                                 {
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)0;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)1;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 1;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)2;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 2;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)3;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 3;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)4;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 4;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)5;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 5;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)6;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 6;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)7;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 7;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
                                 }
                                 else
                                 {
                                     // Same per-channel walk as above, selector 0 to 7 for channels
                                     // 1 to 8, with the one-decimal format.
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)0;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)1;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 1;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)2;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 2;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)3;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 3;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)4;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 4;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)5;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 5;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)6;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 6;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
-                                    myPort.Enum["Channel_Selector"].ValueInt16 = (short)7;
+                                    myPort.Enum["Channel_Selector"].ValueInt16 = 7;
                                     ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
                                 }
                             }
@@ -339,7 +339,7 @@ namespace FENVELIX.ViewModels
                             {
                                 // The parameter at index 0 is read for channel 0 only and shown in
                                 // a single cell.
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)0;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 ((GeneralParameterType2)(this.Input2ParameterItems[i])).Channel1 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
                             }
                             break;
@@ -349,27 +349,27 @@ namespace FENVELIX.ViewModels
                                 // Enum values are kept as raw Int16 codes so the row can bind them
                                 // to its own choice list; the selector again goes 0 to 7 before
                                 // each read.
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)0;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenEnum)pDictionary[i]).ValueInt16;
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)1;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 1;
                                 ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenEnum)pDictionary[i]).ValueInt16;
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)2;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 2;
                                 ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenEnum)pDictionary[i]).ValueInt16;
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)3;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 3;
                                 ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenEnum)pDictionary[i]).ValueInt16;
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)4;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 4;
                                 ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenEnum)pDictionary[i]).ValueInt16;
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)5;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 5;
                                 ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenEnum)pDictionary[i]).ValueInt16;
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)6;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 6;
                                 ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenEnum)pDictionary[i]).ValueInt16;
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)7;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 7;
                                 ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenEnum)pDictionary[i]).ValueInt16;
                             }
                             else if (i < 1)
                             {
                                 // Index 0 as an enum is read for channel 0 only.
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)0;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 ((GeneralParameterType1)(this.Input2ParameterItems[i])).Channel1 = ((DtGenEnum)pDictionary[i]).ValueInt16;
                             }
                             break;

@@ -858,7 +858,6 @@ namespace FENVELIX.ViewModels
                     if (!IPAddress.IsLoopback(ip) && ip.ToString().StartsWith("192.168."))
                     {
                         Console.WriteLine("IP: " + ip.ToString());
-                        ip.ToString();
                         Addresses = ip;
                         // EthernetFlag is only ever set to true here. Once an address has been
                         // found, it stays set on later calls.
@@ -891,10 +890,10 @@ namespace FENVELIX.ViewModels
                                 myPort.Connect(0, BitConverter.ToInt32(ip.GetAddressBytes(), 0));
 
                                 // This machine's own address is never listed, even if it answers.
-                                if (myPort.ModbusStatus == ModbusStatus.OK && Addresses.ToString() != Address.ToString())
+                                if (myPort.ModbusStatus == ModbusStatus.OK && Addresses.ToString() != Address)
                                 {
-                                    Console.WriteLine("IP: " + Address.ToString());
-                                    AllIP = AllIP + "IP: " + Address.ToString() + " Station:" + Convert.ToString(myPort.SingleRead(0x0FF9)) + "\r\n";
+                                    Console.WriteLine("IP: " + Address);
+                                    AllIP = AllIP + "IP: " + Address + " Station:" + Convert.ToString(myPort.SingleRead(0x0FF9)) + "\r\n";
                                     myPort.DisConnect();
                                 }
                                 else
@@ -1166,7 +1165,7 @@ namespace FENVELIX.ViewModels
                             // record belongs to the right channel.
                             for (short num = 0; num < 8; num++)
                             {
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)num;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = num;
                                 myPort.RegisterName = lst1[ii].Name + "  Ch" + (num + 1);
                                 Int16 DTindex = (lst1[ii] as DtGenInteger).ValueInt16;
                             }
@@ -1175,7 +1174,7 @@ namespace FENVELIX.ViewModels
                         case DtGenType.Float:
                             for (short num = 0; num < 8; num++)
                             {
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)num;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = num;
                                 myPort.RegisterName = lst1[ii].Name + "  Ch" + (num + 1);
 
                                 Single DTindex = (lst1[ii] as DtGenFloat).ValueSingle;
@@ -1184,7 +1183,7 @@ namespace FENVELIX.ViewModels
                         case DtGenType.Enum:
                             for (short num = 0; num < 8; num++)
                             {
-                                myPort.Enum["Channel_Selector"].ValueInt16 = (short)num;
+                                myPort.Enum["Channel_Selector"].ValueInt16 = num;
                                 myPort.RegisterName = lst1[ii].Name + "  Ch" + (num + 1);
                                 Int16 DTindex = (lst1[ii] as DtGenEnum).ValueInt16;
                             }
