@@ -17,17 +17,17 @@ namespace FENVELIX.ViewModels
                 // Device addresses are the station number times 0x1000 plus a register offset. For
                 // example, station 2 with offset 0x580 gives 0x2580. The reads below fill the
                 // port's values before any parameter is read.
-                myPort.MultiRead((long)((SelectedStation2 * 0x1000) + 0x00B8), 8);
+                myPort.MultiRead((SelectedStation2 * 0x1000) + 0x00B8, 8);
                 // Each call reads ReadLength registers, and the loop stops before 0x5C0. If
                 // ReadLength does not divide 0x40 evenly, the last call reaches past the end of
                 // the block. If ReadLength is zero, the loop never ends.
                 for (int i = 0x580; i < 0x5C0; i += ReadLength)
                 {
-                    myPort.MultiRead((long)((SelectedStation2 * 0x1000) + i), ReadLength);
+                    myPort.MultiRead((SelectedStation2 * 0x1000) + i, ReadLength);
                 }
                 for (int i = 0x680; i < 0x6C0; i += ReadLength)
                 {
-                    myPort.MultiRead((long)((SelectedStation2 * 0x1000) + i), ReadLength);
+                    myPort.MultiRead((SelectedStation2 * 0x1000) + i, ReadLength);
                 }
                 // Monitor mode is switched off only after the block reads, so the parameter reads
                 // below use the values just fetched. The matching switch back happens at the end
@@ -244,16 +244,16 @@ namespace FENVELIX.ViewModels
             {
                 // Example address: station 1 with offset 0x00B8 gives 0x10B8. The same
                 // station*0x1000 base is used for every block below.
-                myPort.MultiRead((long)((SelectedStation2 * 0x1000) + 0x00B8), 8);
+                myPort.MultiRead((SelectedStation2 * 0x1000) + 0x00B8, 8);
                 // This loop covers offsets 0x5C0 up to, but not including, 0x600 in steps of
                 // ReadLength. The same divisibility rule applies as on the PIDGroup2 page.
                 for (int i = 0x5C0; i < 0x600; i += ReadLength)
                 {
-                    myPort.MultiRead((long)((SelectedStation2 * 0x1000) + i), ReadLength);
+                    myPort.MultiRead((SelectedStation2 * 0x1000) + i, ReadLength);
                 }
                 for (int i = 0x6C0; i < 0x700; i += ReadLength)
                 {
-                    myPort.MultiRead((long)((SelectedStation2 * 0x1000) + i), ReadLength);
+                    myPort.MultiRead((SelectedStation2 * 0x1000) + i, ReadLength);
                 }
                 // Monitor mode is switched off after the reads, and it is switched back on at the
                 // end only under the same condition.
@@ -453,7 +453,7 @@ namespace FENVELIX.ViewModels
                 // this page.
                 for (int i = 0x190; i < 0x1D0; i += ReadLength)
                 {
-                    myPort.MultiRead((long)((SelectedStation2 * 0x1000) + i), ReadLength);
+                    myPort.MultiRead((SelectedStation2 * 0x1000) + i, ReadLength);
                 }
                 myPort.ConnectMode = ConnectMode.NonMonitorMode;
             }
