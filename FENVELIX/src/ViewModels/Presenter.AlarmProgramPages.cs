@@ -23,9 +23,9 @@ namespace FENVELIX.ViewModels
         {
             // Alarm enums that the grid shows as on/off flags. Any nonzero device value becomes 1,
             // and zero stays 0. Enums not named here keep their raw value.
-            string[] PARA = { "ALM1_peak_record", "ALM1_hold", "ALM1_standby", "ALM1_inverter",
-                              "ALM2_peak_record", "ALM2_hold", "ALM2_standby", "ALM2_inverter",
-                              "ALM3_peak_record", "ALM3_hold", "ALM3_standby", "ALM3_inverter" };
+            string[] flagNames = { "ALM1_peak_record", "ALM1_hold", "ALM1_standby", "ALM1_inverter",
+                                   "ALM2_peak_record", "ALM2_hold", "ALM2_standby", "ALM2_inverter",
+                                   "ALM3_peak_record", "ALM3_hold", "ALM3_standby", "ALM3_inverter" };
             // Device reads happen only while monitoring. Without monitoring, the grid is filled
             // from whatever values the port already holds.
             if (MonitorStatus)
@@ -54,7 +54,7 @@ namespace FENVELIX.ViewModels
             int z = 0;
             for (int i = 0; i < p.Count; i++)
             {
-                bool a = false;
+                bool isFlag = false;
                 // Invisible parameters take no grid row and do not advance z.
                 if (p[i].Visibility != DtGenVisibility.Invisible)
                 {
@@ -104,17 +104,17 @@ namespace FENVELIX.ViewModels
                             ((GeneralParameterType2)AlarmParameterItems[z]).Channel8 = (p[i] as DtGenFloat).ValueSingle.ToString("0.0");
                         break;
                         case (DtGenType.Enum):
-                            // Linear name match against PARA. a starts false for each parameter,
-                            // so a match from an earlier parameter never carries over.
-                            for (int y = 0; y < PARA.Length; y++)
+                            // Linear name match against flagNames. isFlag starts false for each
+                            // parameter, so a match from an earlier parameter never carries over.
+                            for (int y = 0; y < flagNames.Length; y++)
                             {
-                                if (p[i].Name == PARA[y])
+                                if (p[i].Name == flagNames[y])
                                 {
-                                    a = true;
+                                    isFlag = true;
                                     break;
                                 }
                             }
-                            if (a)
+                            if (isFlag)
                             {
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 ((GeneralParameterType1)AlarmParameterItems[z]).Channel1 = ((p[i] as DtGenEnum).ValueInt16 == 0) ? 0 : 1;

@@ -24,16 +24,16 @@ namespace FENVELIX.ViewModels
                 // ReadLength must be positive or the loop never ends. If it does not divide 0x40,
                 // the last read runs past 0x053F. For example, ReadLength 0x18 reads at 0x0500,
                 // 0x0518 and 0x0530, and the last read ends at 0x0547.
-                for (int LoopVariable = 0x0500; LoopVariable < 0x0540; LoopVariable += ReadLength)
+                for (int i = 0x0500; i < 0x0540; i += ReadLength)
                 {
-                    myPort.MultiRead(SelectedStation2 * 0x1000 + LoopVariable, ReadLength);
+                    myPort.MultiRead(SelectedStation2 * 0x1000 + i, ReadLength);
                 }
 
                 // The second block for group 0 has the same span, 0x0600 to 0x0640, with the same
                 // step rule as the first.
-                for (int LoopVariable = 0x0600; LoopVariable < 0x0640; LoopVariable += ReadLength)
+                for (int i = 0x0600; i < 0x0640; i += ReadLength)
                 {
-                    myPort.MultiRead(SelectedStation2 * 0x1000 + LoopVariable, ReadLength);
+                    myPort.MultiRead(SelectedStation2 * 0x1000 + i, ReadLength);
                 }
 
                 // MULTI is set only after all the bulk reads have been issued. It is set back to
@@ -180,16 +180,16 @@ namespace FENVELIX.ViewModels
                 myPort.MultiRead(SelectedStation2 * 0x1000 + 0x00B8, 8);
                 // ReadLength must be positive, and a step that does not divide 0x40 makes the last
                 // read run past 0x057F.
-                for (int LoopVariable = 0x0540; LoopVariable < 0x0580; LoopVariable += ReadLength)
+                for (int i = 0x0540; i < 0x0580; i += ReadLength)
                 {
-                    myPort.MultiRead(SelectedStation2 * 0x1000 + LoopVariable, ReadLength);
+                    myPort.MultiRead(SelectedStation2 * 0x1000 + i, ReadLength);
                 }
 
                 // The step rule is the same here, and a step that does not divide 0x40 makes the
                 // last read run past 0x067F.
-                for (int LoopVariable = 0x0640; LoopVariable < 0x0680; LoopVariable += ReadLength)
+                for (int i = 0x0640; i < 0x0680; i += ReadLength)
                 {
-                    myPort.MultiRead(SelectedStation2 * 0x1000 + LoopVariable, ReadLength);
+                    myPort.MultiRead(SelectedStation2 * 0x1000 + i, ReadLength);
                 }
 
                 // MULTI is set only after the bulk reads. It is restored at the end under the same
