@@ -252,7 +252,7 @@ namespace FENVELIX.ViewModels
                     {
                         if (LRC_mode == 0)
                         {
-                            if (Convert.ToString(device_state[10].ToString()) == "0")
+                            if (device_state[10].ToString() == "0")
                                 device_ready = true;
                             else
                                 device_ready = false;
@@ -324,7 +324,7 @@ namespace FENVELIX.ViewModels
                     {
                         if (LRC_mode == 0)
                         {
-                            if (Convert.ToString(device_state[10].ToString()) == "0")
+                            if (device_state[10].ToString() == "0")
                                 device_ready = true;
                             else
                                 device_ready = false;
@@ -401,7 +401,7 @@ namespace FENVELIX.ViewModels
                     {
                         if (LRC_mode == 0)
                         {
-                            if (Convert.ToString(device_state[10].ToString()) == "0")
+                            if (device_state[10].ToString() == "0")
                                 device_ready = true;
                             else
                                 device_ready = false;
@@ -471,7 +471,7 @@ namespace FENVELIX.ViewModels
                     {
                         if (LRC_mode == 0)
                         {
-                            if (Convert.ToString(device_state[10].ToString()) == "0")
+                            if (device_state[10].ToString() == "0")
                                 device_ready = true;
                             else
                                 device_ready = false;
@@ -539,7 +539,7 @@ namespace FENVELIX.ViewModels
                     {
                         if (LRC_mode == 0)
                         {
-                            if (Convert.ToString(device_state[10].ToString()) == "0")
+                            if (device_state[10].ToString() == "0")
                                 device_ready = true;
                             else
                                 device_ready = false;
