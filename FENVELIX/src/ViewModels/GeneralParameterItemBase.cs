@@ -179,14 +179,14 @@ namespace FENVELIX.ViewModels
         /// </summary>
         public bool Is_In_pSelectedGroup1(string name)
         {
-            string[] LastName = { "PD_offset","PID_group", "Proportional_band", "Integration_time", "Derivative_time","Integration_default","Cooling_way"};
+            string[] groupNames = { "PD_offset","PID_group", "Proportional_band", "Integration_time", "Derivative_time","Integration_default","Cooling_way"};
             if(name.Contains("Group0") || name.Contains("Group1") || name.Contains("Group2") || name.Contains("Group3") )
             {
                 return true;
             }
-            for (int i = 0; i < LastName.Length; i++)
+            for (int i = 0; i < groupNames.Length; i++)
             {
-                if (name == LastName[i])
+                if (name == groupNames[i])
                 {                    
                     return true;
                 }
@@ -197,10 +197,10 @@ namespace FENVELIX.ViewModels
       
         public bool Is_In_pSelectedGroup2(string name)
         {
-            string[] LastName = { "OUT1_value", "OUT2_value" };
-            for (int i = 0; i < LastName.Length; i++)
+            string[] groupNames = { "OUT1_value", "OUT2_value" };
+            for (int i = 0; i < groupNames.Length; i++)
             {
-                if (name == LastName[i])
+                if (name == groupNames[i])
                 {                  
                     return true;
                 }
@@ -212,10 +212,10 @@ namespace FENVELIX.ViewModels
         {
             // Cooling_way is also in group 1. In the update handlers the group 1 test runs first,
             // so when control mode is 1 that test already decides Cooling_way.
-            string[] LastName = { "Cool_side_proportional_band", "Cool_side_Integration_time", "Cool_side_derivative_time", "Cool_side_Integration_Default","Cooling_way" };
-            for (int i = 0; i < LastName.Length; i++)
+            string[] groupNames = { "Cool_side_proportional_band", "Cool_side_Integration_time", "Cool_side_derivative_time", "Cool_side_Integration_Default","Cooling_way" };
+            for (int i = 0; i < groupNames.Length; i++)
             {
-                if (name == LastName[i])
+                if (name == groupNames[i])
                 {                
                     return true;
                 }
@@ -225,10 +225,10 @@ namespace FENVELIX.ViewModels
 
         public bool Is_In_pSelectedGroup4(string name)
         {
-            string[] LastName = { "Deadband" };
-            for (int i = 0; i < LastName.Length; i++)
+            string[] groupNames = { "Deadband" };
+            for (int i = 0; i < groupNames.Length; i++)
             {
-                if (name == LastName[i])
+                if (name == groupNames[i])
                 {                
                     return true;
                 }
@@ -238,10 +238,10 @@ namespace FENVELIX.ViewModels
 
         public bool Is_In_pSelectedGroup5(string name)
         {
-            string[] LastName = { "OUT1_hysteresis", "OUT2_hysteresis" };
-            for (int i = 0; i < LastName.Length; i++)
+            string[] groupNames = { "OUT1_hysteresis", "OUT2_hysteresis" };
+            for (int i = 0; i < groupNames.Length; i++)
             {
-                if (name == LastName[i])
+                if (name == groupNames[i])
                 {                 
                     return true;
                 }
@@ -251,10 +251,10 @@ namespace FENVELIX.ViewModels
 
         public bool Is_In_pSelectedGroup6(string name)
         {
-            string[] LastName = { "OUT1_period", "OUT2_period" };
-            for (int i = 0; i < LastName.Length; i++)
+            string[] groupNames = { "OUT1_period", "OUT2_period" };
+            for (int i = 0; i < groupNames.Length; i++)
             {
-                if (name == LastName[i])
+                if (name == groupNames[i])
                 {                  
                     return true;
                 }
@@ -284,52 +284,52 @@ namespace FENVELIX.ViewModels
            
             // The rules are checked in order and the first match disables the entry. This handler
             // has no Deadband (group 4) rule, unlike GeneralParameterType2.
-            bool we_d = p.IsWritable;
+            bool isEnabled = p.IsWritable;
             if (Is_In_pSelectedGroup1(p.Name) && controlmode_node.ValueInt32 == 1)
             {
-                we_d = false;
+                isEnabled = false;
             }                  
             else if ( Is_In_pSelectedGroup2(p.Name) && AutoManual_node.ValueInt32 == 0)
             {
-                we_d = false;
+                isEnabled = false;
             }            
             else if (Is_In_pSelectedGroup3(p.Name) && ( controlmode_node.ValueInt32 == 1 || Out1_node.ValueInt32 == Out2_node.ValueInt32) )
             {
-                we_d = false;
+                isEnabled = false;
             }           
             else if (Is_In_pSelectedGroup5(p.Name) && controlmode_node.ValueInt32 != 1)
             {
-                we_d = false;
+                isEnabled = false;
             }
             else if (Is_In_pSelectedGroup6(p.Name) && controlmode_node.ValueInt32 == 1 && AutoManual_node.ValueInt32==0)
             {
-                we_d = false;
+                isEnabled = false;
             }
             switch (sCh)
             {
                 case 1:
-                    Ch1_IsEnabled = we_d;
+                    Ch1_IsEnabled = isEnabled;
                     break;
                 case 2:
-                    Ch2_IsEnabled = we_d;
+                    Ch2_IsEnabled = isEnabled;
                     break;
                 case 3:
-                    Ch3_IsEnabled = we_d;
+                    Ch3_IsEnabled = isEnabled;
                     break;
                 case 4:
-                    Ch4_IsEnabled = we_d;
+                    Ch4_IsEnabled = isEnabled;
                     break;
                 case 5:
-                    Ch5_IsEnabled = we_d;
+                    Ch5_IsEnabled = isEnabled;
                     break;
                 case 6:
-                    Ch6_IsEnabled = we_d;
+                    Ch6_IsEnabled = isEnabled;
                     break;
                 case 7:
-                    Ch7_IsEnabled = we_d;
+                    Ch7_IsEnabled = isEnabled;
                     break;
                 case 8:
-                    Ch8_IsEnabled = we_d;
+                    Ch8_IsEnabled = isEnabled;
                     break;
             }
         }
@@ -411,30 +411,30 @@ namespace FENVELIX.ViewModels
             // Types other than Integer and Float leave the text empty, so the channel column is
             // cleared.
             string value="";
-            bool we_d = p.IsWritable;
+            bool isEnabled = p.IsWritable;
             if (Is_In_pSelectedGroup1(p.Name) && controlmode_node.ValueInt32 == 1)
             {
-                we_d = false;
+                isEnabled = false;
             }
             else if (Is_In_pSelectedGroup2(p.Name) && AutoManual_node.ValueInt32 == 0)
             {
-                we_d = false;
+                isEnabled = false;
             }
             else if (Is_In_pSelectedGroup3(p.Name) && (controlmode_node.ValueInt32 == 1 || Out1_node.ValueInt32 == Out2_node.ValueInt32))
             {
-                we_d = false;
+                isEnabled = false;
             }
             else if (Is_In_pSelectedGroup4(p.Name) && (AutoManual_node.ValueInt32 == 1 || Out1_node.ValueInt32 == Out2_node.ValueInt32))
             {
-                we_d = false;
+                isEnabled = false;
             }
             else if (Is_In_pSelectedGroup5(p.Name) && controlmode_node.ValueInt32 != 1)
             {
-                we_d = false;
+                isEnabled = false;
             }
             else if (Is_In_pSelectedGroup6(p.Name) && controlmode_node.ValueInt32 == 1 && AutoManual_node.ValueInt32 == 0)
             {
-                we_d = false;
+                isEnabled = false;
             }
             switch (p.Type)
             {
@@ -459,7 +459,7 @@ namespace FENVELIX.ViewModels
                         {
                             short tmp;
                             short.TryParse(a.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out tmp);
-                            value = tmp.ToString() + "-Ch" + (int.Parse(a.ToString().Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1);
+                            value = tmp.ToString() + "-Ch" + (int.Parse(a.Substring(1, 1), System.Globalization.NumberStyles.HexNumber) + 1);
                         }
                        
                     }
@@ -513,35 +513,35 @@ namespace FENVELIX.ViewModels
             {
                 case 1:
                     Channel1 = value;
-                    Ch1_IsEnabled = we_d;
+                    Ch1_IsEnabled = isEnabled;
                     break;
                 case 2:
                     Channel2 = value;
-                    Ch2_IsEnabled = we_d;
+                    Ch2_IsEnabled = isEnabled;
                     break;
                 case 3:
                     Channel3 = value;
-                    Ch3_IsEnabled = we_d;
+                    Ch3_IsEnabled = isEnabled;
                     break;
                 case 4:
                     Channel4 = value;
-                    Ch4_IsEnabled = we_d;
+                    Ch4_IsEnabled = isEnabled;
                     break;
                 case 5:
                     Channel5 = value;
-                    Ch5_IsEnabled = we_d;
+                    Ch5_IsEnabled = isEnabled;
                     break;
                 case 6:
                     Channel6 = value;
-                    Ch6_IsEnabled = we_d;
+                    Ch6_IsEnabled = isEnabled;
                     break;
                 case 7:
                     Channel7 = value;
-                    Ch7_IsEnabled = we_d;
+                    Ch7_IsEnabled = isEnabled;
                     break;
                 case 8:
                     Channel8 = value;
-                    Ch8_IsEnabled = we_d;
+                    Ch8_IsEnabled = isEnabled;
                     break;
             }
 
