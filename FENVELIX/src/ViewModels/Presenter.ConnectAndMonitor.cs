@@ -544,14 +544,14 @@ namespace FENVELIX.ViewModels
             short[] CO2_1234 = new short[] { };
             short[] RUN_STOP_1234 = new short[] { };
             short[] status_1234 = new short[] { };
-            short[] Pb1_1234 = new short[] { };
-            short[] Ti1_1234 = new short[] { };
-            short[] Td1_1234 = new short[] { };
-            short[] Pb2_1234 = new short[] { };
-            short[] Ti2_1234 = new short[] { };
-            short[] Td2_1234 = new short[] { };
-            short[] Pb3_1234 = new short[] { };
-            short[] Ti3_1234 = new short[] { };
+            short[] PID_Ch1 = new short[] { };
+            short[] PID_Ch2 = new short[] { };
+            short[] PID_Ch3 = new short[] { };
+            short[] PID_Ch4 = new short[] { };
+            short[] PID_Ch5 = new short[] { };
+            short[] PID_Ch6 = new short[] { };
+            short[] PID_Ch7 = new short[] { };
+            short[] PID_Ch8 = new short[] { };
             short[] CO_enable = new short[] { };
             try
             {
@@ -567,14 +567,14 @@ namespace FENVELIX.ViewModels
                 AutoTune_buffer = myPort.MultiRead(SelectedStation2 * 4096 + 592, 8);
                 status_1234 = myPort.MultiRead(SelectedStation2 * 4096 + 648, 8);
 
-                Pb1_1234 = myPort.MultiRead(SelectedStation2 * 4096 + 737, 8);
-                Ti1_1234 = myPort.MultiRead(SelectedStation2 * 4096 + 745, 8);
-                Td1_1234 = myPort.MultiRead(SelectedStation2 * 4096 + 753, 8);
-                Pb2_1234 = myPort.MultiRead(SelectedStation2 * 4096 + 761, 8);
-                Ti2_1234 = myPort.MultiRead(SelectedStation2 * 4096 + 769, 8);
-                Td2_1234 = myPort.MultiRead(SelectedStation2 * 4096 + 777, 8);
-                Pb3_1234 = myPort.MultiRead(SelectedStation2 * 4096 + 785, 8);
-                Ti3_1234 = myPort.MultiRead(SelectedStation2 * 4096 + 793, 8);
+                PID_Ch1 = myPort.MultiRead(SelectedStation2 * 4096 + 737, 8);
+                PID_Ch2 = myPort.MultiRead(SelectedStation2 * 4096 + 745, 8);
+                PID_Ch3 = myPort.MultiRead(SelectedStation2 * 4096 + 753, 8);
+                PID_Ch4 = myPort.MultiRead(SelectedStation2 * 4096 + 761, 8);
+                PID_Ch5 = myPort.MultiRead(SelectedStation2 * 4096 + 769, 8);
+                PID_Ch6 = myPort.MultiRead(SelectedStation2 * 4096 + 777, 8);
+                PID_Ch7 = myPort.MultiRead(SelectedStation2 * 4096 + 785, 8);
+                PID_Ch8 = myPort.MultiRead(SelectedStation2 * 4096 + 793, 8);
                 TempUnit_buffer = myPort.MultiRead(SelectedStation2 * 4096 + 601,1);
                 // Only the value 1 means Celsius; any other value is shown as Fahrenheit.
                 if (TempUnit_buffer[0] != 1)
@@ -592,51 +592,50 @@ namespace FENVELIX.ViewModels
                     MonitorParameterItems[j].PV_Content = PV_result(PV1234[j], Temp_Unit);
                     MonitorParameterItems[j].SV_Content = (SV1234[j] * 0.1F).ToString("0.0");
                     // A control-output enable value of 0 makes the output field read-only.
-                    MonitorParameterItems[j].ControlOutput_IsReadOnly = (CO_enable[j] == 0 ? true : false);
+                    MonitorParameterItems[j].ControlOutput_IsReadOnly = CO_enable[j] == 0;
                     MonitorParameterItems[j].ControlOutput1_Content = (CO1_1234[j] * 0.1F).ToString("0.0");
                     MonitorParameterItems[j].ControlOutput2_Content = (CO2_1234[j] * 0.1F).ToString("0.0");
                     MonitorParameterItems[j].RunStop = RUN_STOP_1234[j];
-                    MonitorParameterItems[j].AutoTune = (AutoTune_buffer[j] == 0 ? false : true);
+                    MonitorParameterItems[j].AutoTune = AutoTune_buffer[j] != 0;
                     // Status bit 0x10 is alarm 1 and bit 0x02 is alarm 2. Page 2 also shows bit
                     // 0x01 as alarm 3.
                     MonitorParameterItems[j].Alarm1 = (status_1234[j] & 0x10) != 0;
                     MonitorParameterItems[j].Alarm2 = (status_1234[j] & 0x02) != 0;
                 }
-                // This block is transposed. Each eight-register read starting at 737 + 8*k
-                // supplies channel k. Its first word is Pb in tenths, and the next two are Ti and
-                // Td. The array names do not follow the channel they feed.
-                MonitorParameterItems[0].Pb1_Content = (Pb1_1234[0] * 0.1F).ToString("0.0");
-                MonitorParameterItems[0].Ti1_Content = Pb1_1234[1].ToString();
-                MonitorParameterItems[0].Td1_Content = Pb1_1234[2].ToString();
+                // Each eight-register read starting at 737 + 8*k supplies channel k. Its first
+                // word is Pb in tenths, and the next two are Ti and Td.
+                MonitorParameterItems[0].Pb1_Content = (PID_Ch1[0] * 0.1F).ToString("0.0");
+                MonitorParameterItems[0].Ti1_Content = PID_Ch1[1].ToString();
+                MonitorParameterItems[0].Td1_Content = PID_Ch1[2].ToString();
 
-                MonitorParameterItems[1].Pb1_Content = (Ti1_1234[0] * 0.1F).ToString("0.0");
-                MonitorParameterItems[1].Ti1_Content = Ti1_1234[1].ToString();
-                MonitorParameterItems[1].Td1_Content = Ti1_1234[2].ToString();
+                MonitorParameterItems[1].Pb1_Content = (PID_Ch2[0] * 0.1F).ToString("0.0");
+                MonitorParameterItems[1].Ti1_Content = PID_Ch2[1].ToString();
+                MonitorParameterItems[1].Td1_Content = PID_Ch2[2].ToString();
 
-                MonitorParameterItems[2].Pb1_Content = (Td1_1234[0] * 0.1F).ToString("0.0");
-                MonitorParameterItems[2].Ti1_Content = Td1_1234[1].ToString();
-                MonitorParameterItems[2].Td1_Content = Td1_1234[2].ToString();
+                MonitorParameterItems[2].Pb1_Content = (PID_Ch3[0] * 0.1F).ToString("0.0");
+                MonitorParameterItems[2].Ti1_Content = PID_Ch3[1].ToString();
+                MonitorParameterItems[2].Td1_Content = PID_Ch3[2].ToString();
 
-                MonitorParameterItems[3].Pb1_Content = (Pb2_1234[0] * 0.1F).ToString("0.0");
-                MonitorParameterItems[3].Ti1_Content = Pb2_1234[1].ToString();
-                MonitorParameterItems[3].Td1_Content = Pb2_1234[2].ToString();
+                MonitorParameterItems[3].Pb1_Content = (PID_Ch4[0] * 0.1F).ToString("0.0");
+                MonitorParameterItems[3].Ti1_Content = PID_Ch4[1].ToString();
+                MonitorParameterItems[3].Td1_Content = PID_Ch4[2].ToString();
 
-                MonitorParameterItems[4].Pb1_Content = (Ti2_1234[0] * 0.1F).ToString("0.0");
-                MonitorParameterItems[4].Ti1_Content = Ti2_1234[1].ToString();
-                MonitorParameterItems[4].Td1_Content = Ti2_1234[2].ToString();
+                MonitorParameterItems[4].Pb1_Content = (PID_Ch5[0] * 0.1F).ToString("0.0");
+                MonitorParameterItems[4].Ti1_Content = PID_Ch5[1].ToString();
+                MonitorParameterItems[4].Td1_Content = PID_Ch5[2].ToString();
 
-                MonitorParameterItems[5].Pb1_Content = (Td2_1234[0] * 0.1F).ToString("0.0");
-                MonitorParameterItems[5].Ti1_Content = Td2_1234[1].ToString();
-                MonitorParameterItems[5].Td1_Content = Td2_1234[2].ToString();
+                MonitorParameterItems[5].Pb1_Content = (PID_Ch6[0] * 0.1F).ToString("0.0");
+                MonitorParameterItems[5].Ti1_Content = PID_Ch6[1].ToString();
+                MonitorParameterItems[5].Td1_Content = PID_Ch6[2].ToString();
 
 
-                MonitorParameterItems[6].Pb1_Content = (Pb3_1234[0] * 0.1F).ToString("0.0");
-                MonitorParameterItems[6].Ti1_Content = Pb3_1234[1].ToString();
-                MonitorParameterItems[6].Td1_Content = Pb3_1234[2].ToString();
+                MonitorParameterItems[6].Pb1_Content = (PID_Ch7[0] * 0.1F).ToString("0.0");
+                MonitorParameterItems[6].Ti1_Content = PID_Ch7[1].ToString();
+                MonitorParameterItems[6].Td1_Content = PID_Ch7[2].ToString();
 
-                MonitorParameterItems[7].Pb1_Content = (Ti3_1234[0] * 0.1F).ToString("0.0");
-                MonitorParameterItems[7].Ti1_Content = Ti3_1234[1].ToString();
-                MonitorParameterItems[7].Td1_Content = Ti3_1234[2].ToString();
+                MonitorParameterItems[7].Pb1_Content = (PID_Ch8[0] * 0.1F).ToString("0.0");
+                MonitorParameterItems[7].Ti1_Content = PID_Ch8[1].ToString();
+                MonitorParameterItems[7].Td1_Content = PID_Ch8[2].ToString();
 
             }
             catch { }
