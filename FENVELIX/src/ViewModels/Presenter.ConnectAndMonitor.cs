@@ -766,7 +766,7 @@ namespace FENVELIX.ViewModels
                     else
                     {
                         if (Int16.TryParse(valuestring, out short z)
-                            && (z >= -32768 && z <= 32767)
+                            && (z >= short.MinValue && z <= short.MaxValue)
                             && myPort.Integer[name].Max >= (z)
                             && myPort.Integer[name].Min <= (z))
                         {
