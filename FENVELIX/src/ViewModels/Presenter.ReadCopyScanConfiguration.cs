@@ -39,47 +39,47 @@ namespace FENVELIX.ViewModels
                         // Station numbers are taken from SelectedCTStation by channel index.
                         // CT_Selector is written before the CT mode register is read, so the value
                         // returned belongs to that CT station.
-                        String[] a = new String[8];
-                        a[0] = Convert.ToString(SelectedCTStation[0]);
-                        a[1] = Convert.ToString(SelectedCTStation[1]);
-                        a[2] = Convert.ToString(SelectedCTStation[2]);
-                        a[3] = Convert.ToString(SelectedCTStation[3]);
-                        a[4] = Convert.ToString(SelectedCTStation[4]);
-                        a[5] = Convert.ToString(SelectedCTStation[5]);
-                        a[6] = Convert.ToString(SelectedCTStation[6]);
-                        a[7] = Convert.ToString(SelectedCTStation[7]);
+                        String[] Canbus_string = new String[8];
+                        Canbus_string[0] = Convert.ToString(SelectedCTStation[0]);
+                        Canbus_string[1] = Convert.ToString(SelectedCTStation[1]);
+                        Canbus_string[2] = Convert.ToString(SelectedCTStation[2]);
+                        Canbus_string[3] = Convert.ToString(SelectedCTStation[3]);
+                        Canbus_string[4] = Convert.ToString(SelectedCTStation[4]);
+                        Canbus_string[5] = Convert.ToString(SelectedCTStation[5]);
+                        Canbus_string[6] = Convert.ToString(SelectedCTStation[6]);
+                        Canbus_string[7] = Convert.ToString(SelectedCTStation[7]);
 
                         if (myPort.Enum["Channel_Selector"].ValueInt16 == 0)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[0]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[0]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 1)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[1]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[1]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 2)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[2]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[2]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 3)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[3]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[3]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 4)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[4]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[4]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 5)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[5]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[5]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 6)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[6]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[6]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 7)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[7]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[7]);
                         }
                         // Pauses between the CT_Selector write and the read of the mode value.
                         System.Threading.Thread.Sleep(50);
@@ -88,46 +88,46 @@ namespace FENVELIX.ViewModels
                     }
                     else if (name == "CT_Mode2")
                     {
-                        String[] a = new String[8];
-                        a[0] = Convert.ToString(SelectedCT2Station[0]);
-                        a[1] = Convert.ToString(SelectedCT2Station[1]);
-                        a[2] = Convert.ToString(SelectedCT2Station[2]);
-                        a[3] = Convert.ToString(SelectedCT2Station[3]);
-                        a[4] = Convert.ToString(SelectedCT2Station[4]);
-                        a[5] = Convert.ToString(SelectedCT2Station[5]);
-                        a[6] = Convert.ToString(SelectedCT2Station[6]);
-                        a[7] = Convert.ToString(SelectedCT2Station[7]);
+                        String[] Canbus_string = new String[8];
+                        Canbus_string[0] = Convert.ToString(SelectedCT2Station[0]);
+                        Canbus_string[1] = Convert.ToString(SelectedCT2Station[1]);
+                        Canbus_string[2] = Convert.ToString(SelectedCT2Station[2]);
+                        Canbus_string[3] = Convert.ToString(SelectedCT2Station[3]);
+                        Canbus_string[4] = Convert.ToString(SelectedCT2Station[4]);
+                        Canbus_string[5] = Convert.ToString(SelectedCT2Station[5]);
+                        Canbus_string[6] = Convert.ToString(SelectedCT2Station[6]);
+                        Canbus_string[7] = Convert.ToString(SelectedCT2Station[7]);
                         if (myPort.Enum["Channel_Selector"].ValueInt16 == 0)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[0]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[0]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 1)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[1]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[1]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 2)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[2]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[2]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 3)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[3]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[3]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 4)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[4]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[4]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 5)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[5]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[5]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 6)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[6]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[6]);
                         }
                         else if (myPort.Enum["Channel_Selector"].ValueInt16 == 7)
                         {
-                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(a[7]);
+                            myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(Canbus_string[7]);
                         }
                         System.Threading.Thread.Sleep(50);
 
