@@ -17,7 +17,7 @@ namespace FENVELIX.ViewModels
         {
 
             // Row index into CTModeParameterItems. It moves forward only for visible parameters,
-            // so rows line up with the shown parameters and not with Category indexes.
+            // so rows line up with the shown parameters and not with ctModeParameters indexes.
             int ct_n = 0;
             if (MonitorStatus)
             {
@@ -43,22 +43,22 @@ namespace FENVELIX.ViewModels
                 myPort.ConnectMode = ConnectMode.Buffer;
             }
 
-            ListS<IGenParameter> Category = myPort.Category["CTMode"].Parameters;
+            ListS<IGenParameter> ctModeParameters = myPort.Category["CTMode"].Parameters;
 
-            for (int i = 0; i < Category.Count; i++)
+            for (int i = 0; i < ctModeParameters.Count; i++)
             {
-                #region if (Category[i].Visibility != DtGenVisibility.NotVisible)
+                #region if (ctModeParameters[i].Visibility != DtGenVisibility.NotVisible)
                 // Invisible parameters get no row and do not move ct_n forward.
-                if (Category[i].Visibility != DtGenVisibility.NotVisible)
+                if (ctModeParameters[i].Visibility != DtGenVisibility.NotVisible)
                 {
-                    switch (Category[i].Type)
+                    switch (ctModeParameters[i].Type)
                     {
                         #region DtGenType.Integer:
                         case DtGenType.Integer:
                             // CT_Mode1 is a bit field for the first sensor: bit k holds channel
                             // k+1. For example, a value of 0x05 sets channels 1 and 3 to 1 and the
                             // others to 0.
-                            if (Category[i].Name == "CT_Mode1")
+                            if (ctModeParameters[i].Name == "CT_Mode1")
                             {
                                 #region Ch 1~8, Read from Device
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 0;
@@ -75,7 +75,7 @@ namespace FENVELIX.ViewModels
                                     // CT_Selector must point at this channel's station before the
                                     // value is read, so that the bit comes from that module.
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[0]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = (((DtGenInteger)Category[i]).ValueInt16 & 0x01) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x01) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[1] == 0)
                                 {
@@ -86,7 +86,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch2_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[1]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = (((DtGenInteger)Category[i]).ValueInt16 & 0x02) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x02) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[2] == 0)
                                 {
@@ -97,7 +97,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch3_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[2]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = (((DtGenInteger)Category[i]).ValueInt16 & 0x04) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x04) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[3] == 0)
                                 {
@@ -108,7 +108,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch4_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[3]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = (((DtGenInteger)Category[i]).ValueInt16 & 0x08) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x08) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[4] == 0)
                                 {
@@ -119,7 +119,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch5_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[4]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = (((DtGenInteger)Category[i]).ValueInt16 & 0x10) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x10) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[5] == 0)
                                 {
@@ -130,7 +130,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch6_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[5]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = (((DtGenInteger)Category[i]).ValueInt16 & 0x20) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x20) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[6] == 0)
                                 {
@@ -141,7 +141,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch7_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[6]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = (((DtGenInteger)Category[i]).ValueInt16 & 0x40) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x40) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCTStation[7] == 0)
                                 {
@@ -152,11 +152,11 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch8_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCTStation[7]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = (((DtGenInteger)Category[i]).ValueInt16 & 0x80) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x80) == 0 ? 0 : 1;
                                 }
                                 #endregion
                             }
-                            else if (Category[i].Name == "CT_Mode2")
+                            else if (ctModeParameters[i].Name == "CT_Mode2")
                             {
                                 #region Ch 1~8, Read from Device
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 0;
@@ -169,7 +169,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch1_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[0]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = (((DtGenInteger)Category[i]).ValueInt16 & 0x01) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x01) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[1] == 0)
                                 {
@@ -180,7 +180,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch2_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[1]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = (((DtGenInteger)Category[i]).ValueInt16 & 0x02) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x02) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[2] == 0)
                                 {
@@ -191,7 +191,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch3_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[2]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = (((DtGenInteger)Category[i]).ValueInt16 & 0x04) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x04) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[3] == 0)
                                 {
@@ -202,7 +202,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch4_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[3]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = (((DtGenInteger)Category[i]).ValueInt16 & 0x08) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x08) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[4] == 0)
                                 {
@@ -213,7 +213,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch5_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[4]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = (((DtGenInteger)Category[i]).ValueInt16 & 0x10) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x10) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[5] == 0)
                                 {
@@ -224,7 +224,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch6_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[5]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = (((DtGenInteger)Category[i]).ValueInt16 & 0x20) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x20) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[6] == 0)
                                 {
@@ -235,7 +235,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch7_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[6]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = (((DtGenInteger)Category[i]).ValueInt16 & 0x40) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x40) == 0 ? 0 : 1;
                                 }
                                 if (SelectedCT2Station[7] == 0)
                                 {
@@ -246,7 +246,7 @@ namespace FENVELIX.ViewModels
                                 {
                                     CTModeParameterItems[ct_n].Ch8_IsEnabled = true;
                                     myPort.Enum["CT_Selector"].ValueInt16 = Convert.ToInt16(SelectedCT2Station[7]);
-                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = (((DtGenInteger)Category[i]).ValueInt16 & 0x80) == 0 ? 0 : 1;
+                                    ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = (((DtGenInteger)ctModeParameters[i]).ValueInt16 & 0x80) == 0 ? 0 : 1;
                                 }
                                 #endregion
                             }
@@ -258,21 +258,21 @@ namespace FENVELIX.ViewModels
                                 // set from 0 to 7, and is shown as decimal text.
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 GeneralParameterItemBase item = CTModeParameterItems[ct_n];
-                                ((GeneralParameterType2)item).Channel1 = ((DtGenInteger)Category[i]).ValueInt16.ToString();
+                                ((GeneralParameterType2)item).Channel1 = ((DtGenInteger)ctModeParameters[i]).ValueInt16.ToString();
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 1;
-                                ((GeneralParameterType2)item).Channel2 = ((DtGenInteger)Category[i]).ValueInt16.ToString();
+                                ((GeneralParameterType2)item).Channel2 = ((DtGenInteger)ctModeParameters[i]).ValueInt16.ToString();
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 2;
-                                ((GeneralParameterType2)item).Channel3 = ((DtGenInteger)Category[i]).ValueInt16.ToString();
+                                ((GeneralParameterType2)item).Channel3 = ((DtGenInteger)ctModeParameters[i]).ValueInt16.ToString();
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 3;
-                                ((GeneralParameterType2)item).Channel4 = ((DtGenInteger)Category[i]).ValueInt16.ToString();
+                                ((GeneralParameterType2)item).Channel4 = ((DtGenInteger)ctModeParameters[i]).ValueInt16.ToString();
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 4;
-                                ((GeneralParameterType2)item).Channel5 = ((DtGenInteger)Category[i]).ValueInt16.ToString();
+                                ((GeneralParameterType2)item).Channel5 = ((DtGenInteger)ctModeParameters[i]).ValueInt16.ToString();
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 5;
-                                ((GeneralParameterType2)item).Channel6 = ((DtGenInteger)Category[i]).ValueInt16.ToString();
+                                ((GeneralParameterType2)item).Channel6 = ((DtGenInteger)ctModeParameters[i]).ValueInt16.ToString();
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 6;
-                                ((GeneralParameterType2)item).Channel7 = ((DtGenInteger)Category[i]).ValueInt16.ToString();
+                                ((GeneralParameterType2)item).Channel7 = ((DtGenInteger)ctModeParameters[i]).ValueInt16.ToString();
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 7;
-                                ((GeneralParameterType2)item).Channel8 = ((DtGenInteger)Category[i]).ValueInt16.ToString();
+                                ((GeneralParameterType2)item).Channel8 = ((DtGenInteger)ctModeParameters[i]).ValueInt16.ToString();
                                 #endregion
                             }
                             break;
@@ -284,21 +284,21 @@ namespace FENVELIX.ViewModels
                         case DtGenType.Float:
                             #region Ch 1~8, Read from Device
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel1 = ((DtGenFloat)Category[i]).ValueSingle.ToString("0.0");
+                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel1 = ((DtGenFloat)ctModeParameters[i]).ValueSingle.ToString("0.0");
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;
-                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel2 = ((DtGenFloat)Category[i]).ValueSingle.ToString("0.0");
+                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel2 = ((DtGenFloat)ctModeParameters[i]).ValueSingle.ToString("0.0");
                             myPort.Enum["Channel_Selector"].ValueInt16 = 2;
-                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel3 = ((DtGenFloat)Category[i]).ValueSingle.ToString("0.0");
+                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel3 = ((DtGenFloat)ctModeParameters[i]).ValueSingle.ToString("0.0");
                             myPort.Enum["Channel_Selector"].ValueInt16 = 3;
-                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel4 = ((DtGenFloat)Category[i]).ValueSingle.ToString("0.0");
+                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel4 = ((DtGenFloat)ctModeParameters[i]).ValueSingle.ToString("0.0");
                             myPort.Enum["Channel_Selector"].ValueInt16 = 4;
-                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel5 = ((DtGenFloat)Category[i]).ValueSingle.ToString("0.0");
+                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel5 = ((DtGenFloat)ctModeParameters[i]).ValueSingle.ToString("0.0");
                             myPort.Enum["Channel_Selector"].ValueInt16 = 5;
-                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel6 = ((DtGenFloat)Category[i]).ValueSingle.ToString("0.0");
+                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel6 = ((DtGenFloat)ctModeParameters[i]).ValueSingle.ToString("0.0");
                             myPort.Enum["Channel_Selector"].ValueInt16 = 6;
-                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel7 = ((DtGenFloat)Category[i]).ValueSingle.ToString("0.0");
+                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel7 = ((DtGenFloat)ctModeParameters[i]).ValueSingle.ToString("0.0");
                             myPort.Enum["Channel_Selector"].ValueInt16 = 7;
-                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel8 = ((DtGenFloat)Category[i]).ValueSingle.ToString("0.0");
+                            ((GeneralParameterType2)CTModeParameterItems[ct_n]).Channel8 = ((DtGenFloat)ctModeParameters[i]).ValueSingle.ToString("0.0");
                             break;
                         #endregion
                         #endregion
@@ -308,21 +308,21 @@ namespace FENVELIX.ViewModels
                         case DtGenType.EnumerationList:
                             #region Ch 1~8, Read from Device
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = ((DtGenEnum)Category[i]).ValueInt16;
+                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = ((DtGenEnum)ctModeParameters[i]).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;
-                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = ((DtGenEnum)Category[i]).ValueInt16;
+                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel2 = ((DtGenEnum)ctModeParameters[i]).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 2;
-                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = ((DtGenEnum)Category[i]).ValueInt16;
+                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel3 = ((DtGenEnum)ctModeParameters[i]).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 3;
-                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = ((DtGenEnum)Category[i]).ValueInt16;
+                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel4 = ((DtGenEnum)ctModeParameters[i]).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 4;
-                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = ((DtGenEnum)Category[i]).ValueInt16;
+                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel5 = ((DtGenEnum)ctModeParameters[i]).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 5;
-                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = ((DtGenEnum)Category[i]).ValueInt16;
+                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel6 = ((DtGenEnum)ctModeParameters[i]).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 6;
-                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = ((DtGenEnum)Category[i]).ValueInt16;
+                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel7 = ((DtGenEnum)ctModeParameters[i]).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 7;
-                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = ((DtGenEnum)Category[i]).ValueInt16;
+                            ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel8 = ((DtGenEnum)ctModeParameters[i]).ValueInt16;
                             break;
                         #endregion
                         #endregion
@@ -475,14 +475,14 @@ namespace FENVELIX.ViewModels
             }
             #endregion
 
-            ListS<IGenParameter> Category = myPort.Category["Position"].Parameters;
+            ListS<IGenParameter> positionParameters = myPort.Category["Position"].Parameters;
 
             // Only indexes 5 and 6 of the "Position" category are checked. A name other than
             // CT1_position or CT2_position at those indexes matches neither branch, and both
             // arrays keep their old values.
             for (int i = 5; i < 7; i++)
             {
-                if (Category[i].Visibility != DtGenVisibility.Guru)
+                if (positionParameters[i].Visibility != DtGenVisibility.Guru)
                 {
                     #region Ch 1~8, Read from Device
                     // Channel_Selector decides which channel the next ValueInt16 read returns, so
@@ -490,17 +490,17 @@ namespace FENVELIX.ViewModels
                     myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                     // X2 formats the value as at least two uppercase hex digits. For example, 0x31
                     // gives "31", and 255 gives "FF".
-                    String CT_Position_Ch1 = String.Format("{0:X2}", ((DtGenInteger)Category[i]).ValueInt16);
+                    String CT_Position_Ch1 = String.Format("{0:X2}", ((DtGenInteger)positionParameters[i]).ValueInt16);
                     // "FF" means no sensor on this channel, so it is stored as 0, which later
                     // disables the channel. A negative short formats to more than two digits, so
                     // it never matches "FF".
                     if (CT_Position_Ch1 == "FF")
                     {
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[0] = 0;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[0] = 0;
                         }
@@ -512,25 +512,25 @@ namespace FENVELIX.ViewModels
                         // gives 3 and "A0" gives 10. If TryParse fails, position1 is 0, which
                         // counts as no sensor.
                         short.TryParse(CT_Position_Ch1.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out position1);
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[0] = position1;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[0] = position1;
                         }
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 1;
-                    String CT_Position_Ch2 = String.Format("{0:X2}", ((DtGenInteger)Category[i]).ValueInt16);
+                    String CT_Position_Ch2 = String.Format("{0:X2}", ((DtGenInteger)positionParameters[i]).ValueInt16);
                     if (CT_Position_Ch2 == "FF")
                     {
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[1] = 0;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[1] = 0;
                         }
@@ -539,25 +539,25 @@ namespace FENVELIX.ViewModels
                     {
                         short position2;
                         short.TryParse(CT_Position_Ch2.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out position2);
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[1] = position2;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[1] = position2;
                         }
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 2;
-                    String CT_Position_Ch3 = String.Format("{0:X2}", ((DtGenInteger)Category[i]).ValueInt16);
+                    String CT_Position_Ch3 = String.Format("{0:X2}", ((DtGenInteger)positionParameters[i]).ValueInt16);
                     if (CT_Position_Ch3 == "FF")
                     {
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[2] = 0;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[2] = 0;
                         }
@@ -566,25 +566,25 @@ namespace FENVELIX.ViewModels
                     {
                         short position3;
                         short.TryParse(CT_Position_Ch3.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out position3);
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[2] = position3;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[2] = position3;
                         }
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 3;
-                    String CT_Position_Ch4 = String.Format("{0:X2}", ((DtGenInteger)Category[i]).ValueInt16);
+                    String CT_Position_Ch4 = String.Format("{0:X2}", ((DtGenInteger)positionParameters[i]).ValueInt16);
                     if (CT_Position_Ch4 == "FF")
                     {
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[3] = 0;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[3] = 0;
                         }
@@ -593,25 +593,25 @@ namespace FENVELIX.ViewModels
                     {
                         short position;
                         short.TryParse(CT_Position_Ch4.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out position);
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[3] = position;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[3] = position;
                         }
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 4;
-                    String CT_Position_Ch5 = String.Format("{0:X2}", ((DtGenInteger)Category[i]).ValueInt16);
+                    String CT_Position_Ch5 = String.Format("{0:X2}", ((DtGenInteger)positionParameters[i]).ValueInt16);
                     if (CT_Position_Ch5 == "FF")
                     {
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[4] = 0;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[4] = 0;
                         }
@@ -620,25 +620,25 @@ namespace FENVELIX.ViewModels
                     {
                         short position5;
                         short.TryParse(CT_Position_Ch5.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out position5);
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[4] = position5;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[4] = position5;
                         }
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 5;
-                    String CT_Position_Ch6 = String.Format("{0:X2}", ((DtGenInteger)Category[i]).ValueInt16);
+                    String CT_Position_Ch6 = String.Format("{0:X2}", ((DtGenInteger)positionParameters[i]).ValueInt16);
                     if (CT_Position_Ch6 == "FF")
                     {
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[5] = 0;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[5] = 0;
                         }
@@ -647,25 +647,25 @@ namespace FENVELIX.ViewModels
                     {
                         short position6;
                         short.TryParse(CT_Position_Ch6.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out position6);
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[5] = position6;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[5] = position6;
                         }
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 6;
-                    String CT_Position_Ch7 = String.Format("{0:X2}", ((DtGenInteger)Category[i]).ValueInt16);
+                    String CT_Position_Ch7 = String.Format("{0:X2}", ((DtGenInteger)positionParameters[i]).ValueInt16);
                     if (CT_Position_Ch7 == "FF")
                     {
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[6] = 0;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[6] = 0;
                         }
@@ -674,25 +674,25 @@ namespace FENVELIX.ViewModels
                     {
                         short position7;
                         short.TryParse(CT_Position_Ch7.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out position7);
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[6] = position7;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[6] = position7;
                         }
                     }
 
                     myPort.Enum["Channel_Selector"].ValueInt16 = 7;
-                    String CT_Position_Ch8 = String.Format("{0:X2}", ((DtGenInteger)Category[i]).ValueInt16);
+                    String CT_Position_Ch8 = String.Format("{0:X2}", ((DtGenInteger)positionParameters[i]).ValueInt16);
                     if (CT_Position_Ch8 == "FF")
                     {
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[7] = 0;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[7] = 0;
                         }
@@ -701,11 +701,11 @@ namespace FENVELIX.ViewModels
                     {
                         short position8;
                         short.TryParse(CT_Position_Ch8.Substring(0, 1), System.Globalization.NumberStyles.HexNumber, null, out position8);
-                        if (Category[i].Name == "CT1_position")
+                        if (positionParameters[i].Name == "CT1_position")
                         {
                             SelectedCTStation[7] = position8;
                         }
-                        else if (Category[i].Name == "CT2_position")
+                        else if (positionParameters[i].Name == "CT2_position")
                         {
                             SelectedCT2Station[7] = position8;
                         }

@@ -200,7 +200,7 @@ namespace FENVELIX.ViewModels
         /// </summary>
         public void UpdateInputPageControllerContent()
         {
-            ListS<IGenParameter> pDictionary;
+            ListS<IGenParameter> inputParameters;
 
             if (MonitorStatus)
             {
@@ -226,14 +226,14 @@ namespace FENVELIX.ViewModels
             // Parameter index i maps to row i - 1 of InputParameterItems; index 0 alone goes to
             // row 0 of Input2ParameterItems. Reordering the Input category or the rows shifts
             // every mapping.
-            pDictionary = myPort.Category["Input"].Parameters;
-            for (int i = 0; i < pDictionary.Count; i++)
+            inputParameters = myPort.Category["Input"].Parameters;
+            for (int i = 0; i < inputParameters.Count; i++)
             {
                 // Invisible parameters are skipped, but their row slots are still counted, so the
                 // row lists must hold a slot for every parameter index.
-                if (pDictionary[i].Visibility != DtGenVisibility.Invisible)
+                if (inputParameters[i].Visibility != DtGenVisibility.Invisible)
                 {
-                    switch (pDictionary[i].Type)
+                    switch (inputParameters[i].Type)
                     {
                         case DtGenType.Integer:
                             // The row objects are cast to GeneralParameterType1 or
@@ -244,19 +244,19 @@ namespace FENVELIX.ViewModels
                                 // Channel_enable is one value whose low 8 bits hold one flag per
                                 // channel, bit 0 for channel 1 up to bit 7 for channel 8. For
                                 // example 0x05 shows channels 1 and 3 as 1 and the rest as 0.
-                                if (pDictionary[i].Name == "Channel_enable")
+                                if (inputParameters[i].Name == "Channel_enable")
                                 {
                                     // Only one read is needed for the bitmask, so the selector is
                                     // just set to channel 0.
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel1 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x01) != 0 ? 1 : 0;
-                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel2 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x02) != 0 ? 1 : 0;
-                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel3 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x04) != 0 ? 1 : 0;
-                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel4 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x08) != 0 ? 1 : 0;
-                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel5 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x10) != 0 ? 1 : 0;
-                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel6 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x20) != 0 ? 1 : 0;
-                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel7 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x40) != 0 ? 1 : 0;
-                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel8 = (((DtGenInteger)pDictionary[i]).ValueInt16 & 0x80) != 0 ? 1 : 0;
+                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel1 = (((DtGenInteger)inputParameters[i]).ValueInt16 & 0x01) != 0 ? 1 : 0;
+                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel2 = (((DtGenInteger)inputParameters[i]).ValueInt16 & 0x02) != 0 ? 1 : 0;
+                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel3 = (((DtGenInteger)inputParameters[i]).ValueInt16 & 0x04) != 0 ? 1 : 0;
+                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel4 = (((DtGenInteger)inputParameters[i]).ValueInt16 & 0x08) != 0 ? 1 : 0;
+                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel5 = (((DtGenInteger)inputParameters[i]).ValueInt16 & 0x10) != 0 ? 1 : 0;
+                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel6 = (((DtGenInteger)inputParameters[i]).ValueInt16 & 0x20) != 0 ? 1 : 0;
+                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel7 = (((DtGenInteger)inputParameters[i]).ValueInt16 & 0x40) != 0 ? 1 : 0;
+                                    ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel8 = (((DtGenInteger)inputParameters[i]).ValueInt16 & 0x80) != 0 ? 1 : 0;
                                 }
                                 else
                                 {
@@ -265,27 +265,27 @@ namespace FENVELIX.ViewModels
                                     // returns the value of whichever channel is selected. Selector
                                     // value n maps to ChannelN+1.
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenInteger)inputParameters[i]).ValueInt16.ToString();
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 1;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenInteger)inputParameters[i]).ValueInt16.ToString();
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 2;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenInteger)inputParameters[i]).ValueInt16.ToString();
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 3;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenInteger)inputParameters[i]).ValueInt16.ToString();
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 4;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenInteger)inputParameters[i]).ValueInt16.ToString();
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 5;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenInteger)inputParameters[i]).ValueInt16.ToString();
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 6;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenInteger)inputParameters[i]).ValueInt16.ToString();
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 7;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenInteger)inputParameters[i]).ValueInt16.ToString();
                                 }
                             }
                             else if (i < 1)
                             {
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                                ((GeneralParameterType2)(this.Input2ParameterItems[i])).Channel1 = ((DtGenInteger)pDictionary[i]).ValueInt16.ToString();
+                                ((GeneralParameterType2)(this.Input2ParameterItems[i])).Channel1 = ((DtGenInteger)inputParameters[i]).ValueInt16.ToString();
                             }
                             break;
                         case DtGenType.Float:
@@ -294,45 +294,45 @@ namespace FENVELIX.ViewModels
                                 // PV_gain is shown with three decimals, e.g. 1.2345 becomes
                                 // "1.235"; all other floats use one decimal, e.g. 25.46 becomes
                                 // "25.5".
-                                if (pDictionary[i].Name == "PV_gain")
+                                if (inputParameters[i].Name == "PV_gain")
                                 {
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.000");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 1;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.000");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 2;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.000");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 3;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.000");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 4;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.000");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 5;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.000");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 6;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.000");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 7;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.000");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.000");
                                 }
                                 else
                                 {
                                     // Same per-channel walk as above, selector 0 to 7 for channels
                                     // 1 to 8, with the one-decimal format.
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.0");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 1;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.0");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 2;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.0");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 3;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.0");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 4;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.0");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 5;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.0");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 6;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.0");
                                     myPort.Enum["Channel_Selector"].ValueInt16 = 7;
-                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
+                                    ((GeneralParameterType2)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.0");
                                 }
                             }
                             else if (i < 1)
@@ -340,7 +340,7 @@ namespace FENVELIX.ViewModels
                                 // The parameter at index 0 is read for channel 0 only and shown in
                                 // a single cell.
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                                ((GeneralParameterType2)(this.Input2ParameterItems[i])).Channel1 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
+                                ((GeneralParameterType2)(this.Input2ParameterItems[i])).Channel1 = ((DtGenFloat)inputParameters[i]).ValueSingle.ToString("0.0");
                             }
                             break;
                         case DtGenType.Enumerator:
@@ -350,27 +350,27 @@ namespace FENVELIX.ViewModels
                                 // to its own choice list; the selector again goes 0 to 7 before
                                 // each read.
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenEnum)pDictionary[i]).ValueInt16;
+                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel1 = ((DtGenEnum)inputParameters[i]).ValueInt16;
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 1;
-                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenEnum)pDictionary[i]).ValueInt16;
+                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel2 = ((DtGenEnum)inputParameters[i]).ValueInt16;
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 2;
-                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenEnum)pDictionary[i]).ValueInt16;
+                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel3 = ((DtGenEnum)inputParameters[i]).ValueInt16;
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 3;
-                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenEnum)pDictionary[i]).ValueInt16;
+                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel4 = ((DtGenEnum)inputParameters[i]).ValueInt16;
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 4;
-                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenEnum)pDictionary[i]).ValueInt16;
+                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel5 = ((DtGenEnum)inputParameters[i]).ValueInt16;
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 5;
-                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenEnum)pDictionary[i]).ValueInt16;
+                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel6 = ((DtGenEnum)inputParameters[i]).ValueInt16;
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 6;
-                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenEnum)pDictionary[i]).ValueInt16;
+                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel7 = ((DtGenEnum)inputParameters[i]).ValueInt16;
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 7;
-                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenEnum)pDictionary[i]).ValueInt16;
+                                ((GeneralParameterType1)(this.InputParameterItems[i - 1])).Channel8 = ((DtGenEnum)inputParameters[i]).ValueInt16;
                             }
                             else if (i < 1)
                             {
                                 // Index 0 as an enum is read for channel 0 only.
                                 myPort.Enum["Channel_Selector"].ValueInt16 = 0;
-                                ((GeneralParameterType1)(this.Input2ParameterItems[i])).Channel1 = ((DtGenEnum)pDictionary[i]).ValueInt16;
+                                ((GeneralParameterType1)(this.Input2ParameterItems[i])).Channel1 = ((DtGenEnum)inputParameters[i]).ValueInt16;
                             }
                             break;
                         default:
