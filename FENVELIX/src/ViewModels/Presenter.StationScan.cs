@@ -145,8 +145,8 @@ namespace FENVELIX.ViewModels
                     myPort.Enum["DTM_Selector"].ValueInt16 = 0;
                     // An Exist value of 2 means no extension is fitted. Any other value counts as
                     // present.
-                    bool extenda_exist = (myPort.Integer["ExtendA_Exist"].ValueInt16 == 2) ? false : true;
-                    bool extendb_exist = (myPort.Integer["ExtendB_Exist"].ValueInt16 == 2) ? false : true;
+                    bool extenda_exist = (myPort.Integer["ExtendA_Exist"].ValueInt16 != 2);
+                    bool extendb_exist = (myPort.Integer["ExtendB_Exist"].ValueInt16 != 2);
                     int number = myPort.Integer["Channel_Number"].ValueInt16;
                     int extendA = 0;
                     int extendB = 0;
@@ -262,8 +262,8 @@ namespace FENVELIX.ViewModels
                                 // on the last node chosen, and the next unit resets it to 0.
                                 myPort.Enum["DTM_Selector"].ValueInt16 = (short)can_bus;
 
-                                bool extenda_exist_n = (myPort.Integer["ExtendA_Exist"].ValueInt16 == 2) ? false : true;
-                                bool extendb_exist_n = (myPort.Integer["ExtendB_Exist"].ValueInt16 == 2) ? false : true;
+                                bool extenda_exist_n = (myPort.Integer["ExtendA_Exist"].ValueInt16 != 2);
+                                bool extendb_exist_n = (myPort.Integer["ExtendB_Exist"].ValueInt16 != 2);
                                 int number_n = myPort.Integer["Channel_Number"].ValueInt16;
                                 int extendA_n = 0;
                                 int extendB_n = 0;
