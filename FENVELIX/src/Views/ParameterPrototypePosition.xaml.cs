@@ -72,7 +72,7 @@ namespace FENVELIX.Views
                                     // everything before the last four characters.
                                     if (current.Text.Length == 5 || current.Text.Length == 6)
                                     {
-                                        // "12-CH2" gives "B1"... module 12 is "C", so "C1".
+                                        // "12-CH2" gives "C1".
                                         if (short.TryParse(current.Text.Substring(0, current.Text.Length - 4), out short x) && short.TryParse((current.Text[current.Text.Length - 1]).ToString(), out short y) && x <= 15)
                                         {
                                             (this.DataContext as Presenter).WriteProcess(name, Int16.Parse(current.Tag.ToString()), string.Format("{0:X1}", (int)x) + string.Format("{0:X1}", (int)(y - 1)));

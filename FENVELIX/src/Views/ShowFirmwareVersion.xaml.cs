@@ -278,8 +278,7 @@ namespace FENVELIX.Views
 
                             item0 = new Label();
                             item0.Width = 145;
-                            // Rows are labelled station-subID, with the main unit as subID 0 (see
-                            // line 178).
+                            // Rows are labelled station-subID, with the main unit as subID 0.
                             item0.Content = "               " + (this.DataContext as Presenter)._device.dt_model[i].ModBusID + "-" + ((DTM)(this.DataContext as Presenter)._device.dt_model[i]).m_list[j].CanBusID;
                             item1 = new Label();
                             item1.Width = 135;
