@@ -11,7 +11,7 @@ namespace FENVELIX.Views
     /// </summary>
     public partial class ModelCodeSetting : Window
     {
-        bool temp;
+        bool closedByButton;
 
         public ModelCodeSetting(Object viewmodel)
         {
@@ -22,11 +22,11 @@ namespace FENVELIX.Views
         private void Window_Closing(object sender, CancelEventArgs e)
         {
             // As in ModelCodeSetting2 and 3, only a close by the title bar clears the request.
-            if (!temp)
+            if (!closedByButton)
             {
                 (this.DataContext as Presenter).ReviseCanbusRequest = false;
             }
-            temp = false;
+            closedByButton = false;
             System.GC.Collect();
             System.GC.WaitForPendingFinalizers();
             // Closing is cancelled and the window hidden instead, so the same instance can be
@@ -37,7 +37,7 @@ namespace FENVELIX.Views
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            this.temp = true;
+            this.closedByButton = true;
             this.Close();
         }
     }

@@ -11,7 +11,7 @@ namespace FENVELIX.Views
     /// </summary>
     public partial class ModelCodeSetting2 : Window
     {
-        bool temp;
+        bool closedByButton;
 
         public ModelCodeSetting2(Object viewmodel)
         {
@@ -23,12 +23,12 @@ namespace FENVELIX.Views
         {
             // The flag is set only by the dialog's own button, so the request stays raised for
             // that path and is cleared for every other close.
-            if (!temp)
+            if (!closedByButton)
             {
                 (this.DataContext as Presenter).ReviseCanbusRequest = false;
             }
             // Reset so the next close by title bar clears the request again.
-            temp = false;
+            closedByButton = false;
             System.GC.Collect();
             System.GC.WaitForPendingFinalizers();
             // Closing is cancelled so the instance survives and can be reopened.
@@ -38,7 +38,7 @@ namespace FENVELIX.Views
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            this.temp = true;
+            this.closedByButton = true;
             this.Close();
         }
     }

@@ -11,7 +11,7 @@ namespace FENVELIX.Views
     /// </summary>
     public partial class ModelCodeSetting3 : Window
     {
-        bool temp;
+        bool closedByButton;
 
         public ModelCodeSetting3(Object viewmodel)
         {
@@ -23,12 +23,12 @@ namespace FENVELIX.Views
         {
             // Only a close from the dialog's own button keeps the request raised; title bar closes
             // clear it.
-            if (!temp)
+            if (!closedByButton)
             {
                 (this.DataContext as Presenter).ReviseCanbusRequest = false;
             }
             // Cleared so each close is judged on its own.
-            temp = false;
+            closedByButton = false;
             System.GC.Collect();
             System.GC.WaitForPendingFinalizers();
             // The window is hidden, not destroyed, so ModelSetting can show it again.
@@ -38,7 +38,7 @@ namespace FENVELIX.Views
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            this.temp = true;
+            this.closedByButton = true;
             this.Close();
         }
     }
