@@ -18,7 +18,7 @@ namespace FENVELIX.Views
             {
                 items.Add(values[0]);
                 // Element 1 becomes the label text, for example "DTM N " plus "8" gives "DTM N 8".
-                items.Add((string)"DTM N " + values[1]);
+                items.Add("DTM N " + values[1]);
                 items.Add(values[2]);
                 items.Add(values[3]);
                 items.Add(values[4]);

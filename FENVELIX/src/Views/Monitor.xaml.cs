@@ -132,7 +132,7 @@ namespace FENVELIX.Views
             {
                 (this.DataContext as Presenter).WriteParameter_name = tb.Tag.ToString();
                 (this.DataContext as Presenter).WriteParameter_channel = Int16.Parse(((MonitorParameterItemBase)(tb.DataContext)).Address.Substring(2));
-                (this.DataContext as Presenter).WriteParameter_valuestring = (tb.Text as string);
+                (this.DataContext as Presenter).WriteParameter_valuestring = tb.Text;
                 (this.DataContext as Presenter).WriteParameter_Commandflag = true;
             }
         }
@@ -142,7 +142,7 @@ namespace FENVELIX.Views
             System.Windows.Controls.Primitives.ToggleButton _tb = (System.Windows.Controls.Primitives.ToggleButton)sender;
             (this.DataContext as Presenter).WriteParameter_name = _tb.Tag.ToString();
             (this.DataContext as Presenter).WriteParameter_channel = Int16.Parse(((MonitorParameterItemBase)(_tb.DataContext)).Address.Substring(2));
-            (this.DataContext as Presenter).WriteParameter_valuestring = _tb.IsChecked == true ? (string)"1" : (string)"0";
+            (this.DataContext as Presenter).WriteParameter_valuestring = _tb.IsChecked == true ? "1" : "0";
             (this.DataContext as Presenter).WriteParameter_Commandflag = true;
             // Focus is moved off the toggle so it does not keep keyboard focus.
             MonitorTabControl.Focus();

@@ -1321,7 +1321,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[0].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[0], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[0], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1331,7 +1331,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[1].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[1], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[1], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1341,7 +1341,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[2].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[2], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[2], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1351,7 +1351,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[3].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[3], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[3], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1361,7 +1361,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[4].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[4], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[4], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1371,7 +1371,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[5].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[5], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[5], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1381,7 +1381,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[6].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[6], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[6], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1391,7 +1391,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[7].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[7], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[7], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1401,7 +1401,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[8].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[8], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[8], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1411,7 +1411,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[9].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[9], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[9], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1421,7 +1421,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[10].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[10], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[10], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1431,7 +1431,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[11].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[11], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[11], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1441,7 +1441,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[12].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[12], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[12], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1451,7 +1451,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[13].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[13], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[13], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1461,7 +1461,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[14].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[14], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[14], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }
@@ -1471,7 +1471,7 @@ namespace FENVELIX.Views
             {
                 if ((DataContext as Presenter).SerialCurve[15].Count != 0)
                 {
-                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[15], (int)Xrange.SelectedIndex);
+                    float[] max_min_array = Calculate((DataContext as Presenter).SerialCurve[15], Xrange.SelectedIndex);
                     allvalue_min.Add(max_min_array[0]);
                     allvalue_max.Add(max_min_array[1]);
                 }

@@ -51,7 +51,7 @@ namespace FENVELIX.Views
                 // the click handlers.
                 for (int i = 0; i < ((this.DataContext as Presenter)._device.dt_model.Count); i++)
                 {
-                    if (((this.DataContext as Presenter)._device.dt_model[i] as DTM) is DTM)
+                    if ((this.DataContext as Presenter)._device.dt_model[i] is DTM)
                     {
                         CheckBox  cbox = new CheckBox();
                         cbox.Content = ((this.DataContext as Presenter)._device.dt_model[i].ModBusID) + "-0";
@@ -87,7 +87,7 @@ namespace FENVELIX.Views
                     DTM dtm = (DTM)((CheckBox)(OnlineDTM_List.Items[i])).Tag;
                     for (int j = 0; j < dtm.m_list.Count; j++)
                     {
-                        if (dtm.m_list[j] as DTM_N is DTM_N)
+                        if (dtm.m_list[j] is DTM_N)
                         {
                             (this.DataContext as Presenter).Selected_MultiLoopSet_List.Add(dtm.ModBusID + "-" + dtm.m_list[j].CanBusID);
                         }
@@ -138,7 +138,7 @@ namespace FENVELIX.Views
                     DTM dtm = (DTM)((CheckBox)(OnlineDTM_List.Items[i])).Tag;
                     for (int j = 0; j < dtm.m_list.Count; j++)
                     {
-                        if (dtm.m_list[j] as DTM_N is DTM_N)
+                        if (dtm.m_list[j] is DTM_N)
                         {
                             (this.DataContext as Presenter).Selected_MultiLoopSet_List.Add(dtm.ModBusID + "-" + dtm.m_list[j].CanBusID);
                         }

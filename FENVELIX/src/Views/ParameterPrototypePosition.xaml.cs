@@ -62,7 +62,7 @@ namespace FENVELIX.Views
                                         // minus one the low, so "3-2" gives "31".
                                         if (short.TryParse(current.Text.Substring(0, current.Text.Length - 2), out x) && short.TryParse((current.Text[current.Text.Length - 1]).ToString(), out short y) && x <= 15)
                                         {
-                                            (this.DataContext as Presenter).WriteProcess(name, Int16.Parse(current.Tag.ToString()), string.Format("{0:X1}", (int)x) + string.Format("{0:X1}", (int)(y - 1)));
+                                            (this.DataContext as Presenter).WriteProcess(name, Int16.Parse(current.Tag.ToString()), string.Format("{0:X1}", (int)x) + string.Format("{0:X1}", y - 1));
                                         }
                                     }
                                 }
@@ -75,7 +75,7 @@ namespace FENVELIX.Views
                                         // "12-CH2" gives "C1".
                                         if (short.TryParse(current.Text.Substring(0, current.Text.Length - 4), out short x) && short.TryParse((current.Text[current.Text.Length - 1]).ToString(), out short y) && x <= 15)
                                         {
-                                            (this.DataContext as Presenter).WriteProcess(name, Int16.Parse(current.Tag.ToString()), string.Format("{0:X1}", (int)x) + string.Format("{0:X1}", (int)(y - 1)));
+                                            (this.DataContext as Presenter).WriteProcess(name, Int16.Parse(current.Tag.ToString()), string.Format("{0:X1}", (int)x) + string.Format("{0:X1}", y - 1));
                                         }
                                     }
                                 }

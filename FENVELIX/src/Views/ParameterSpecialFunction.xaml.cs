@@ -993,7 +993,7 @@ namespace FENVELIX.Views
                 if (isNumber && temp <= 60)
                 {
                     string tmp = "";
-                    tmp = Convert.ToString((UInt16)Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();
+                    tmp = Convert.ToString(Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();
                     (this.DataContext as Presenter).myPort.SingleCommand(String.Format("{0:X2}", (int)SelectedStation.SelectedItem) + "060FFF" + tmp);
 
                     string Period;
@@ -1056,7 +1056,7 @@ namespace FENVELIX.Views
             if (isNumber && temp <= 60)
             {
                 string tmp = "";
-                tmp = Convert.ToString((UInt16)Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();
+                tmp = Convert.ToString(Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();
                 (this.DataContext as Presenter).myPort.SingleCommand(String.Format("{0:X2}", (int)SelectedStation.SelectedItem) + "060FFF" + tmp);
 
                 string Period;
