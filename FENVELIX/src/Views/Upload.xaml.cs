@@ -84,43 +84,43 @@ namespace FENVELIX.Views
         /// </summary>
         private void UpLoadBtn_Click(object sender, RoutedEventArgs e)
         {
-            List<String> selectIndex = new List<string>();
+            List<String> selected = new List<string>();
             (this.DataContext as Presenter).Selected_UpLoad_List.Clear();
             for (int i = 0; i < OnlineDTM_List.Items.Count; i++)
             {
                 if ((OnlineDTM_List.Items[i] as CheckBox).IsChecked == true)
                 {
-                    selectIndex.Add((OnlineDTM_List.Items[i] as CheckBox).Content.ToString());
+                    selected.Add((OnlineDTM_List.Items[i] as CheckBox).Content.ToString());
                 }
 
 
             }
 
 
-            bool isNoK = false;
-            if (selectIndex.Count != 0)
+            bool mainStationChecked = false;
+            if (selected.Count != 0)
             {
-                for (int i = 0; i < selectIndex.Count; i++)
+                for (int i = 0; i < selected.Count; i++)
                 {
                     // Entries are expected to look like "ID-sub". If an entry has no '-', IndexOf
                     // returns -1 and Substring throws.
-                    int index = selectIndex[i].IndexOf("-");
+                    int index = selected[i].IndexOf("-");
 
-                    isNoK = false;
-                    for (int j = 0; j < selectIndex.Count; j++)
+                    mainStationChecked = false;
+                    for (int j = 0; j < selected.Count; j++)
                     {
-                        if (selectIndex[j] == selectIndex[i].Substring(0, index) + "-0")
+                        if (selected[j] == selected[i].Substring(0, index) + "-0")
                         {
-                            isNoK = true;
+                            mainStationChecked = true;
                             break;
                         }
 
                     }
 
 
-                    // The first entry without a matching main station stops the check, and isNoK
-                    // stays false, which blocks the upload.
-                    if (!isNoK)
+                    // The first entry without a matching main station stops the check, and
+                    // mainStationChecked stays false, which blocks the upload.
+                    if (!mainStationChecked)
                     {
                         MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_StationNumber"), (this.DataContext as Presenter).Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
                         break;
@@ -142,9 +142,9 @@ namespace FENVELIX.Views
 
 
             // Also false when nothing was selected, so an empty selection never reaches UpLoad.
-            if (isNoK)
+            if (mainStationChecked)
             {
-                (this.DataContext as Presenter).Selected_UpLoad_List = selectIndex;
+                (this.DataContext as Presenter).Selected_UpLoad_List = selected;
 
                 (this.DataContext as Presenter).UpLoad();
 
