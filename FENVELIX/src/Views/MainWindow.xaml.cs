@@ -1437,14 +1437,14 @@ namespace FENVELIX.Views
         //移動自presenter
         public void CheckReadFlag(string modbus)
         {
-            bool WriteFail = false;
+            bool done = false;
             string ReadData = "";
 
             int FailCount = 0;
 
             if (Convert.ToInt16((this.DataContext as Presenter).myPort.ConnectMode) != 1)
             {
-                while (!WriteFail)
+                while (!done)
                 {
                     string Comand = modbus + "030FFD0001";
 
@@ -1458,17 +1458,17 @@ namespace FENVELIX.Views
                             {
                                 if (ReadData[9].ToString() == "0")
                                 {
-                                    WriteFail = true;
+                                    done = true;
                                     break;
                                 }
                                 else
                                 {
-                                    WriteFail = false;
+                                    done = false;
                                 }
                             }
                             else if (ReadData.Length < 11)
                             {
-                                WriteFail = false;
+                                done = false;
                             }
                             else
                             {
@@ -1476,12 +1476,12 @@ namespace FENVELIX.Views
                                 {
                                     if (ReadData[10].ToString() == "0")
                                     {
-                                        WriteFail = true;
+                                        done = true;
                                         break;
                                     }
                                     else
                                     {
-                                        WriteFail = false;
+                                        done = false;
                                     }
 
                                 }
@@ -1489,25 +1489,25 @@ namespace FENVELIX.Views
                                 {
                                     if (ReadData[9].ToString() == "0")
                                     {
-                                        WriteFail = true;
+                                        done = true;
                                         break;
                                     }
                                     else
                                     {
-                                        WriteFail = false;
+                                        done = false;
                                     }
                                 }
                             }
                         }
                         // No answer, a short reply or a flag still at 1: five such tries, 50 ms apart, end the wait.
-                        if (!WriteFail)
+                        if (!done)
                         {
                             FailCount += 1;
                             System.Threading.Thread.Sleep(50);
                             if (FailCount >= 5)
                             {
                                 Console.WriteLine("CheckReadFlag處斷線");
-                                WriteFail = true;
+                                done = true;
                                 (this.DataContext as Presenter).DisConnectToDevice();
                                 System.Windows.MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_ConnectionFailed4"), (this.DataContext as Presenter).Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
                             }
@@ -1516,7 +1516,7 @@ namespace FENVELIX.Views
                     catch
                     {
                         Console.WriteLine("USB 斷線了");
-                        WriteFail = true;
+                        done = true;
                         System.Windows.MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_ConnectionFailed4"), (this.DataContext as Presenter).Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
                     }
                 }
