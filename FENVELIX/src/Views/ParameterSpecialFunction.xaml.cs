@@ -382,7 +382,6 @@ namespace FENVELIX.Views
             {
                 if (!textbox.Text.Contains(" "))
                 {
-                    string valueToWrite = textbox.Text;
                     bool isNumber = float.TryParse(textbox.Text, out float temp);
 
                     textbox.Text = temp.ToString();
@@ -984,7 +983,6 @@ namespace FENVELIX.Views
             //按Enter會去除焦點
             if (e.Key == Key.Enter)
             {
-                string valueToWrite = this.Period.Text;
                 bool isNumber = int.TryParse(this.Period.Text, out int temp);
 
                 this.Period.Text = temp.ToString();
@@ -1049,7 +1047,6 @@ namespace FENVELIX.Views
         /// </summary>
         private void Period_LostFocus(object sender, RoutedEventArgs e)
         {
-            string valueToWrite = this.Period.Text;
             bool isNumber = int.TryParse(this.Period.Text, out int temp);
 
             this.Period.Text = temp.ToString();

@@ -404,7 +404,6 @@ namespace FENVELIX.Views
             string hexValue = "";
             if (e.Key == Key.Enter && SelectedStation.SelectedItem != null)
             {
-                string reading = ChannelNumber.Text;
                 int readingnum;
                 // A failed parse leaves 0, which falls outside 2 to 64 and takes the reject path.
                 Int32.TryParse(ChannelNumber.Text, out readingnum);
@@ -484,7 +483,6 @@ namespace FENVELIX.Views
 
             string hexValue = "";
 
-            string reading = ChannelNumber.Text;
             int readingnum;
             Int32.TryParse(ChannelNumber.Text, out readingnum);
             ChannelNumber.Text = readingnum.ToString();
