@@ -92,7 +92,7 @@ namespace FENVELIX.Views
 
         //----------------------------------------
 
-        public float iWidth = (float)System.Windows.SystemParameters.PrimaryScreenWidth;
+        public float screenWidth = (float)System.Windows.SystemParameters.PrimaryScreenWidth;
 
         /// <summary>
         /// 示波器建構式
@@ -655,18 +655,18 @@ namespace FENVELIX.Views
                     {
                         try
                         {
-                            string List = (DataContext as Presenter).Rm.GetString("Time")+",";
+                            string header = (DataContext as Presenter).Rm.GetString("Time")+",";
                             for (int i = 0; i < Series_Name.Count; i++)
                             {
                                 if (Series_Name[i].Text != "")
                                 {
-                                    List += (Series_Name[i].Text)+",";
+                                    header += (Series_Name[i].Text)+",";
                                 }
                             }
 
                             using (StreamWriter sw = new StreamWriter(Mode1Path, true, Encoding.UTF8))
                             {
-                                sw.WriteLine(List);
+                                sw.WriteLine(header);
                             }
                         }
                         catch (Exception)
@@ -808,12 +808,12 @@ namespace FENVELIX.Views
             {
                 try
                 {
-                    string hz = "";
+                    string row = "";
                     for (int i = 0; i < Series_Value.Count; i++)
                     {
                         if (Series_Value[i].Text != "")
                         {
-                            hz += Series_Value[i].Text+",";
+                            row += Series_Value[i].Text+",";
                         }
                     }
 
@@ -822,7 +822,7 @@ namespace FENVELIX.Views
                         // This timestamp format is what DateTime.TryParse must read back during
                         // replay. The row ends with a trailing comma, which leaves an empty last
                         // field after Split.
-                        sw.WriteLine(DateTime.Now.ToString("yyyy/MM/dd  HH:mm:ss")+","+hz);
+                        sw.WriteLine(DateTime.Now.ToString("yyyy/MM/dd  HH:mm:ss")+","+row);
                     }
                 }
                 catch (Exception)
@@ -1494,7 +1494,7 @@ namespace FENVELIX.Views
             // Chart height is estimated from the primary screen width in the ratio 23:81, not
             // measured from the chart control. For example, a width of 1920 gives a height of
             // about 545.2, so numericRange is about 525.2.
-            float height = (float)(23 * iWidth / 81);//前者為圖表原度，後者為解析度寬度
+            float height = 23 * screenWidth / 81;//前者為圖表原度，後者為解析度寬度
             float range = max_value - min_value;//最大值、最小值的值域
             float numericRange = height - 20;//(SeriesCurve最大值與最小值倍數差)
             bool multi = false;
