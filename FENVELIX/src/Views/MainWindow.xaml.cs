@@ -855,8 +855,8 @@ namespace FENVELIX.Views
                 var dlgResult = System.Windows.Forms.MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_SaveProject3"), (this.DataContext as Presenter).Rm.GetString("Message"), System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
                 if (dlgResult == System.Windows.Forms.DialogResult.Yes)
                 {
-                    RoutedEventArgs squareArgs = new RoutedEventArgs();
-                    SaveProject(this, squareArgs);
+                    RoutedEventArgs args = new RoutedEventArgs();
+                    SaveProject(this, args);
                 }
                 else if (dlgResult == System.Windows.Forms.DialogResult.Cancel)
                 {
