@@ -49,7 +49,6 @@
 		Expert,
 		Guru,
 		Invisible,
-		gvInvisible = Invisible, NotVisible = Invisible, DtGenVisibility_Hidden = Invisible,
 		/// <summary>
 		/// Undefined is 99, not the next value after Invisible (3), so ordering comparisons on
 		/// levels must exclude it.
@@ -72,9 +71,6 @@
 		Category	= 8,
 		Enum		= 9,
 		EnumEntry	= 10,
-		Int = Integer, tInteger = Integer, DtInteger = Integer, DtGenType_Integer = Integer,
-		tFloat = Float, DtFloat = Float, DtGenType_Float = Float,
-		tEnum = Enum, DtEnum = Enum, DtGenType_Enumeration = Enum, Enumeration = Enum, Enumerator = Enum, EnumerationList = Enum,
 		Undefined	= 11
 	}
 

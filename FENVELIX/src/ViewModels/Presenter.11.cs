@@ -134,7 +134,7 @@ namespace FENVELIX.ViewModels
                             break;
                         // Enumeration values are stored as the raw Int16 value, not as display
                         // text.
-                        case DtGenType.Enumeration:
+                        case DtGenType.Enum:
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             (PIDGroup0ParameterItems[index] as GeneralParameterType1).Channel1 = (grouppara[i] as DtGenEnum).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;
@@ -280,7 +280,7 @@ namespace FENVELIX.ViewModels
                             myPort.Enum["Channel_Selector"].ValueInt16 = 7;
                             (PIDGroup1ParameterItems[index] as GeneralParameterType2).Channel8 = (grouppara[i] as DtGenFloat).ValueSingle.ToString("0.0");
                             break;
-                        case DtGenType.Enumeration:
+                        case DtGenType.Enum:
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             (PIDGroup1ParameterItems[index] as GeneralParameterType1).Channel1 = (grouppara[i] as DtGenEnum).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;

@@ -44,7 +44,7 @@ namespace FENVELIX.ViewModels
             {
                 // Hidden parameters are skipped and do not advance _ID, so the rows of the item
                 // list stay packed.
-                if (_GenParameters[k].Visibility != DtGenVisibility.NotVisible)
+                if (_GenParameters[k].Visibility != DtGenVisibility.Invisible)
                 {
                     // Channel_Selector works as a cursor on the port. Control_mode and every
                     // parameter value read after it belong to the channel selected at that moment,
@@ -266,7 +266,7 @@ namespace FENVELIX.ViewModels
             int _ID = 0;
             for (int k = 0; k < _GenParameters.Count; k++)
             {
-                if (_GenParameters[k].Visibility != DtGenVisibility.NotVisible)
+                if (_GenParameters[k].Visibility != DtGenVisibility.Invisible)
                 {
                     // The selected channel decides which channel's Control_mode is read, so each
                     // check must come directly after its selector write.
@@ -464,7 +464,7 @@ namespace FENVELIX.ViewModels
             int _ID = 0;
             for (int k = 0; k < _GenParameters.Count; k++)
             {
-                if (_GenParameters[k].Visibility != DtGenVisibility.NotVisible)
+                if (_GenParameters[k].Visibility != DtGenVisibility.Invisible)
                 {
                     myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                     // _str is reused for all eight channels. It is overwritten on each pass, so no

@@ -47,9 +47,9 @@ namespace FENVELIX.ViewModels
 
             for (int i = 0; i < Category.Count; i++)
             {
-                #region if (Category[i].Visibility != DtGenVisibility.NotVisible)
+                #region if (Category[i].Visibility != DtGenVisibility.Invisible)
                 // Invisible parameters get no row and do not move ct_n forward.
-                if (Category[i].Visibility != DtGenVisibility.NotVisible)
+                if (Category[i].Visibility != DtGenVisibility.Invisible)
                 {
                     switch (Category[i].Type)
                     {
@@ -302,10 +302,10 @@ namespace FENVELIX.ViewModels
                             break;
                         #endregion
                         #endregion
-                        #region DtGenType.EnumerationList:
+                        #region DtGenType.Enum:
                         // Enumeration parameters store the raw index of each entry in the row's
                         // integer channel fields.
-                        case DtGenType.EnumerationList:
+                        case DtGenType.Enum:
                             #region Ch 1~8, Read from Device
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = ((DtGenEnum)Category[i]).ValueInt16;

@@ -763,7 +763,7 @@ namespace FENVELIX.ViewModels
             switch (myPort[name].Type)
 
             {
-                case BelneNex.GenICam.DtGenType.DtInteger:
+                case BelneNex.GenICam.DtGenType.Integer:
                     
                     if (((BelneNex.GenICam.DtGenInteger)(myPort[name])).Representation == BelneNex.GenICam.DtGenRepresentation.HexNumber)
                     {
@@ -900,7 +900,7 @@ namespace FENVELIX.ViewModels
 
 
                     break;
-                case BelneNex.GenICam.DtGenType.DtFloat:
+                case BelneNex.GenICam.DtGenType.Float:
                     // The float window matches a signed 16-bit register holding tenths, that is
                     // -32768 to 32767 scaled by 0.1. The parameter's own Min and Max must also
                     // hold.
@@ -913,7 +913,7 @@ namespace FENVELIX.ViewModels
                         myPort.Float[name].ValueSingle = y;
                     }
                     break;
-                case BelneNex.GenICam.DtGenType.DtEnum:
+                case BelneNex.GenICam.DtGenType.Enum:
                     // The old value is kept so the limit reset below only happens on a real
                     // change.
                     short inputvalue_buffer = myPort.Enum[name].ValueInt16;

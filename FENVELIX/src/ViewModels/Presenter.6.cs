@@ -35,7 +35,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (InputIGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             Input2ParameterItems.Add(new GeneralParameterType2(InputIGenParameter[i], myPort, InputListChineseName[i]));//用在類似Pt100的下限，不用compose ComBox                               
                             break;
                         case DtGenType.Float:
@@ -65,8 +65,8 @@ namespace FENVELIX.ViewModels
                 }
                 switch (InputIGenParameter[i].Type)
                 {
-                    case DtGenType.Int:
-                        // "Channel_enable" is an Int parameter but is shown as a drop-down. It
+                    case DtGenType.Integer:
+                        // "Channel_enable" is an Integer parameter but is shown as a drop-down. It
                         // uses GeneralParameterType1 with two localized choices: Enable at
                         // position 0, Disable at position 1.
                         if (InputIGenParameter[i].Name == "Channel_enable")//為了仿照APW專用軟體添加的Enable及Disable
@@ -79,7 +79,7 @@ namespace FENVELIX.ViewModels
                         }
                         else
                         {
-                            // Every other Int becomes a plain text-field item.
+                            // Every other Integer becomes a plain text-field item.
                             InputParameterItems.Add(new GeneralParameterType2(InputIGenParameter[i], myPort, InputListChineseName[i]));//用在類似Pt100的下限，不用compose ComBox                               
                         }
                         break;
@@ -108,7 +108,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (OutputIGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             OutputParameterItems.Add(new GeneralParameterType2(OutputIGenParameter[i], myPort, OutputListChineseName[i]));//不compose ComBox的都用type2
                             break;
                         case DtGenType.Float:
@@ -153,7 +153,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (ControlIGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             Control2ParameterItems.Add(new GeneralParameterType2(ControlIGenParameter[i], myPort, ControlListChineseName[i]));
                             break;
                         case DtGenType.Float:
@@ -183,7 +183,7 @@ namespace FENVELIX.ViewModels
                 // position 18 is added. Entry 18 is diverted, so later positions are offset by one.
                 switch (ControlIGenParameter[i].Type)
                 {
-                    case DtGenType.Int:
+                    case DtGenType.Integer:
                         ControlParameterItems.Add(new GeneralParameterType2(ControlIGenParameter[i], myPort, ControlListChineseName[i]));
                         break;
                     case DtGenType.Float:
@@ -241,7 +241,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (AlarmIGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             AlarmParameterItems.Add(new GeneralParameterType2(AlarmIGenParameter[i], myPort, AlarmListChineseName[i]));//不compose ComBox的都用type2
                             break;
                         case DtGenType.Float:
@@ -301,7 +301,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (ProgramIGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             ProgramParameterItems.Add(new GeneralParameterType2(ProgramIGenParameter[i], myPort, ProgramListChineseName[i]));
                             break;
                         case DtGenType.Float:
@@ -320,8 +320,8 @@ namespace FENVELIX.ViewModels
                 {
                     switch (ProgramIGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
-                            // "Time_unit" is an Int but is shown as a drop-down with min at
+                        case DtGenType.Integer:
+                            // "Time_unit" is an Integer but is shown as a drop-down with min at
                             // position 0 and Sec at position 1.
                             if (ProgramIGenParameter[i].Name == "Time_unit")
                             {
@@ -375,7 +375,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (PIDGroup0IGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             PIDGroup0ParameterItems.Add(new GeneralParameterType2(PIDGroup0IGenParameter[i], myPort, PIDGroup0ListChineseName[i]));//不compose ComBox的都用type2
                             break;
                         case DtGenType.Float:
@@ -399,7 +399,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (PIDGroup1IGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             PIDGroup1ParameterItems.Add(new GeneralParameterType2(PIDGroup1IGenParameter[i], myPort, PIDGroup1ListChineseName[i]));//不compose ComBox的都用type2
                             break;
                         case DtGenType.Float:
@@ -423,7 +423,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (PIDGroup2IGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             PIDGroup2ParameterItems.Add(new GeneralParameterType2(PIDGroup2IGenParameter[i], myPort, PIDGroup2ListChineseName[i]));//不compose ComBox的都用type2
                             break;
                         case DtGenType.Float:
@@ -447,7 +447,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (PIDGroup3IGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             PIDGroup3ParameterItems.Add(new GeneralParameterType2(PIDGroup3IGenParameter[i], myPort, PIDGroup3ListChineseName[i]));//不compose ComBox的都用type2
                             break;
                         case DtGenType.Float:
@@ -483,7 +483,7 @@ namespace FENVELIX.ViewModels
                 {
                     switch (CTModeIGenParameter[i].Type)
                     {
-                        case DtGenType.Int:
+                        case DtGenType.Integer:
                             // The two CT mode parameters are Ints shown as drop-downs with
                             // literal, non-localized choices: CT030 at position 0 and CT100 at
                             // position 1.

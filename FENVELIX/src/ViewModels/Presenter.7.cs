@@ -343,7 +343,7 @@ namespace FENVELIX.ViewModels
                                 ((GeneralParameterType2)(this.Input2ParameterItems[i])).Channel1 = ((DtGenFloat)pDictionary[i]).ValueSingle.ToString("0.0");
                             }
                             break;
-                        case DtGenType.Enumerator:
+                        case DtGenType.Enum:
                             if (i >= 1)
                             {
                                 // Enum values are kept as raw Int16 codes so the row can bind them

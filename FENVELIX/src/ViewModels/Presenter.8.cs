@@ -66,7 +66,7 @@ namespace FENVELIX.ViewModels
             {
                 // Hidden parameters have no row in OutputParameterItems, so skipping them without
                 // touching g keeps the two lists aligned.
-                if (pSelectedGroup6[f].Visibility != DtGenVisibility.DtGenVisibility_Hidden)
+                if (pSelectedGroup6[f].Visibility != DtGenVisibility.Invisible)
                 {
                     // The analog limit rows are reset from AAA/BBB on every refresh, before the
                     // per-channel lock below can switch individual channels off again.
@@ -150,7 +150,7 @@ namespace FENVELIX.ViewModels
                     // make the cast throw.
                     switch (pSelectedGroup6[f].Type)
                     {
-                        case DtGenType.DtGenType_Integer:
+                        case DtGenType.Integer:
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             ((GeneralParameterType2)OutputParameterItems[g]).Channel1 = (pSelectedGroup6[f] as DtGenInteger).ValueInt16.ToString();
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;
@@ -170,7 +170,7 @@ namespace FENVELIX.ViewModels
                             break;
 
                         // Floats are shown with one decimal, so 12.345 displays as "12.3".
-                        case DtGenType.DtGenType_Float:
+                        case DtGenType.Float:
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             ((GeneralParameterType2)OutputParameterItems[g]).Channel1 = (pSelectedGroup6[f] as DtGenFloat).ValueSingle.ToString("0.0");
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;
@@ -189,7 +189,7 @@ namespace FENVELIX.ViewModels
                             ((GeneralParameterType2)OutputParameterItems[g]).Channel8 = (pSelectedGroup6[f] as DtGenFloat).ValueSingle.ToString("0.0");
                             break;
 
-                        case DtGenType.DtGenType_Enumeration:
+                        case DtGenType.Enum:
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             ((GeneralParameterType1)OutputParameterItems[g]).Channel1 = (pSelectedGroup6[f] as DtGenEnum).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;

@@ -56,7 +56,7 @@ namespace FENVELIX.ViewModels
 			for (int pindex = 0; pindex < Parameters.Count; pindex++)
 			{
 				// Invisible parameters are skipped entirely and do not advance item_pindex.
-				if (Parameters[pindex].Visibility != BelneNex.GenICam.DtGenVisibility.gvInvisible)
+				if (Parameters[pindex].Visibility != BelneNex.GenICam.DtGenVisibility.Invisible)
 				{
                     // Index 18 is a fixed position in Parameters, not a name. It goes to
                     // Control2ParameterItems[0], gets only channel 1, and gets no enable flags.
@@ -64,17 +64,17 @@ namespace FENVELIX.ViewModels
                     {
                         switch (Parameters[pindex].Type)
                         {
-                            case BelneNex.GenICam.DtGenType.tInteger:
+                            case BelneNex.GenICam.DtGenType.Integer:
                                 // The value read on the next line depends on which channel is
                                 // selected, so the selector has to be set before every read.
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 ((GeneralParameterType2)Control2ParameterItems[pindex - 18]).Channel1 = ((BelneNex.GenICam.DtGenInteger)(Parameters[pindex])).ValueInt16.ToString();
                                 break;
-                            case BelneNex.GenICam.DtGenType.tFloat:
+                            case BelneNex.GenICam.DtGenType.Float:
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 ((GeneralParameterType2)Control2ParameterItems[pindex - 18]).Channel1 = ((BelneNex.GenICam.DtGenFloat)(Parameters[pindex])).ValueSingle.ToString("0.0");
                                 break;
-                            case BelneNex.GenICam.DtGenType.tEnum:
+                            case BelneNex.GenICam.DtGenType.Enum:
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                                 ((GeneralParameterType1)Control2ParameterItems[pindex - 18]).Channel1 = ((BelneNex.GenICam.DtGenEnum)(Parameters[pindex])).ValueInt16 == 0 ? 0 : 1;
                                 break;
@@ -333,7 +333,7 @@ namespace FENVELIX.ViewModels
                             // (string channels), and enum parameters need a GeneralParameterType1
                             // row (numeric channels). If the row at this index has the other type,
                             // the cast throws InvalidCastException.
-                            case BelneNex.GenICam.DtGenType.tInteger:
+                            case BelneNex.GenICam.DtGenType.Integer:
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 0;
 								((GeneralParameterType2)ControlParameterItems[item_pindex]).Channel1 = ((BelneNex.GenICam.DtGenInteger)(Parameters[pindex])).ValueInt16.ToString();
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 1;
@@ -351,7 +351,7 @@ namespace FENVELIX.ViewModels
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 7;
 								((GeneralParameterType2)ControlParameterItems[item_pindex]).Channel8 = ((BelneNex.GenICam.DtGenInteger)(Parameters[pindex])).ValueInt16.ToString();
                                 break;
-                            case BelneNex.GenICam.DtGenType.tFloat:
+                            case BelneNex.GenICam.DtGenType.Float:
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 0;
 								((GeneralParameterType2)ControlParameterItems[item_pindex]).Channel1 = ((BelneNex.GenICam.DtGenFloat)(Parameters[pindex])).ValueSingle.ToString("0.0");
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 1;
@@ -369,7 +369,7 @@ namespace FENVELIX.ViewModels
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 7;
                                 ((GeneralParameterType2)ControlParameterItems[item_pindex]).Channel8 = ((BelneNex.GenICam.DtGenFloat)(Parameters[pindex])).ValueSingle.ToString("0.0");
                                 break;
-                            case BelneNex.GenICam.DtGenType.tEnum:
+                            case BelneNex.GenICam.DtGenType.Enum:
                                 // Unlike row 18, enum values are stored exactly as read, not
                                 // reduced to 0 or 1.
                                 this.myPort.Enum["Channel_Selector"].ValueInt16 = 0;
