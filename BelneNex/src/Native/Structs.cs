@@ -14,7 +14,7 @@ namespace LandeTixSDK
 
 namespace LandeTixSDK.GenICam
 {
-    /// <summary>The register port the tree reads and writes node values through; 003's _IPort serves it.</summary>
+    /// <summary>The register port the tree reads and writes node values through; DtmGenApiDotNet's _IPort serves it.</summary>
     public interface IRegisterPort
     {
         short ReadRegister(long address);
