@@ -1084,7 +1084,7 @@ namespace BelneNex.GenICam
                 // DtStatus wrapper and the block must not be freed here.
                 if (!constructed)
                 {
-                    NativeMethods.delete((void*)native, 4u);
+                    NativeMethods.delete(native, 4u);
                 }
             }
             return new DtStatus(status);

@@ -16,7 +16,7 @@ namespace BelneNex.GenICam
 		{
 			get
 			{
-				return (DtStatusCode)(*(int*)ptr->get_Code());
+				return (DtStatusCode)(*ptr->get_Code());
 			}
 		}
 
@@ -66,7 +66,7 @@ namespace BelneNex.GenICam
 			if (status != null)
 			{
 				status->Destruct();
-				NativeHeap.Delete((void*)status, 4u);
+				NativeMethods.delete(status, 4u);
 				// Clearing the pointer makes repeated Dispose calls a no-op instead of a double
 				// free.
 				this.ptr = null;

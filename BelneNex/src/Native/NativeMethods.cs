@@ -44,8 +44,3 @@ internal static unsafe class NativeMethods
     internal static long GetRegisterLength(C.DtGenRegister* p) => N(p).Length;
     internal static long GetStringMaxLength(C.DtGenString* p) => N(p).Length * 2;
 }
-
-internal static unsafe class NativeHeap
-{
-    internal static void Delete(void* p, uint size) => NativeMethods.delete(p, size);
-}
