@@ -30,25 +30,18 @@ namespace BelneNex.GenICam
 
         public void raise_OnParameterUpdate(IGenParameter _Parameter)
         {
-            // The delegate is copied to a local first so that a handler removed on another thread
-            // between the null check and the call cannot cause a null dereference.
-            OnParameterUpdateHandler onParameterUpdateHandler = handler;
-            onParameterUpdateHandler?.Invoke(_Parameter);
+            // The delegate is read once, so that a handler removed on another thread between the
+            // null check and the call cannot cause a null dereference.
+            handler?.Invoke(_Parameter);
             // After the parameter's own handlers run, the update is forwarded to every parameter
             // this one selects, so a change here also notifies its dependents. Each selected
             // parameter then forwards to its own selected parameters in turn. A selection graph
             // with a cycle would recurse without end.
-            List<IGenParameter>.Enumerator enumerator = SelectedParameters.GetEnumerator();
-            if (enumerator.MoveNext())
+            foreach (IGenParameter current in SelectedParameters)
             {
-                do
-                {
-                    IGenParameter current = enumerator.Current;
-                    // The selected parameter is passed as its own source, so its subscribers see
-                    // themselves as the updated parameter, not the one that started the chain.
-                    current.raise_OnParameterUpdate(current);
-                }
-                while (enumerator.MoveNext());
+                // The selected parameter is passed as its own source, so its subscribers see
+                // themselves as the updated parameter, not the one that started the chain.
+                current.raise_OnParameterUpdate(current);
             }
         }
 
@@ -1065,8 +1058,7 @@ namespace BelneNex.GenICam
                 {
                     // The status code is the only result of the lookup: a match yields IS_SUCCESS,
                     // no match yields IS_INVALID_INSTANCE; the Try methods give the entry through _Entry.
-                    LandeTixSDK.DtStatusCode dtStatusCode = ((_Found != null) ? LandeTixSDK.DtStatusCode.IS_SUCCESS : LandeTixSDK.DtStatusCode.IS_INVALID_INSTANCE);
-                    status = NativeMethods.StatusConstruct(native, dtStatusCode);
+                    status = NativeMethods.StatusConstruct(native, (_Found != null) ? LandeTixSDK.DtStatusCode.IS_SUCCESS : LandeTixSDK.DtStatusCode.IS_INVALID_INSTANCE);
                 }
                 else
                 {
