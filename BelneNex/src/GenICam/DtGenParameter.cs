@@ -871,14 +871,6 @@ namespace BelneNex.GenICam
             }
         }
 
-        public ListS<DtGenEnumEntry> ValueCollection
-        {
-            get
-            {
-                return entries;
-            }
-        }
-
         /// <summary>
         /// The DisplayName of the entry holding the current value, or the value as a number when
         /// no entry holds it.

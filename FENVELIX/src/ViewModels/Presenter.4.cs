@@ -865,7 +865,7 @@ namespace FENVELIX.ViewModels
                                     String mod = i.ToString("X").Length < 2 ? "0" + i.ToString("X") : i.ToString("X");
                                     myPort.ModbusAddress = mod;
 
-                                    if (myPort.Enum["DTM_Selector"].ValueCollection.Count > 0)
+                                    if (myPort.Enum["DTM_Selector"].Entry.Count > 0)
                                     {
                                         try
                                         {
