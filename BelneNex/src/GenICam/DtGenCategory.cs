@@ -31,8 +31,7 @@ namespace BelneNex.GenICam
 
 
         /// <summary>
-        /// Pointer to the native category object from LandeTixSDK. It is not read by any member
-        /// shown here.
+        /// Pointer to the native category object from LandeTixSDK. It is not read by any member.
         /// </summary>
         unsafe LandeTixSDK.GenICam.IGenCategory* ptr;
 

@@ -32,7 +32,7 @@ namespace BelneNex.GenICam
         ListS<DtGenString> strings;
 
         /// <summary>
-        /// Pointer to the native collection from LandeTixSDK. No member shown here uses it.
+        /// Pointer to the native collection from LandeTixSDK. No member uses it.
         /// </summary>
         unsafe LandeTixSDK.GenICam.IGenCollection* ptr;
 
