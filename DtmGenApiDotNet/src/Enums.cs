@@ -1,10 +1,10 @@
 namespace DtmGenApiDotNet
 {
-    /// <summary>Result of the port's last transaction; names that mean one thing share one value.</summary>
+    /// <summary>Result of the port's last transaction.</summary>
     public enum ModbusStatus
     {
-        OK = 0, Good = OK, Normal = OK, Success = OK,
-        Fail = 1, Failed = Fail, Bad = Fail, OpenPortFailed = Fail,
+        OK = 0,
+        Fail = 1,
         TimeOut = 2,
         CRCOrLRCError = 3,
         WriteBad = 4,

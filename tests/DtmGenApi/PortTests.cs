@@ -113,7 +113,7 @@ namespace Tests.DtmGenApi
             Assert.Equal(ModbusStatus.TimeOut, port.ModbusStatus);
 
             port.Connect("/nonexistent/tty", 9600, 8, "None", "1", 1);
-            Assert.Equal(ModbusStatus.OpenPortFailed, port.ModbusStatus);
+            Assert.Equal(ModbusStatus.Fail, port.ModbusStatus);
         }
 
         [Fact]

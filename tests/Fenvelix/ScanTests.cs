@@ -17,7 +17,7 @@ namespace Tests.Fenvelix
             store.Set(1, 0xFF4, 3);     // General_computer_unit: DTM+N
             p.myPort.ConnectMode = ConnectMode.Offline; // as a disconnect or a settings page leaves it
             Connect();
-            Assert.Equal(ModbusStatus.Normal, p.myPort.ModbusStatus);
+            Assert.Equal(ModbusStatus.OK, p.myPort.ModbusStatus);
             Assert.Equal(1, p.myPort.SingleRead(4089));
 
             p.myPort.Enum["DTM_Selector"].ValueInt16 = 0;

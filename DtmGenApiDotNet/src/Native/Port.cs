@@ -170,7 +170,7 @@ namespace DtmGenApi
             catch (Exception)
             {
                 Close();
-                Status = ModbusStatus.OpenPortFailed;
+                Status = ModbusStatus.Fail;
             }
         }
 

@@ -330,7 +330,7 @@ namespace FENVELIX.ViewModels
                     // On a little-endian machine the first octet therefore lands in the lowest
                     // byte.
                     myPort.Connect(0, BitConverter.ToInt32(NetworkIP.GetAddressBytes(), 0));
-                    if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Normal)
+                    if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.OK)
                     {
                         var IPconfig = Convert.ToString(myPort.SingleRead(4090));
                         _Ethernet_Station = Convert.ToString(myPort.SingleRead(4089));
@@ -363,7 +363,7 @@ namespace FENVELIX.ViewModels
                 }
                 // An open failure is reported before the mode check, so the user sees the more
                 // specific message.
-                if(myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.OpenPortFailed)
+                if(myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Fail)
                 {
                     MonitorStatus = false;
                     MessageBox.Show(Rm.GetString("Msg_ConnectionFailed1"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);

@@ -792,7 +792,7 @@ namespace FENVELIX.ViewModels
                     scan_end = 1;
                     myPort.Connect(0, BitConverter.ToInt32(strIP.GetAddressBytes(), 0));
 
-                    if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Good)
+                    if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.OK)
                     {
                         _Ethernet_Station = Convert.ToString(myPort.SingleRead(4089));
                         myPort.DisConnect();
@@ -806,7 +806,7 @@ namespace FENVELIX.ViewModels
                     }
                 }
 
-                if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Bad)
+                if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Fail)
                 {
                     System.Windows.MessageBox.Show(Rm.GetString("Msg_ConnectionFailed1"), Rm.GetString("Error"), System.Windows.MessageBoxButton.OK,
                         MessageBoxImage.Error);
@@ -841,7 +841,7 @@ namespace FENVELIX.ViewModels
                         // by the offset error below, or by a write failure.
                         for (int i = scan_start; i <= scan_end; i++)
                         {                            
-                            if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Good)
+                            if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.OK)
                             {
                                 if (shutdown)
                                 {

@@ -100,7 +100,7 @@ namespace FENVELIX.Views
                 // The window hides before the status check, so the scan dialog opens modally on
                 // its own when communication did not succeed.
                 this.Close();
-                if ((this.DataContext as Presenter).myPort.ModbusStatus != DtmGenApiDotNet.ModbusStatus.Success)
+                if ((this.DataContext as Presenter).myPort.ModbusStatus != DtmGenApiDotNet.ModbusStatus.OK)
                 {
                     ScanProgress.ShowDialog();
                 }

@@ -972,7 +972,7 @@ namespace FENVELIX.Views
             {
                 (this.DataContext as Presenter).ScanConfiguration();
 
-                if ((this.DataContext as Presenter).myPort.ModbusStatus != ModbusStatus.Failed)
+                if ((this.DataContext as Presenter).myPort.ModbusStatus != ModbusStatus.Fail)
                 {
                     ScanProgress.ShowDialog();
                     if ((this.DataContext as Presenter).OnlineConfig_List.Count != 0)
@@ -994,7 +994,7 @@ namespace FENVELIX.Views
                 else
                 {
                     (this.DataContext as Presenter).ScanConfiguration();
-                    if ((this.DataContext as Presenter).myPort.ModbusStatus != ModbusStatus.Failed)
+                    if ((this.DataContext as Presenter).myPort.ModbusStatus != ModbusStatus.Fail)
                     {
                         ScanProgress.ShowDialog();
 
