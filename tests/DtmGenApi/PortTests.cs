@@ -68,9 +68,9 @@ namespace Tests.DtmGenApi
             Connect();
             Assert.Equal(new short[] { 4, 0 }, port.MultiRead(ChannelNumber, 2));
             store.Set(1, ChannelNumber, 8);
-            port.ConnectMode = ConnectMode.Cached;
+            port.ConnectMode = ConnectMode.Buffered;
             Assert.Equal(4, port.Integer["Channel_Number"].ValueInt16);
-            port.ConnectMode = ConnectMode.Uncached;
+            port.ConnectMode = ConnectMode.Online;
             Assert.Equal(8, port.Integer["Channel_Number"].ValueInt16);
         }
 

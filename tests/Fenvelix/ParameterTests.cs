@@ -68,7 +68,7 @@ namespace Tests.Fenvelix
         /// <summary>The Control page sends Execute_Preset's key frame only when the mode the pages set while monitoring prints "Online".</summary>
         [Fact]
         public void TheModeSetWhileMonitoringIsTheOneTheControlPageTakesForOnline() =>
-            Assert.Equal("Online", System.Convert.ToString(DtmGenApiDotNet.ConnectMode.RS485));
+            Assert.Equal("Online", System.Convert.ToString(DtmGenApiDotNet.ConnectMode.Online));
 
         [Theory]
         [InlineData("PV_offset", 0x028, "")]

@@ -200,7 +200,7 @@ namespace DtmGenApi
             Failures.Clear();
             p->ModbusEnable = 1;
             // A link just opened is not offline: the station probes (SingleRead 4089/4090) run before the caller sets a mode.
-            if (p->ConnectMode == (int)ConnectMode.Offline) p->ConnectMode = (int)ConnectMode.Normal;
+            if (p->ConnectMode == (int)ConnectMode.Offline) p->ConnectMode = (int)ConnectMode.Online;
             Status = ModbusStatus.OK;
         }
 

@@ -45,8 +45,8 @@ namespace FENVELIX.ViewModels
                     myPort.MultiRead(SelectedStation2 * 0x1000 + j, 16);
                 }
                 // The mode switch comes only after all block reads have been issued. It is set
-                // back to Stop at the end of the method, under the same MonitorStatus check.
-                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Try;
+                // back to Online at the end of the method, under the same MonitorStatus check.
+                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Buffered;
             }
             ListS<IGenParameter> p = myPort.Category["Alarm"].Parameters;
             // z counts only visible parameters, so it is the grid row index. p's index i also
@@ -170,7 +170,7 @@ namespace FENVELIX.ViewModels
             // this method.
             if (MonitorStatus)
             {
-                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
             }
             
             // Forces a full collection after every refresh.
@@ -194,7 +194,7 @@ namespace FENVELIX.ViewModels
                 // A single extra 8-register read at 0x3D8 past the station base, taken after the
                 // block reads.
                 myPort.MultiRead(SelectedStation2 * 0x1000 + 0x3D8, 8);
-                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Try;
+                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Buffered;
             }
             ListS<IGenParameter> p = myPort.Category["Program"].Parameters;
             int z = 0;
@@ -425,10 +425,10 @@ namespace FENVELIX.ViewModels
                     z++;
                 }
             }
-            // Returns ConnectMode to Stop only when monitoring set it to Try above.
+            // Returns ConnectMode to Online only when monitoring set it to Buffered above.
             if (MonitorStatus)
             {
-                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
             }
             // Forces a full collection after every refresh, as on the alarm page.
             GC.Collect();

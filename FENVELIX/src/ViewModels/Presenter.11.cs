@@ -9,7 +9,7 @@ namespace FENVELIX.ViewModels
         /// <summary>
         /// Refreshes the visible PIDGroup0 items from the selected station, one column per channel.
         /// When MonitorStatus is true, the device registers are read in bulk first and the port
-        /// stays in MULTI mode while values are taken. Otherwise the values come without any bulk
+        /// stays in Buffered mode while values are taken. Otherwise the values come without any bulk
         /// read here and the port mode is left unchanged.
         /// </summary>
         public void UpdatePIDGroup0PageControllerContent()
@@ -36,10 +36,10 @@ namespace FENVELIX.ViewModels
                     myPort.MultiRead(SelectedStation2 * 0x1000 + LoopVariable, ReadLength);
                 }
 
-                // MULTI is set only after all the bulk reads have been issued. It is set back to
-                // SINGLE at the end under the same MonitorStatus check, so the two checks must
+                // Buffered is set only after all the bulk reads have been issued. It is set back to
+                // Online at the end under the same MonitorStatus check, so the two checks must
                 // stay paired.
-                myPort.ConnectMode = ConnectMode.MULTI;
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
 
             ListS<IGenParameter> grouppara = myPort.Category["PIDGroup0"].Parameters;
@@ -157,10 +157,10 @@ namespace FENVELIX.ViewModels
                     index++;
                 }
             }
-            // Restores SINGLE mode only when this method switched to MULTI.
+            // Restores Online mode only when this method switched to Buffered.
             if (MonitorStatus == true)
             {
-                myPort.ConnectMode = ConnectMode.SINGLE;
+                myPort.ConnectMode = ConnectMode.Online;
             }        
             // A full collection runs after every refresh, even when MonitorStatus is false.
             GC.Collect();
@@ -192,9 +192,9 @@ namespace FENVELIX.ViewModels
                     myPort.MultiRead(SelectedStation2 * 0x1000 + LoopVariable, ReadLength);
                 }
 
-                // MULTI is set only after the bulk reads. It is restored at the end under the same
+                // Buffered is set only after the bulk reads. It is restored at the end under the same
                 // MonitorStatus check.
-                myPort.ConnectMode = ConnectMode.MULTI;
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
 
             ListS<IGenParameter> grouppara = myPort.Category["PIDGroup1"].Parameters;
@@ -303,10 +303,10 @@ namespace FENVELIX.ViewModels
                     index++;
                 }
             }
-            // Restores SINGLE mode only when this method switched to MULTI.
+            // Restores Online mode only when this method switched to Buffered.
             if (MonitorStatus == true)
             {
-                myPort.ConnectMode = ConnectMode.SINGLE;
+                myPort.ConnectMode = ConnectMode.Online;
             }
             GC.Collect();
         }

@@ -32,7 +32,7 @@ namespace FENVELIX.ViewModels
                 // Monitor mode is switched off only after the block reads, so the parameter reads
                 // below use the values just fetched. The matching switch back happens at the end
                 // of the method.
-                myPort.ConnectMode = ConnectMode.NonMonitorMode;
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
 
             // _ID counts only visible parameters. It therefore indexes PIDGroup2ParameterItems,
@@ -228,7 +228,7 @@ namespace FENVELIX.ViewModels
             // MonitorStatus was true at the start.
             if (MonitorStatus)
             {
-                myPort.ConnectMode = ConnectMode.MonitorMode;
+                myPort.ConnectMode = ConnectMode.Online;
             }
             // A full garbage collection runs after every page refresh.
             GC.Collect();
@@ -257,7 +257,7 @@ namespace FENVELIX.ViewModels
                 }
                 // Monitor mode is switched off after the reads, and it is switched back on at the
                 // end only under the same condition.
-                myPort.ConnectMode = ConnectMode.NonMonitorMode;
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
 
             // Item indexes follow the visible parameters of PIDGroup3 in their list order.
@@ -436,7 +436,7 @@ namespace FENVELIX.ViewModels
 
             if (MonitorStatus)
             {
-                myPort.ConnectMode = ConnectMode.MonitorMode;
+                myPort.ConnectMode = ConnectMode.Online;
             }
             GC.Collect();
         }
@@ -455,7 +455,7 @@ namespace FENVELIX.ViewModels
                 {
                     myPort.MultiRead((long)((SelectedStation2 * 0x1000) + i), ReadLength);
                 }
-                myPort.ConnectMode = ConnectMode.NonMonitorMode;
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
 
             // Every visible Position parameter is cast to DtGenInteger, so this category is
@@ -627,7 +627,7 @@ namespace FENVELIX.ViewModels
             // Monitor mode is restored only when it was turned off at the start of this method.
             if (MonitorStatus)
             {
-                myPort.ConnectMode = ConnectMode.MonitorMode;
+                myPort.ConnectMode = ConnectMode.Online;
             }
             GC.Collect();
         }

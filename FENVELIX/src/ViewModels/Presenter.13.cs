@@ -39,8 +39,8 @@ namespace FENVELIX.ViewModels
                 }
                 #endregion
                 // From here on, reads are served from the buffer filled above, until the method
-                // switches back to Direct at its end.
-                myPort.ConnectMode = ConnectMode.Buffer;
+                // switches back to Online at its end.
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
 
             ListS<IGenParameter> Category = myPort.Category["CTMode"].Parameters;
@@ -334,10 +334,10 @@ namespace FENVELIX.ViewModels
             }
 
             // Restores live reads only when monitoring is on, because only then was the mode set
-            // to Buffer.
+            // to Buffered.
             if (MonitorStatus)
             {
-                myPort.ConnectMode = ConnectMode.Direct;
+                myPort.ConnectMode = ConnectMode.Online;
             }
             GC.Collect();
         }
@@ -468,10 +468,10 @@ namespace FENVELIX.ViewModels
                     // offset 400 gives 8192 + 400 = 8592.
                     myPort.MultiRead(SelectedStation2 * 4096 + i, ReadLength);
                 }
-                // Buffer mode makes the parameter reads below use the data just fetched. It must
-                // be set only after the MultiRead calls, and it is switched back to Direct at the
+                // Buffered mode makes the parameter reads below use the data just fetched. It must
+                // be set only after the MultiRead calls, and it is switched back to Online at the
                 // end.
-                myPort.ConnectMode = ConnectMode.Buffer;
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
             #endregion
 
@@ -715,10 +715,10 @@ namespace FENVELIX.ViewModels
             }
 
             // Goes back to live reads only when monitoring is on, because only then was the mode
-            // switched to Buffer above.
+            // switched to Buffered above.
             if (MonitorStatus)
             {
-                myPort.ConnectMode = ConnectMode.Direct;
+                myPort.ConnectMode = ConnectMode.Online;
             }
 
         }

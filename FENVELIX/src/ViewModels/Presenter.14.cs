@@ -21,7 +21,7 @@ namespace FENVELIX.ViewModels
             // them.
             myPort.RetryFlag = false;
             myPort.Enum["DTM_Selector"].ValueInt16 = 0;
-            myPort.ConnectMode = ConnectMode.Serial;
+            myPort.ConnectMode = ConnectMode.Online;
 
             var break_flag = false;
             // The progress maximum is one step per address, e.g. a range of 1 to 247 gives 247.

@@ -501,7 +501,7 @@ namespace FENVELIX.ViewModels
             });
 
             myPort.DisConnect();
-            myPort.ConnectMode = ConnectMode.DeviceNormal;
+            myPort.ConnectMode = ConnectMode.Online;
 
             int scan_modbus = scan_start;   // ModbusAddress
             bool exist_device_flag = false;
@@ -576,7 +576,7 @@ namespace FENVELIX.ViewModels
             }
 
             // Switches to single-point mode only if some unit answered. Otherwise the port is left
-            // in DeviceNormal mode and a message is shown.
+            // in Online mode and a message is shown.
             if (exist_device_flag == true)
             {
                 myPort.DisConnect();

@@ -283,7 +283,7 @@ namespace FENVELIX.ViewModels
                     }
 
                     myPort.Connect(myCom, Baudrate_scan, BitLength_scan, Parity_scan, Stopbit_scan, LRC_mode);
-                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Normal;
+                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                 }
                 else if (_ConnectMode == 1)
                 {
@@ -315,7 +315,7 @@ namespace FENVELIX.ViewModels
                     try
                     {
                         myPort.Connect(myCom, Baudrate_scan, BitLength_scan, Parity_scan, Stopbit_scan, LRC_mode);
-                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Normal;
+                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                     }
                     catch { }
 
@@ -357,7 +357,7 @@ namespace FENVELIX.ViewModels
                         scan_start = Convert.ToInt16(_Ethernet_Station);
                         scan_end = Convert.ToInt16(_Ethernet_Station);
                         myPort.Connect(0, BitConverter.ToInt32(NetworkIP.GetAddressBytes(), 0));
-                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Normal;
+                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                     }
                     Console.WriteLine(Convert.ToString(myPort.ModbusStatus));
                 }
@@ -370,7 +370,7 @@ namespace FENVELIX.ViewModels
 
                     return;
                 }
-                if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Normal)
+                if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Online)
                 {
                     MonitorStatus = false;
                     MessageBox.Show(Rm.GetString("Msg_ConnectionFailed5"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);

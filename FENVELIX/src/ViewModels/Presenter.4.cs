@@ -742,7 +742,7 @@ namespace FENVELIX.ViewModels
                     }       
                     
                     myPort.Connect(COM, BR, bitlen, PA, SB, LRC_mode);
-                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                 }
                 else if (_ConnectMode == 1)
                 {
@@ -777,7 +777,7 @@ namespace FENVELIX.ViewModels
                     try
                     {
                         myPort.Connect(COM, BR, bitlen, PA, SB, LRC_mode);
-                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                     }
                     catch { }
                     
@@ -802,7 +802,7 @@ namespace FENVELIX.ViewModels
                         scan_end = Convert.ToInt16(_Ethernet_Station);
 
                         myPort.Connect(0, BitConverter.ToInt32(strIP.GetAddressBytes(), 0));
-                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                     }
                 }
 
@@ -811,7 +811,7 @@ namespace FENVELIX.ViewModels
                     System.Windows.MessageBox.Show(Rm.GetString("Msg_ConnectionFailed1"), Rm.GetString("Error"), System.Windows.MessageBoxButton.OK,
                         MessageBoxImage.Error);
                 }
-                else if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Stop)
+                else if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Online)
                 {
                     System.Windows.MessageBox.Show(Rm.GetString("Msg_ConnectionFailed5"), Rm.GetString("Error"), System.Windows.MessageBoxButton.OK,
                         MessageBoxImage.Error);
@@ -1003,9 +1003,9 @@ namespace FENVELIX.ViewModels
 
                                                             if (myPort != null)
                                                             {
-                                                                if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Stop)
+                                                                if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Online)
                                                                 {
-                                                                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                                                                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                                                                 }
 
                                                                 myPort.ModbusEnable = DtmGenApiDotNet.SignalSwitch.Off;
@@ -1071,9 +1071,9 @@ namespace FENVELIX.ViewModels
 
                         if (myPort != null)
                         {
-                            if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Stop)
+                            if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Online)
                             {
-                                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                             }
 
                             myPort.ModbusEnable = DtmGenApiDotNet.SignalSwitch.Off;

@@ -493,14 +493,14 @@ namespace FENVELIX.ViewModels
                         }
 
                     }
-                    // The port is closed and set back to Normal mode before FailureList is read,
+                    // The port is closed and set back to Online mode before FailureList is read,
                     // so the list covers the whole run.
                     if (exist_device_flag)
                     {
                         try
                         {
                             myPort.DisConnect();
-                            myPort.ConnectMode = ConnectMode.Normal;
+                            myPort.ConnectMode = ConnectMode.Online;
                             Application.Current.Dispatcher.Invoke(() =>
                             {
                                 _failurelist.Clear();
@@ -757,7 +757,7 @@ namespace FENVELIX.ViewModels
                     {
                         myPort.DisConnect();
 
-                        myPort.ConnectMode = ConnectMode.Normal;
+                        myPort.ConnectMode = ConnectMode.Online;
                         Application.Current.Dispatcher.Invoke(() =>
                         {
                             _failurelist.Clear();

@@ -217,10 +217,10 @@ namespace FENVELIX.ViewModels
                 // block read.
                 myPort.MultiRead(SelectedStation2 * 0x1000 + 0x188, 8);
                 myPort.MultiRead(SelectedStation2 * 0x1000 + 0x258, 2);
-                // Monitor_Diff is set only after all block reads finish, and is switched back to
-                // Device at the end of this method; both steps must stay paired or later pages
+                // Buffered is set only after all block reads finish, and is switched back to
+                // Online at the end of this method; both steps must stay paired or later pages
                 // keep reading in diff mode.
-                myPort.ConnectMode = ConnectMode.Monitor_Diff;
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
 
             // Parameter index i maps to row i - 1 of InputParameterItems; index 0 alone goes to
@@ -380,10 +380,10 @@ namespace FENVELIX.ViewModels
             }
 
             // Return to direct device access once the page is filled, matching the switch to
-            // Monitor_Diff above.
+            // Buffered above.
             if (MonitorStatus)
             {
-                myPort.ConnectMode = ConnectMode.Device;
+                myPort.ConnectMode = ConnectMode.Online;
             }
 
             // A full collection is forced after each refresh, which blocks the calling thread for

@@ -30,9 +30,9 @@ namespace FENVELIX.ViewModels
                     myPort.MultiRead((long)(SelectedStation2 * 4096 + i), ReadLength);
                 for (int i = 0x0228; i < 0x0248; i += ReadLength)
                     myPort.MultiRead((long)(SelectedStation2 * 4096 + i), ReadLength);
-                // Cached mode has to be set after both blocks are read, or the per-channel reads
+                // Buffered mode has to be set after both blocks are read, or the per-channel reads
                 // would still go to the device.
-                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Cached;
+                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Buffered;
             }
 
             var pSelectedGroup6 = myPort.Category["Output"].Parameters;
@@ -220,7 +220,7 @@ namespace FENVELIX.ViewModels
             // directly; this matches the cached switch at the start, which was also made only
             // while monitoring.
             if (MonitorStatus)
-                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Uncached;
+                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
 
             GC.Collect();
         }

@@ -41,10 +41,10 @@ namespace FENVELIX.ViewModels
 				// register at 486.
 				myPort.MultiRead(SelectedStation2 * 4096 + 1000, 16);
 				myPort.MultiRead(SelectedStation2 * 4096 + 486, 1);
-				// The switch to Tcp comes after the raw block reads. It stays in effect while
-				// parameters are read below and is switched back to Serial only at the end, and
+				// The switch to Buffered comes after the raw block reads. It stays in effect while
+				// parameters are read below and is switched back to Online only at the end, and
 				// only when MonitorStatus is true.
-				myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Tcp;
+				myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Buffered;
             }
 
 			// Counts only visible parameters other than index 18, so ControlParameterItems is
@@ -397,11 +397,11 @@ namespace FENVELIX.ViewModels
 				}
 			}
 
-			// Pairs with the Tcp switch at the top. This is checked against MonitorStatus a second
+			// Pairs with the Buffered switch at the top. This is checked against MonitorStatus a second
 			// time, so if that value changes during the call the two steps can fall out of step.
 			if (MonitorStatus)
 			{
-                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Serial;
+                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
 			}
             // Forces a full garbage collection on every refresh, which adds its cost to each call.
             GC.Collect();

@@ -248,9 +248,9 @@ namespace FENVELIX.Views
 
                     //特殊功能 2019-03-28(stop monitoring 若打開特殊功能要restart monitoring)
                     if ((this.DataContext as Presenter).MonitorStatus)
-                        (this.DataContext as Presenter).myPort.ConnectMode = ConnectMode.RS485; 
+                        (this.DataContext as Presenter).myPort.ConnectMode = ConnectMode.Online; 
                     else
-                        (this.DataContext as Presenter).myPort.ConnectMode = ConnectMode.NoConnection;
+                        (this.DataContext as Presenter).myPort.ConnectMode = ConnectMode.Offline;
 
                     (this.DataContext as Presenter).SelectedStation = int.Parse(tn.ContentId.Substring(start + 1, start2 - start - 1));
                     (this.DataContext as Presenter).SelectedStation2 = int.Parse(tn.ContentId.Substring(start2 + 1, tn.ContentId.Length - start2 - 1));
