@@ -14,7 +14,7 @@ namespace DtmGenApiDotNet
 
 		private DtGenCollection collection;
 
-		private void dtor_DtmGenCollection_void()
+		private void DisposeCollectionAndPort()
 		{
 			IDisposable disposable;
 			// Clearing the field keeps a repeated Dispose from disposing the collection twice.
@@ -331,11 +331,11 @@ namespace DtmGenApiDotNet
 		}
 
 		[HandleProcessCorruptedStateExceptions]
-		protected virtual void Dispose([MarshalAs(UnmanagedType.U1)] bool A_0)
+		protected virtual void Dispose(bool disposing)
 		{
-			if (A_0)
+			if (disposing)
 			{
-				dtor_DtmGenCollection_void();
+				DisposeCollectionAndPort();
 			}
 			else
 			{
