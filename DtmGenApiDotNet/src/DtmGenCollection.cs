@@ -156,7 +156,7 @@ namespace DtmGenApiDotNet
 		{
 			get
 			{
-				return Module1.py((bx*)((byte*)iPort + 8)).ModbusStatus;
+				return Module1.py(&iPort->Status).ModbusStatus;
 			}
 		}
 
@@ -166,11 +166,11 @@ namespace DtmGenApiDotNet
 			{
 				// The raw int is cast without a range check, so unknown native values pass through
 				// unchanged.
-				return (ConnectMode)(*(int*)((byte*)iPort + 12));
+				return (ConnectMode)iPort->ConnectMode;
 			}
 			set
 			{
-				*(int*)((byte*)iPort + 12) = (int)value;
+				iPort->ConnectMode = (int)value;
 			}
 		}
 
@@ -178,11 +178,11 @@ namespace DtmGenApiDotNet
 		{
 			get
 			{
-				return (SyncMode)(*(int*)((byte*)iPort + 16));
+				return (SyncMode)iPort->SyncMode;
 			}
 			set
 			{
-				*(int*)((byte*)iPort + 16) = (int)value;
+				iPort->SyncMode = (int)value;
 			}
 		}
 
@@ -190,17 +190,15 @@ namespace DtmGenApiDotNet
 		{
 			get
 			{
-				return ((std.bk*)((byte*)iPort + 20))->ToString();
+				return iPort->ModbusAddress.ToString();
 			}
 			set
 			{
 				sbyte* ptr;
 				sbyte* num;
 				uint num2;
-				std.bk* ptr2;
 				IntPtr intPtr = Marshal.StringToHGlobalAnsi(value);
 				num = (sbyte*)intPtr.ToPointer();
-				ptr2 = (std.bk*)((byte*)iPort + 20);
 				// The length is found by scanning to the terminator, so an empty string passes
 				// length 0. The buffer is freed right after qv returns, so qv must not keep the
 				// pointer.
@@ -218,7 +216,7 @@ namespace DtmGenApiDotNet
 					while (*ptr != 0);
 					num2 = (uint)(int)(ptr - num);
 				}
-				Module1.qv(ptr2, num, num2);
+				Module1.qv(&iPort->ModbusAddress, num, num2);
 				Marshal.FreeHGlobal(intPtr);
 			}
 		}
@@ -228,14 +226,13 @@ namespace DtmGenApiDotNet
 			[return: MarshalAs(UnmanagedType.U1)]
 			get
 			{
-				// Reads the raw byte, so any nonzero value counts as true. The flag next to this
-				// one, at 98384, is RecordMap2Flag.
-				return *((byte*)iPort + 98385) != 0;
+				// Reads the raw byte, so any nonzero value counts as true.
+				return iPort->RetryFlag != 0;
 			}
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				*(bool*)((byte*)iPort + 98385) = value;
+				iPort->RetryFlag = (byte)(value ? 1 : 0);
 			}
 		}
 
@@ -244,7 +241,7 @@ namespace DtmGenApiDotNet
 			[param: MarshalAs(UnmanagedType.U1)]
 			set
 			{
-				*(bool*)((byte*)iPort + 98384) = value;
+				iPort->RecordMap2Flag = (byte)(value ? 1 : 0);
 			}
 		}
 
@@ -255,11 +252,9 @@ namespace DtmGenApiDotNet
 				sbyte* ptr;
 				sbyte* num;
 				uint num2;
-				std.bk* ptr2;
 				IntPtr intPtr = Marshal.StringToHGlobalAnsi(value);
 				num = (sbyte*)intPtr.ToPointer();
-				ptr2 = (std.bk*)((byte*)iPort + 98360);
-				// Same as ModbusAddress, but the target is the native field at offset 98360.
+				// Same as ModbusAddress, but the target is RegisterName.
 				if (*num == 0)
 				{
 					num2 = 0;
@@ -274,7 +269,7 @@ namespace DtmGenApiDotNet
 					while (*ptr != 0);
 					num2 = (uint)(int)(ptr - num);
 				}
-				Module1.qv(ptr2, num, num2);
+				Module1.qv(&iPort->RegisterName, num, num2);
 				Marshal.FreeHGlobal(intPtr);
 			}
 		}
@@ -308,24 +303,22 @@ namespace DtmGenApiDotNet
 		{
 			get
 			{
-				std.bw* ptr = (std.bw*)((byte*)iPort + 44);
-				// Element count comes from the two native pointers at offset 44, read pointer-sized.
-				// The byte difference is halved: begin 0x1000 and end 0x1010 give 16 bytes, so 8 shorts.
-				short[] result = new short[*(nint*)((byte*)ptr + sizeof(nint)) - *(nint*)ptr >> 1];
-				Marshal.Copy(new IntPtr(*(nint*)ptr), result, 0, result.Length);
+				std.bw* ptr = &iPort->Map;
+				short[] result = new short[ptr->end - ptr->begin];
+				Marshal.Copy(new IntPtr(ptr->begin), result, 0, result.Length);
 				return result;
 			}
 			set
 			{
-				std.bw* ptr = (std.bw*)((byte*)iPort + 44);
-				uint num = (uint)(*(nint*)((byte*)ptr + sizeof(nint)) - *(nint*)ptr >> 1);
+				std.bw* ptr = &iPort->Map;
+				uint num = (uint)(ptr->end - ptr->begin);
 				// The native buffer is written in place and never resized, so the array length
 				// must equal the current element count exactly.
 				if (value.Length != (int)num)
 				{
 					throw new Exception("Invalid Parameter");
 				}
-				IntPtr intPtr = new IntPtr(*(nint*)ptr);
+				IntPtr intPtr = new IntPtr(ptr->begin);
 				Marshal.Copy(value, 0, intPtr, value.Length);
 			}
 		}
