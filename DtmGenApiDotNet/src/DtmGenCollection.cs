@@ -195,28 +195,28 @@ namespace DtmGenApiDotNet
 			set
 			{
 				sbyte* ptr;
-				sbyte* num;
-				uint num2;
+				sbyte* text;
+				uint length;
 				IntPtr intPtr = Marshal.StringToHGlobalAnsi(value);
-				num = (sbyte*)intPtr.ToPointer();
+				text = (sbyte*)intPtr.ToPointer();
 				// The length is found by scanning to the terminator, so an empty string passes
 				// length 0. The buffer is freed right after qv returns, so qv must not keep the
 				// pointer.
-				if (*num == 0)
+				if (*text == 0)
 				{
-					num2 = 0;
+					length = 0;
 				}
 				else
 				{
-					ptr = num;
+					ptr = text;
 					do
 					{
 						ptr = ptr + 1;
 					}
 					while (*ptr != 0);
-					num2 = (uint)(int)(ptr - num);
+					length = (uint)(ptr - text);
 				}
-				Module1.qv(&iPort->ModbusAddress, num, num2);
+				Module1.qv(&iPort->ModbusAddress, text, length);
 				Marshal.FreeHGlobal(intPtr);
 			}
 		}
@@ -250,26 +250,26 @@ namespace DtmGenApiDotNet
 			set
 			{
 				sbyte* ptr;
-				sbyte* num;
-				uint num2;
+				sbyte* text;
+				uint length;
 				IntPtr intPtr = Marshal.StringToHGlobalAnsi(value);
-				num = (sbyte*)intPtr.ToPointer();
+				text = (sbyte*)intPtr.ToPointer();
 				// Same as ModbusAddress, but the target is RegisterName.
-				if (*num == 0)
+				if (*text == 0)
 				{
-					num2 = 0;
+					length = 0;
 				}
 				else
 				{
-					ptr = num;
+					ptr = text;
 					do
 					{
 						ptr = ptr + 1;
 					}
 					while (*ptr != 0);
-					num2 = (uint)(int)(ptr - num);
+					length = (uint)(ptr - text);
 				}
-				Module1.qv(&iPort->RegisterName, num, num2);
+				Module1.qv(&iPort->RegisterName, text, length);
 				Marshal.FreeHGlobal(intPtr);
 			}
 		}
