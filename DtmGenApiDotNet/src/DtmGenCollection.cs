@@ -16,16 +16,10 @@ namespace DtmGenApiDotNet
 
 		private void DisposeCollectionAndPort()
 		{
-			IDisposable disposable;
 			// Clearing the field keeps a repeated Dispose from disposing the collection twice.
-			DtGenCollection dtGenCollection = collection;
-			if (dtGenCollection != null)
+			if (collection != null)
 			{
-				disposable = dtGenCollection as IDisposable;
-				if (disposable != null)
-				{
-					disposable.Dispose();
-				}
+				(collection as IDisposable)?.Dispose();
 				collection = null;
 			}
 			ace();
