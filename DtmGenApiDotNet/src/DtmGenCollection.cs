@@ -305,10 +305,10 @@ namespace DtmGenApiDotNet
 			set
 			{
 				std.bw* ptr = &iPort->Map;
-				uint num = (uint)(ptr->end - ptr->begin);
+				int count = (int)(ptr->end - ptr->begin);
 				// The native buffer is written in place and never resized, so the array length
 				// must equal the current element count exactly.
-				if (value.Length != (int)num)
+				if (value.Length != count)
 				{
 					throw new Exception("Invalid Parameter");
 				}
