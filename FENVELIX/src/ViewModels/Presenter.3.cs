@@ -283,7 +283,7 @@ namespace FENVELIX.ViewModels
                     }
 
                     myPort.Connect(myCom, Baudrate_scan, BitLength_scan, Parity_scan, Stopbit_scan, LRC_mode);
-                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Normal;
+                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                 }
                 else if (_ConnectMode == 1)
                 {
@@ -315,7 +315,7 @@ namespace FENVELIX.ViewModels
                     try
                     {
                         myPort.Connect(myCom, Baudrate_scan, BitLength_scan, Parity_scan, Stopbit_scan, LRC_mode);
-                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Normal;
+                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                     }
                     catch { }
 
@@ -330,7 +330,7 @@ namespace FENVELIX.ViewModels
                     // On a little-endian machine the first octet therefore lands in the lowest
                     // byte.
                     myPort.Connect(0, BitConverter.ToInt32(NetworkIP.GetAddressBytes(), 0));
-                    if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Normal)
+                    if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.OK)
                     {
                         var IPconfig = Convert.ToString(myPort.SingleRead(4090));
                         _Ethernet_Station = Convert.ToString(myPort.SingleRead(4089));
@@ -357,20 +357,20 @@ namespace FENVELIX.ViewModels
                         scan_start = Convert.ToInt16(_Ethernet_Station);
                         scan_end = Convert.ToInt16(_Ethernet_Station);
                         myPort.Connect(0, BitConverter.ToInt32(NetworkIP.GetAddressBytes(), 0));
-                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Normal;
+                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                     }
                     Console.WriteLine(Convert.ToString(myPort.ModbusStatus));
                 }
                 // An open failure is reported before the mode check, so the user sees the more
                 // specific message.
-                if(myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.OpenPortFailed)
+                if(myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Fail)
                 {
                     MonitorStatus = false;
                     MessageBox.Show(Rm.GetString("Msg_ConnectionFailed1"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
 
                     return;
                 }
-                if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Normal)
+                if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Online)
                 {
                     MonitorStatus = false;
                     MessageBox.Show(Rm.GetString("Msg_ConnectionFailed5"), Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Error);
