@@ -39,17 +39,17 @@ namespace FENVELIX.ViewModels
                 }
                 #endregion
                 // From here on, reads are served from the buffer filled above, until the method
-                // switches back to Direct at its end.
-                myPort.ConnectMode = ConnectMode.Buffer;
+                // switches back to Online at its end.
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
 
             ListS<IGenParameter> ctModeParameters = myPort.Category["CTMode"].Parameters;
 
             for (int i = 0; i < ctModeParameters.Count; i++)
             {
-                #region if (ctModeParameters[i].Visibility != DtGenVisibility.NotVisible)
+                #region if (ctModeParameters[i].Visibility != DtGenVisibility.Invisible)
                 // Invisible parameters get no row and do not move ct_n forward.
-                if (ctModeParameters[i].Visibility != DtGenVisibility.NotVisible)
+                if (ctModeParameters[i].Visibility != DtGenVisibility.Invisible)
                 {
                     switch (ctModeParameters[i].Type)
                     {
@@ -302,10 +302,10 @@ namespace FENVELIX.ViewModels
                             break;
                         #endregion
                         #endregion
-                        #region DtGenType.EnumerationList:
+                        #region DtGenType.Enum:
                         // Enumeration parameters store the raw index of each entry in the row's
                         // integer channel fields.
-                        case DtGenType.EnumerationList:
+                        case DtGenType.Enum:
                             #region Ch 1~8, Read from Device
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             ((GeneralParameterType1)CTModeParameterItems[ct_n]).Channel1 = ((DtGenEnum)ctModeParameters[i]).ValueInt16;
@@ -334,10 +334,10 @@ namespace FENVELIX.ViewModels
             }
 
             // Restores live reads only when monitoring is on, because only then was the mode set
-            // to Buffer.
+            // to Buffered.
             if (MonitorStatus)
             {
-                myPort.ConnectMode = ConnectMode.Direct;
+                myPort.ConnectMode = ConnectMode.Online;
             }
             GC.Collect();
         }
@@ -468,10 +468,10 @@ namespace FENVELIX.ViewModels
                     // offset 400 gives 8192 + 400 = 8592.
                     myPort.MultiRead(SelectedStation2 * 4096 + i, ReadLength);
                 }
-                // Buffer mode makes the parameter reads below use the data just fetched. It must
-                // be set only after the MultiRead calls, and it is switched back to Direct at the
+                // Buffered mode makes the parameter reads below use the data just fetched. It must
+                // be set only after the MultiRead calls, and it is switched back to Online at the
                 // end.
-                myPort.ConnectMode = ConnectMode.Buffer;
+                myPort.ConnectMode = ConnectMode.Buffered;
             }
             #endregion
 
@@ -715,10 +715,10 @@ namespace FENVELIX.ViewModels
             }
 
             // Goes back to live reads only when monitoring is on, because only then was the mode
-            // switched to Buffer above.
+            // switched to Buffered above.
             if (MonitorStatus)
             {
-                myPort.ConnectMode = ConnectMode.Direct;
+                myPort.ConnectMode = ConnectMode.Online;
             }
 
         }

@@ -30,9 +30,9 @@ namespace FENVELIX.ViewModels
                     myPort.MultiRead(SelectedStation2 * 4096 + i, ReadLength);
                 for (int i = 0x0228; i < 0x0248; i += ReadLength)
                     myPort.MultiRead(SelectedStation2 * 4096 + i, ReadLength);
-                // Cached mode has to be set after both blocks are read, or the per-channel reads
+                // Buffered mode has to be set after both blocks are read, or the per-channel reads
                 // would still go to the device.
-                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Cached;
+                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Buffered;
             }
 
             var outputParameters = myPort.Category["Output"].Parameters;
@@ -66,7 +66,7 @@ namespace FENVELIX.ViewModels
             {
                 // Hidden parameters have no row in OutputParameterItems, so skipping them without
                 // touching g keeps the two lists aligned.
-                if (outputParameters[f].Visibility != DtGenVisibility.DtGenVisibility_Hidden)
+                if (outputParameters[f].Visibility != DtGenVisibility.Invisible)
                 {
                     // The analog limit rows are reset from analogA/analogB on every refresh, before
                     // the per-channel lock below can switch individual channels off again.
@@ -150,7 +150,7 @@ namespace FENVELIX.ViewModels
                     // make the cast throw.
                     switch (outputParameters[f].Type)
                     {
-                        case DtGenType.DtGenType_Integer:
+                        case DtGenType.Integer:
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             ((GeneralParameterType2)OutputParameterItems[g]).Channel1 = (outputParameters[f] as DtGenInteger).ValueInt16.ToString();
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;
@@ -170,7 +170,7 @@ namespace FENVELIX.ViewModels
                             break;
 
                         // Floats are shown with one decimal, so 12.345 displays as "12.3".
-                        case DtGenType.DtGenType_Float:
+                        case DtGenType.Float:
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             ((GeneralParameterType2)OutputParameterItems[g]).Channel1 = (outputParameters[f] as DtGenFloat).ValueSingle.ToString("0.0");
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;
@@ -189,7 +189,7 @@ namespace FENVELIX.ViewModels
                             ((GeneralParameterType2)OutputParameterItems[g]).Channel8 = (outputParameters[f] as DtGenFloat).ValueSingle.ToString("0.0");
                             break;
 
-                        case DtGenType.DtGenType_Enumeration:
+                        case DtGenType.Enum:
                             myPort.Enum["Channel_Selector"].ValueInt16 = 0;
                             ((GeneralParameterType1)OutputParameterItems[g]).Channel1 = (outputParameters[f] as DtGenEnum).ValueInt16;
                             myPort.Enum["Channel_Selector"].ValueInt16 = 1;
@@ -220,7 +220,7 @@ namespace FENVELIX.ViewModels
             // directly; this matches the cached switch at the start, which was also made only
             // while monitoring.
             if (MonitorStatus)
-                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Uncached;
+                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
 
             GC.Collect();
         }

@@ -742,7 +742,7 @@ namespace FENVELIX.ViewModels
                     }       
                     
                     myPort.Connect(COM, BR, bitlen, PA, SB, LRC_mode);
-                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                 }
                 else if (_ConnectMode == 1)
                 {
@@ -777,7 +777,7 @@ namespace FENVELIX.ViewModels
                     try
                     {
                         myPort.Connect(COM, BR, bitlen, PA, SB, LRC_mode);
-                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                     }
                     catch { }
                     
@@ -792,7 +792,7 @@ namespace FENVELIX.ViewModels
                     scan_end = 1;
                     myPort.Connect(0, BitConverter.ToInt32(strIP.GetAddressBytes(), 0));
 
-                    if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Good)
+                    if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.OK)
                     {
                         _Ethernet_Station = Convert.ToString(myPort.SingleRead(4089));
                         myPort.DisConnect();
@@ -802,16 +802,16 @@ namespace FENVELIX.ViewModels
                         scan_end = Convert.ToInt16(_Ethernet_Station);
 
                         myPort.Connect(0, BitConverter.ToInt32(strIP.GetAddressBytes(), 0));
-                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                        myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                     }
                 }
 
-                if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Bad)
+                if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Fail)
                 {
                     System.Windows.MessageBox.Show(Rm.GetString("Msg_ConnectionFailed1"), Rm.GetString("Error"), System.Windows.MessageBoxButton.OK,
                         MessageBoxImage.Error);
                 }
-                else if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Stop)
+                else if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Online)
                 {
                     System.Windows.MessageBox.Show(Rm.GetString("Msg_ConnectionFailed5"), Rm.GetString("Error"), System.Windows.MessageBoxButton.OK,
                         MessageBoxImage.Error);
@@ -841,7 +841,7 @@ namespace FENVELIX.ViewModels
                         // by the offset error below, or by a write failure.
                         for (int i = scan_start; i <= scan_end; i++)
                         {                            
-                            if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.Good)
+                            if (myPort.ModbusStatus == DtmGenApiDotNet.ModbusStatus.OK)
                             {
                                 if (shutdown)
                                 {
@@ -865,7 +865,7 @@ namespace FENVELIX.ViewModels
                                     String mod = i.ToString("X").Length < 2 ? "0" + i.ToString("X") : i.ToString("X");
                                     myPort.ModbusAddress = mod;
 
-                                    if (myPort.Enum["DTM_Selector"].ValueCollection.Count > 0)
+                                    if (myPort.Enum["DTM_Selector"].Entry.Count > 0)
                                     {
                                         try
                                         {
@@ -1003,9 +1003,9 @@ namespace FENVELIX.ViewModels
 
                                                             if (myPort != null)
                                                             {
-                                                                if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Stop)
+                                                                if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Online)
                                                                 {
-                                                                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                                                                    myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                                                                 }
 
                                                                 myPort.ModbusEnable = DtmGenApiDotNet.SignalSwitch.Off;
@@ -1071,9 +1071,9 @@ namespace FENVELIX.ViewModels
 
                         if (myPort != null)
                         {
-                            if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Stop)
+                            if (myPort.ConnectMode != DtmGenApiDotNet.ConnectMode.Online)
                             {
-                                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Stop;
+                                myPort.ConnectMode = DtmGenApiDotNet.ConnectMode.Online;
                             }
 
                             myPort.ModbusEnable = DtmGenApiDotNet.SignalSwitch.Off;

@@ -248,9 +248,9 @@ namespace FENVELIX.Views
 
                     //特殊功能 2019-03-28(stop monitoring 若打開特殊功能要restart monitoring)
                     if ((this.DataContext as Presenter).MonitorStatus)
-                        (this.DataContext as Presenter).myPort.ConnectMode = ConnectMode.RS485; 
+                        (this.DataContext as Presenter).myPort.ConnectMode = ConnectMode.Online; 
                     else
-                        (this.DataContext as Presenter).myPort.ConnectMode = ConnectMode.NoConnection;
+                        (this.DataContext as Presenter).myPort.ConnectMode = ConnectMode.Offline;
 
                     (this.DataContext as Presenter).SelectedStation = int.Parse(tn.ContentId.Substring(start + 1, start2 - start - 1));
                     (this.DataContext as Presenter).SelectedStation2 = int.Parse(tn.ContentId.Substring(start2 + 1, tn.ContentId.Length - start2 - 1));
@@ -855,8 +855,8 @@ namespace FENVELIX.Views
                 var dlgResult = System.Windows.Forms.MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_SaveProject3"), (this.DataContext as Presenter).Rm.GetString("Message"), System.Windows.Forms.MessageBoxButtons.YesNoCancel, System.Windows.Forms.MessageBoxIcon.Asterisk);
                 if (dlgResult == System.Windows.Forms.DialogResult.Yes)
                 {
-                    RoutedEventArgs squareArgs = new RoutedEventArgs();
-                    SaveProject(this, squareArgs);
+                    RoutedEventArgs args = new RoutedEventArgs();
+                    SaveProject(this, args);
                 }
                 else if (dlgResult == System.Windows.Forms.DialogResult.Cancel)
                 {
@@ -972,7 +972,7 @@ namespace FENVELIX.Views
             {
                 (this.DataContext as Presenter).ScanConfiguration();
 
-                if ((this.DataContext as Presenter).myPort.ModbusStatus != ModbusStatus.Failed)
+                if ((this.DataContext as Presenter).myPort.ModbusStatus != ModbusStatus.Fail)
                 {
                     ScanProgress.ShowDialog();
                     if ((this.DataContext as Presenter).OnlineConfig_List.Count != 0)
@@ -994,7 +994,7 @@ namespace FENVELIX.Views
                 else
                 {
                     (this.DataContext as Presenter).ScanConfiguration();
-                    if ((this.DataContext as Presenter).myPort.ModbusStatus != ModbusStatus.Failed)
+                    if ((this.DataContext as Presenter).myPort.ModbusStatus != ModbusStatus.Fail)
                     {
                         ScanProgress.ShowDialog();
 
@@ -1437,14 +1437,14 @@ namespace FENVELIX.Views
         //移動自presenter
         public void CheckReadFlag(string modbus)
         {
-            bool WriteFail = false;
+            bool done = false;
             string ReadData = "";
 
             int FailCount = 0;
 
             if (Convert.ToInt16((this.DataContext as Presenter).myPort.ConnectMode) != 1)
             {
-                while (!WriteFail)
+                while (!done)
                 {
                     string Comand = modbus + "030FFD0001";
 
@@ -1458,17 +1458,17 @@ namespace FENVELIX.Views
                             {
                                 if (ReadData[9].ToString() == "0")
                                 {
-                                    WriteFail = true;
+                                    done = true;
                                     break;
                                 }
                                 else
                                 {
-                                    WriteFail = false;
+                                    done = false;
                                 }
                             }
                             else if (ReadData.Length < 11)
                             {
-                                WriteFail = false;
+                                done = false;
                             }
                             else
                             {
@@ -1476,12 +1476,12 @@ namespace FENVELIX.Views
                                 {
                                     if (ReadData[10].ToString() == "0")
                                     {
-                                        WriteFail = true;
+                                        done = true;
                                         break;
                                     }
                                     else
                                     {
-                                        WriteFail = false;
+                                        done = false;
                                     }
 
                                 }
@@ -1489,25 +1489,25 @@ namespace FENVELIX.Views
                                 {
                                     if (ReadData[9].ToString() == "0")
                                     {
-                                        WriteFail = true;
+                                        done = true;
                                         break;
                                     }
                                     else
                                     {
-                                        WriteFail = false;
+                                        done = false;
                                     }
                                 }
                             }
                         }
                         // No answer, a short reply or a flag still at 1: five such tries, 50 ms apart, end the wait.
-                        if (!WriteFail)
+                        if (!done)
                         {
                             FailCount += 1;
                             System.Threading.Thread.Sleep(50);
                             if (FailCount >= 5)
                             {
                                 Console.WriteLine("CheckReadFlag處斷線");
-                                WriteFail = true;
+                                done = true;
                                 (this.DataContext as Presenter).DisConnectToDevice();
                                 System.Windows.MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_ConnectionFailed4"), (this.DataContext as Presenter).Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
                             }
@@ -1516,7 +1516,7 @@ namespace FENVELIX.Views
                     catch
                     {
                         Console.WriteLine("USB 斷線了");
-                        WriteFail = true;
+                        done = true;
                         System.Windows.MessageBox.Show((this.DataContext as Presenter).Rm.GetString("Msg_ConnectionFailed4"), (this.DataContext as Presenter).Rm.GetString("Error"), MessageBoxButton.OK, MessageBoxImage.Hand);
                     }
                 }

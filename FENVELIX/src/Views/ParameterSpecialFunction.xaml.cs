@@ -382,7 +382,6 @@ namespace FENVELIX.Views
             {
                 if (!textbox.Text.Contains(" "))
                 {
-                    string valueToWrite = textbox.Text;
                     bool isNumber = float.TryParse(textbox.Text, out float temp);
 
                     textbox.Text = temp.ToString();
@@ -984,7 +983,6 @@ namespace FENVELIX.Views
             //按Enter會去除焦點
             if (e.Key == Key.Enter)
             {
-                string valueToWrite = this.Period.Text;
                 bool isNumber = int.TryParse(this.Period.Text, out int temp);
 
                 this.Period.Text = temp.ToString();
@@ -993,7 +991,7 @@ namespace FENVELIX.Views
                 if (isNumber && temp <= 60)
                 {
                     string tmp = "";
-                    tmp = Convert.ToString((UInt16)Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();
+                    tmp = Convert.ToString(Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();
                     (this.DataContext as Presenter).myPort.SingleCommand(String.Format("{0:X2}", (int)SelectedStation.SelectedItem) + "060FFF" + tmp);
 
                     string Period;
@@ -1049,14 +1047,13 @@ namespace FENVELIX.Views
         /// </summary>
         private void Period_LostFocus(object sender, RoutedEventArgs e)
         {
-            string valueToWrite = this.Period.Text;
             bool isNumber = int.TryParse(this.Period.Text, out int temp);
 
             this.Period.Text = temp.ToString();
             if (isNumber && temp <= 60)
             {
                 string tmp = "";
-                tmp = Convert.ToString((UInt16)Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();
+                tmp = Convert.ToString(Convert.ToUInt16(this.Period.Text), 16).PadLeft(4, '0').ToUpper();
                 (this.DataContext as Presenter).myPort.SingleCommand(String.Format("{0:X2}", (int)SelectedStation.SelectedItem) + "060FFF" + tmp);
 
                 string Period;
