@@ -466,8 +466,7 @@ namespace FENVELIX.ViewModels
                                 switch (myPort[pname].Type)
                                 {
                                     case BelneNex.GenICam.DtGenType.Integer:
-                                        Int16 a1 = myPort.Integer[pname].ValueInt16;
-                                        string value = a1.ToString();
+                                        string value = myPort.Integer[pname].ValueInt16.ToString();
 
                                         if (pname == "Channel_enable")
                                         {
@@ -511,8 +510,7 @@ namespace FENVELIX.ViewModels
                                         }
                                         break;
                                     case BelneNex.GenICam.DtGenType.Enum:
-                                        a1 = myPort.Enum[pname].ValueInt16;
-                                        string value_2 = a1.ToString();
+                                        string value_2 = myPort.Enum[pname].ValueInt16.ToString();
                                         for (int i = 0; i < CopyList.Count; i++)
                                         {
                                             WriteProcess(pname, short.Parse(CopyList[i]), value_2);
