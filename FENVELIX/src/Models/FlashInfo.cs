@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using FENVELIX.Models;
 
 namespace FENVELIX.Models
 {
@@ -11,8 +12,11 @@ namespace FENVELIX.Models
         /// <summary>Whether a GATT (Bluetooth) link is up; this program has none.</summary>
         public static bool GATT_connected;
     }
+}
 
-    public static class StationValues
+namespace hMTLogger
+{
+    public static class Forms
     {
         /// <summary>Keeps in values only the "station-unit" entries of stations the models hold.</summary>
         public static void ConfigureGetValueData(ref List<DT_Model> models, ref List<string> values)

@@ -434,7 +434,7 @@ namespace FENVELIX.ViewModels
                         {
                             myPort.DisConnect();
                             myPort.ConnectMode = ConnectMode.DTMMultiplePoint;
-                            StationValues.ConfigureGetValueData(ref this._device.dt_model, ref GetValue);
+                            hMTLogger.Forms.ConfigureGetValueData(ref this._device.dt_model, ref GetValue);
                             FlashInfo Fig = new FlashInfo(ProjectPath, this.myPort.Map, this.myPort.SystemConfiguration, 1, GetValue);
                         }
                         else
@@ -442,7 +442,7 @@ namespace FENVELIX.ViewModels
                             ValueInfo_User.Clear();
 
                             GetValue = this._device.GetDataInformation();
-                            StationValues.ConfigureGetValueData(ref this._device.dt_model, ref GetValue);
+                            hMTLogger.Forms.ConfigureGetValueData(ref this._device.dt_model, ref GetValue);
                             FlashInfo Fig = new FlashInfo(ProjectPath, this.myPort.Map, this.myPort.SystemConfiguration, 0, GetValue);
                         }
                     }
@@ -450,7 +450,7 @@ namespace FENVELIX.ViewModels
                     {
                         myPort.DisConnect();
                         myPort.ConnectMode = ConnectMode.DTMMultiplePoint;
-                        StationValues.ConfigureGetValueData(ref this._device.dt_model, ref GetValue);
+                        hMTLogger.Forms.ConfigureGetValueData(ref this._device.dt_model, ref GetValue);
                         FlashInfo Fig = new FlashInfo(ProjectPath, this.myPort.Map, this.myPort.SystemConfiguration, 1, GetValue);
                     }
                 });
